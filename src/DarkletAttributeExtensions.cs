@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// Builds the display line for a darklet attribute: a label, then the bonus scaled to the given
+/// level.
+/// </summary>
+internal static class DarkletAttributeExtensions {
+    public static string GetAttrString(this DarkletAttribute attr, int level) {
+        var str = string.Empty;
+
+        var elem = (Darklet_Data.Elements)attr.mEffectElement;
+        switch (elem) {
+            case Darklet_Data.Elements.WIND:
+                // Tabs separate the label from the value column.
+                str += SceneText.GetLocalizedElemName(WorldElements.Wind) + "\t\t";
+            break;
+            case Darklet_Data.Elements.DARK:
+                str += SceneText.GetLocalizedElemName(WorldElements.Dark) + "\t\t";
+            break;
+            case Darklet_Data.Elements.EARTH:
+                str += SceneText.GetLocalizedElemName(WorldElements.Earth) + "\t\t";
+            break;
+            case Darklet_Data.Elements.FIRE:
+                str += SceneText.GetLocalizedElemName(WorldElements.Fire) + "\t\t";
+            break;
+            case Darklet_Data.Elements.ICE:
+                str += SceneText.GetLocalizedElemName(WorldElements.Ice) + "\t\t";
+            break;
+            case Darklet_Data.Elements.LIGHTNING:
+                str += SceneText.GetLocalizedElemName(WorldElements.Lightning) + "\t\t";
+            break;
+            case Darklet_Data.Elements.MAGMA:
+                str += SceneText.GetLocalizedElemName(WorldElements.Magma) + "\t\t";
+            break;
+            case Darklet_Data.Elements.MUD:
+                str += SceneText.GetLocalizedElemName(WorldElements.Mud) + "\t\t";
+            break;
+            case Darklet_Data.Elements.WATER:
+                str += SceneText.GetLocalizedElemName(WorldElements.Water) + "\t\t";
+            break;
+            case Darklet_Data.Elements.ALL:
+                str += "ALL" + "\t\t";
+            break;
+            // With no element the label comes from the effect; other effects get no label.
+            case Darklet_Data.Elements.NONE: {
+                switch (attr.GetEffect()) {
+                    case Darklet_Data.Effects.HEAL: {
+                        str += SceneText.Localized.Attribute_Heal + "\t\t";
+
+                        break;
+                    }
+                    case Darklet_Data.Effects.SHIELD: {
+                        str += SceneText.Localized.Attribute_Shield + "\t\t";
+
+                        break;
+                    }
+                    case Darklet_Data.Effects.BREAKER: {
+                        // Breaker puts the value on its own line instead of after tabs.
+                        str += SceneText.Localized.Attribute_Breaker + "\n";
+                        break;
+                    }
+                }
+            }
+            break;
+        }
+        // Without a progression table the bonus is linear, e.g. base 2, increment 0.5, level 4
+        // gives 4.00; with a table, level is 1-based, so level 1 reads index 0.
+        var levelBonus = (attr.mLevelProgression == null) ?
+                                 attr.mBase + level * attr.mLinearIncrement :
+                                 attr.mLevelProgression[level - 1];
+        str += "+" + levelBonus.ToString("0.00");
+
+        // Reduce values are shown as a percentage.
+        if (attr.GetEffect() == Darklet_Data.Effects.REDUCE)
+            str += "%";
+
+        return str;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty abstract base with no members to implement.
+/// </summary>
+public abstract class DrawableDictionary
+{
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum FireBossSpriteLayer
+{
+    /// <summary>
+    /// FRONT is 0, so a default layer is FRONT.
+    /// </summary>
+    FRONT,
+    MAIN,
+    BACK
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GameState
+{
+	WIN,
+	LOSE,
+	PLAY
+}

@@ -1,0 +1,12 @@
+using System;
+
+public interface IRequest<ReturnType>
+{
+    IRequest<ReturnType> Done(Action<ReturnType> onSucceed);
+
+    IRequest<ReturnType> Catch(Action<Exception> onException);
+
+    RequestState CurrentState();
+    Int32 PercentageDone();
+    Int32 TotalBytes();
+}

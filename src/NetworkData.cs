@@ -1,0 +1,21 @@
+/// <summary>
+/// Holder type for the daily element enum.
+/// </summary>
+public class NetworkData
+{
+	/// <summary>
+	/// The order sets the integer values. Reordering changes any stored or transmitted value.
+	/// </summary>
+	public enum DailyElements
+	{	
+		AIR,
+		ELECTRIC,
+		FIRE,
+		MAGMA,
+		EARTH,
+		MUD,
+		WATER,
+		ICE,
+		AETHER
+	}
+}
