@@ -1,6 +1,11 @@
 using UnityEngine;
 
 // Base class for all element behaviours of a component
+/// <summary>
+/// Base strategy for one element on a ComponentElement; Init applies the element's weapon settings
+/// and CleanUp undoes them, so each Init must be paired with a CleanUp before another element's
+/// Init.
+/// </summary>
 public abstract class BaseElement
 {
     /// <summary>

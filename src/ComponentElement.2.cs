@@ -1,30 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Base strategy for one element on a ComponentElement; Init applies the element's weapon settings
-/// and CleanUp undoes them, so each Init must be paired with a CleanUp before another element's
-/// Init.
-/// </summary>
-public class BaseElement
-{
-    protected ComponentElement mParent;
-    public virtual void Init(ComponentElement parentComponent)
-    {
-        
-    }
-
-    public virtual void CleanUp()
-    {
-
-    }
-
-    public virtual void Update(float deltaTime)
-    {
-
-    }
-}
-
-/// <summary>
 /// Lightning aims a multi-direction shot at every other flock agent and attaches an aura child
 /// object.
 /// </summary>

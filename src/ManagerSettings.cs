@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using NetworkData;
+using static NetworkData;
 
 public static class ManagerSettings
 {

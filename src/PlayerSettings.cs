@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using NetworkData;
+using static NetworkData;
 
 public static class PlayerSettings {
 	public enum GUIInventoryState {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using NetworkData;
+using static NetworkData;
 
 public class PowerBossSettings {
 	public const float BossTimer = 60f;
