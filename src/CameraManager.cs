@@ -339,7 +339,7 @@ public sealed class CameraManager {
 			// target y.
 			m_camOriPos.y += deltaTime * 250;
 			foreach (int id in FlockManager.Instance.GetAgentIDList()) {
-				Agent agent = FlockManager.Instance.GetAgent(id);
+				GameObject agent = FlockManager.Instance.GetAgent(id);
 				agent.transform.position += new Vector3 (0f, 250 * deltaTime, 0f);
 			}
 

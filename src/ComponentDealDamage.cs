@@ -35,12 +35,12 @@ public class ComponentDealDamage : ComponentBase
     /// This message is listened from the collision component
     /// message to deal the damage to the intended target.
     /// </summary>
-    public ComponentMessages MessageToDealDamage = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDealDamage = ComponentMessages.NONE;
 
     /// <summary>
     /// This is the message which will be published on the object that dealt the damage.
     /// </summary>
-    public ComponentMessages MessageOnDealDamage = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageOnDealDamage = ComponentMessages.NONE;
 
 	/// <summary>
 	/// Inits this component.

@@ -13,7 +13,7 @@ public class ComponentDestructible : ComponentBase
     /// A component which calls Destory when at least one of the
     /// following messages are published. 
     /// </summary>
-    public ComponentMessages MessageToDestroy = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDestroy = ComponentMessages.NONE;
 
     /// <summary>
     /// Whether this destructible will destroy the gameobject it's attached to
@@ -29,7 +29,7 @@ public class ComponentDestructible : ComponentBase
     public bool destroyChildren = true;
 
     // The message to publish on all the children through the entire tree
-    public ComponentMessages MessagesToChildrenOnDestroy = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessagesToChildrenOnDestroy = ComponentMessages.NONE;
 
     /// <summary>
     /// Guards against queueing more than one destruction job per enable cycle; reset only in
@@ -96,7 +96,7 @@ public class ComponentDestructible : ComponentBase
     {
         // Children are told first, while the hierarchy is still intact, so they can react before
         // being destroyed.
-        if (MessagesToChildrenOnDestroy != ComponentMessages.MESSAGE_NONE) {
+        if (MessagesToChildrenOnDestroy != ComponentMessages.NONE) {
             Transform parent = gameObject.transform;
             int childrenCount = parent.childCount;
 		

@@ -13,7 +13,7 @@ public class ComponentDestructibleAgent : ComponentBase
     /// A component which calls Destory when at least one of the
     /// following messages are published. 
     /// </summary>
-    public ComponentMessages MessageToDestroy = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDestroy = ComponentMessages.NONE;
 
     /// <summary>
     /// Inits this component.

@@ -6,7 +6,7 @@ public class ComponentDestructibleObstacle : ComponentBase
     /// A component which calls Destory when at least one of the
     /// following messages are published. 
     /// </summary>
-    public ComponentMessages MessageToDestroy = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDestroy = ComponentMessages.NONE;
 
     /// <summary>
     /// Holds the obstacle id attribute so DoDestroy can tell the obstacle manager which entry to

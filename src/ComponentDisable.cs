@@ -14,8 +14,8 @@ public class ComponentDisable : ComponentBase
     /// Destructible Component, except that this one sets active to false
     /// instead of destroying an object
     /// </summary>
-    public ComponentMessages MessageToDisable = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages MessageToChildrenOnDisable = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDisable = ComponentMessages.NONE;
+    public ComponentMessages MessageToChildrenOnDisable = ComponentMessages.NONE;
 
     private bool m_bAlive;
 
@@ -54,7 +54,7 @@ public class ComponentDisable : ComponentBase
     /// </summary>
     public override void DoDestroy()
     {
-        if (MessageToChildrenOnDisable != ComponentMessages.MESSAGE_NONE)
+        if (MessageToChildrenOnDisable != ComponentMessages.NONE)
         {
             Transform parent = gameObject.transform;
             int childrenCount = parent.childCount;

@@ -10,10 +10,10 @@ public class ComponentDisableAgent : ComponentBase
     /// Which messages to enable the agent,
     /// in this case it'll be between enable and disable
     /// </summary>
-    public ComponentMessages messageToEnable = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageToDisable = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageOnEnable = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageOnDisable = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages messageToEnable = ComponentMessages.NONE;
+    public ComponentMessages messageToDisable = ComponentMessages.NONE;
+    public ComponentMessages messageOnEnable = ComponentMessages.NONE;
+    public ComponentMessages messageOnDisable = ComponentMessages.NONE;
     /// <summary>
     /// Tracks the state through the ENABLED attribute so other components can read it; duplicate
     /// messages are ignored.

@@ -6,15 +6,15 @@ public class ComponentDropObject : ComponentBase
     /// The message to listen to, to
     /// create an instance of the object with the prefab
     /// </summary>
-    public ComponentMessages MessageToDrop = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToDrop = ComponentMessages.NONE;
 
     /// <summary>
     /// What object to drop
     /// </summary>
     public GameObjectType ItemDrop = GameObjectType.NONE;
 	
-    public ComponentMessages messageToEnable = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messagetoDisable = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages messageToEnable = ComponentMessages.NONE;
+    public ComponentMessages messagetoDisable = ComponentMessages.NONE;
 	
     /// <summary>
     /// As named

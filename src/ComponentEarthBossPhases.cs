@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ComponentEarthBossPhases : ComponentBossPhases
 {
-    public ComponentMessages messageNextPhase = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageToFire = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageToReposition = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageOnNoMorePhases = ComponentMessages.MESSAGE_NONE;
-    public ComponentMessages messageOnNewPhaseStart = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages messageNextPhase = ComponentMessages.NONE;
+    public ComponentMessages messageToFire = ComponentMessages.NONE;
+    public ComponentMessages messageToReposition = ComponentMessages.NONE;
+    public ComponentMessages messageOnNoMorePhases = ComponentMessages.NONE;
+    public ComponentMessages messageOnNewPhaseStart = ComponentMessages.NONE;
     
     public float[] phaseCooldowns;
     public float phaseIntervals;

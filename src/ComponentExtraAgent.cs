@@ -4,7 +4,7 @@ public class ComponentExtraAgent : ComponentBase
 {
 
 
-    public ComponentMessages MessageToExtraAgent = ComponentMessages.MESSAGE_NONE;
+    public ComponentMessages MessageToExtraAgent = ComponentMessages.NONE;
 
 
     public void OnEnable()

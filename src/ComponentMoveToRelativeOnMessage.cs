@@ -78,7 +78,7 @@ public class ComponentMoveToRelativeOnMessage : ComponentBase
 				newPos = m_oriPos + targetPosition;
 				m_bIsEnabled = false;
 				// NIL means no end message is sent.
-				if( messageOnMoveEnd != ComponentMessages.NIL )
+				if( messageOnMoveEnd != ComponentMessages.NONE )
 				{
 					CompMessenger.Publish(messageOnMoveEnd);
 				}

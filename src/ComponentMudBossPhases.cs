@@ -20,7 +20,7 @@ public class ComponentMudBossPhases : ComponentBossPhases {
 	public ComponentMessages meesageOnRotateFistRight;
     public float phaseIntervals, verticalLaneWidth = 50;
     public int startAtPhase = 1;
-	public Vector3 moveBackOffset = new Vector3 (0, DosGame.ComponentSettings.MudBoss_DefaultYOffset);
+	public Vector3 moveBackOffset = new Vector3 (0, ComponentSettings.MudBoss_DefaultYOffset);
 	public float punchInterval = 5f, wavePause = 5f, waveDuration = 5f,
 		attackCooldown = 5f, rotationTime = 2f;
 

@@ -70,7 +70,7 @@ public class ComponentShakeScreenOnMessage : ComponentBase
 
         // The timer only counts down while a completion message is pending; without one, the
         // trigger still shakes the camera but nothing is tracked.
-        if(isEnabled && messageOnComplete != ComponentMessages.NULL && !messageFired)
+        if(isEnabled && messageOnComplete != ComponentMessages.NONE && !messageFired)
         {
             if(m_Timer > 0f)
             {

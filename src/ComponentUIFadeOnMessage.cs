@@ -27,7 +27,7 @@ public class ComponentUIFadeOnMessage : ComponentBase
         m_oriColor.a = startAlpha;
         GetComponent<UnityEngine.UI.Image>().color = m_oriColor;
 
-		if(messageTrigger == ComponentMessages.NULL)
+		if(messageTrigger == ComponentMessages.NONE)
 		{
 			OnMessage();
 		}

@@ -117,7 +117,7 @@ public class ComponentVibrate : ComponentBase
     public override void EnableUpdates()
     {
         // Restores the update family if something cleared it, since base.EnableUpdates uses it.
-        if (Family == ComponentFamily.NONE)
+        if (Family == ComponentFamily.INVALID)
         {
             Family = ComponentFamily.ANIMATION;
         }

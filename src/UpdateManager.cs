@@ -44,7 +44,7 @@ public sealed class UpdateManager
 		m_nextID = 0;
 		m_updaterRegistry.Clear();
 		
-		// Starts at 1 so the value 0 (assumed to be COMP_INVALID) gets no registry.
+		// Starts at 1 so the value 0 (INVALID) gets no registry.
 		int count = ComponentFamily.GetValues(typeof(ComponentFamily)).Length;
 		for (int i=1; i<count; ++i)
 		{
@@ -72,9 +72,9 @@ public sealed class UpdateManager
 	
 	public void DoUpdate(float deltaTime, ComponentFamily family)
 	{
-		// COMP_INVALID does not update anything; it only flushes the creation then destruction
+		// INVALID does not update anything; it only flushes the creation then destruction
 		// queues.
-		if (family == ComponentFamily.COMP_INVALID)
+		if (family == ComponentFamily.INVALID)
 		{
 			// Create new components in UpdateManager
 			if(m_creationJobIndex >= 0)
@@ -169,7 +169,7 @@ public sealed class UpdateManager
 	
 	public void RegisterUpdater(ComponentFamily family, ComponentBase comp)
 	{
-		if (family == ComponentFamily.COMP_INVALID)
+		if (family == ComponentFamily.INVALID)
 		{
 			if (Debug.isDebugBuild)
 				Debug.LogError("Attempting to register updater with component from invalid family!");

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// A drag began at the given screen position. Sent as soon as it is built.
+/// </summary>
+public class MessageDragStart : Message
+{
+    private int m_id;
+    private Vector2 m_position;
+
+    public MessageDragStart(int id, Vector2 position)
+    {
+        m_id = id;
+        m_position = position;
+        Publish();
+    }
+
+    public int ID
+    {
+        get { return m_id; }
+    }
+
+    public Vector2 Position
+    {
+        get { return m_position; }
+    }
+}

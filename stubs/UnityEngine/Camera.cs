@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine's Camera: an orthographic camera that maps screen pixels to the
+// world and back; it draws nothing.
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; } = true;
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+
+        public float aspect
+        {
+            get { return (float)Screen.width / Screen.height; }
+        }
+
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                {
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled)
+                        return c;
+                }
+                return null;
+            }
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float unitsPerPixel = 2f * orthographicSize / Screen.height;
+            Vector3 centre = transform.position;
+            return new Vector3(centre.x + (position.x - Screen.width / 2f) * unitsPerPixel,
+                centre.y + (position.y - Screen.height / 2f) * unitsPerPixel, centre.z + position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            float pixelsPerUnit = Screen.height / (2f * orthographicSize);
+            Vector3 centre = transform.position;
+            return new Vector3(Screen.width / 2f + (position.x - centre.x) * pixelsPerUnit,
+                Screen.height / 2f + (position.y - centre.y) * pixelsPerUnit, position.z - centre.z);
+        }
+    }
+}
