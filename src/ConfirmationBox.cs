@@ -380,7 +380,7 @@ public class ConfirmationBox
                         if ((int)reward[0] >= (int)ResourceType.SMALL_XP_DARKLET && 
                             (int)reward[0] <= (int)ResourceType.SMALL_XP_DARKLET_DAMAGE)
                         {
-                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.Novice) * reward[1];
+                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.C) * reward[1];
 
                             if ((int)reward[0] == (int)ResourceType.SMALL_XP_DARKLET)
                             {
@@ -394,7 +394,7 @@ public class ConfirmationBox
                         else if ((int)reward[0] >= (int)ResourceType.MED_XP_DARKLET && 
                             (int)reward[0] <= (int)ResourceType.MED_XP_DARKLET_DAMAGE)
                         {
-                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.Standard) * reward[1];
+                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.B) * reward[1];
                             if ((int)reward[0] == (int)ResourceType.MED_XP_DARKLET)
                             {
                                 darkletStars *= 8;
@@ -404,7 +404,7 @@ public class ConfirmationBox
                         else if ((int)reward[0] >= (int)ResourceType.LARGE_XP_DARKLET && 
                             (int)reward[0] <= (int)ResourceType.LARGE_XP_DARKLET_DAMAGE)
                         {
-                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.Elite) * reward[1];
+                            int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.A) * reward[1];
                             if ((int)reward[0] == (int)ResourceType.LARGE_XP_DARKLET)
                             {
                                 darkletStars *= 8;

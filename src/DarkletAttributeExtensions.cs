@@ -10,51 +10,51 @@ internal static class DarkletAttributeExtensions {
 
         var elem = (Darklet_Data.Elements)attr.mEffectElement;
         switch (elem) {
-            case Darklet_Data.Elements.WIND:
+            case Darklet_Data.Elements.Air:
                 // Tabs separate the label from the value column.
                 str += SceneText.GetLocalizedElemName(WorldElements.Wind) + "\t\t";
             break;
-            case Darklet_Data.Elements.DARK:
+            case Darklet_Data.Elements.Dark:
                 str += SceneText.GetLocalizedElemName(WorldElements.Dark) + "\t\t";
             break;
-            case Darklet_Data.Elements.EARTH:
+            case Darklet_Data.Elements.Earth:
                 str += SceneText.GetLocalizedElemName(WorldElements.Earth) + "\t\t";
             break;
-            case Darklet_Data.Elements.FIRE:
+            case Darklet_Data.Elements.Fire:
                 str += SceneText.GetLocalizedElemName(WorldElements.Fire) + "\t\t";
             break;
-            case Darklet_Data.Elements.ICE:
+            case Darklet_Data.Elements.Ice:
                 str += SceneText.GetLocalizedElemName(WorldElements.Ice) + "\t\t";
             break;
-            case Darklet_Data.Elements.LIGHTNING:
+            case Darklet_Data.Elements.Lightning:
                 str += SceneText.GetLocalizedElemName(WorldElements.Lightning) + "\t\t";
             break;
-            case Darklet_Data.Elements.MAGMA:
+            case Darklet_Data.Elements.Magma:
                 str += SceneText.GetLocalizedElemName(WorldElements.Magma) + "\t\t";
             break;
-            case Darklet_Data.Elements.MUD:
+            case Darklet_Data.Elements.Mud:
                 str += SceneText.GetLocalizedElemName(WorldElements.Mud) + "\t\t";
             break;
-            case Darklet_Data.Elements.WATER:
+            case Darklet_Data.Elements.Water:
                 str += SceneText.GetLocalizedElemName(WorldElements.Water) + "\t\t";
             break;
-            case Darklet_Data.Elements.ALL:
+            case Darklet_Data.Elements.All:
                 str += "ALL" + "\t\t";
             break;
             // With no element the label comes from the effect; other effects get no label.
-            case Darklet_Data.Elements.NONE: {
+            case Darklet_Data.Elements.None: {
                 switch (attr.GetEffect()) {
-                    case Darklet_Data.Effects.HEAL: {
+                    case Darklet_Data.Effects.heal: {
                         str += SceneText.Localized.Attribute_Heal + "\t\t";
 
                         break;
                     }
-                    case Darklet_Data.Effects.SHIELD: {
+                    case Darklet_Data.Effects.shield: {
                         str += SceneText.Localized.Attribute_Shield + "\t\t";
 
                         break;
                     }
-                    case Darklet_Data.Effects.BREAKER: {
+                    case Darklet_Data.Effects.breaker: {
                         // Breaker puts the value on its own line instead of after tabs.
                         str += SceneText.Localized.Attribute_Breaker + "\n";
                         break;
@@ -71,7 +71,7 @@ internal static class DarkletAttributeExtensions {
         str += "+" + levelBonus.ToString("0.00");
 
         // Reduce values are shown as a percentage.
-        if (attr.GetEffect() == Darklet_Data.Effects.REDUCE)
+        if (attr.GetEffect() == Darklet_Data.Effects.shield)
             str += "%";
 
         return str;

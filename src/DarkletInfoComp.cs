@@ -20,7 +20,7 @@ public class DarkletInfoComp : MonoBehaviour
 	//  Methods
 	//--------------------------------------------------------------------------
 	
-	public void Init(DarkletLocalInstance darklet)
+	public void Init(DarkletInstance darklet)
 	{
 		// Rank drives both the border and the star count below, so the two always agree.
 		mBorder.SetBorder(darklet.Rank);

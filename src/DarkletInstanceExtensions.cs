@@ -77,8 +77,8 @@ internal static class DarkletInstanceExtensions
 
             switch (att.GetEffect())
             {
-                case Darklet_Data.Effects.H_ATK:
-                    if (att.GetElement() == Darklet_Data.Elements.ALL)
+                case Darklet_Data.Effects.elementAddition:
+                    if (att.GetElement() == Darklet_Data.Elements.All)
                     {
                         for (int count = 0; count < 9; count++)
                         {
@@ -111,8 +111,8 @@ internal static class DarkletInstanceExtensions
 
             switch (att.GetEffect())
             {
-                case Darklet_Data.Effects.P_ATK:
-                    if (att.GetElement() == Darklet_Data.Elements.ALL)
+                case Darklet_Data.Effects.elementPercentage:
+                    if (att.GetElement() == Darklet_Data.Elements.All)
                     {
                         for (int count = 0; count < 9; count++)
                         {
@@ -146,13 +146,13 @@ internal static class DarkletInstanceExtensions
 
             switch (att.GetEffect())
             {
-                case Darklet_Data.Effects.HEAL:
+                case Darklet_Data.Effects.heal:
                     value[1] += attVal; 
                     break;
-                case Darklet_Data.Effects.SHIELD:
+                case Darklet_Data.Effects.shield:
                     value[0] += attVal;
                     break;
-                case Darklet_Data.Effects.BREAKER:
+                case Darklet_Data.Effects.breaker:
                     value[2] += attVal;
                     break;
             }
@@ -171,8 +171,8 @@ internal static class DarkletInstanceExtensions
 
         switch (att.GetEffect())
         {
-            case Darklet_Data.Effects.H_ATK:
-                if (att.GetElement() == Darklet_Data.Elements.ALL)
+            case Darklet_Data.Effects.elementAddition:
+                if (att.GetElement() == Darklet_Data.Elements.All)
                 {
                     for (int count = 0; count < 9; count++)
                     {
@@ -184,8 +184,8 @@ internal static class DarkletInstanceExtensions
                     DarkletTeamManager.Instance.mElementalAttackHard[(int)ComponentSettings.ConvertToEnumElement(att.GetElement())] += attVal;
                 }
                 break;
-            case Darklet_Data.Effects.P_ATK:
-                if (att.GetElement() == Darklet_Data.Elements.ALL)
+            case Darklet_Data.Effects.elementPercentage:
+                if (att.GetElement() == Darklet_Data.Elements.All)
                 {
                     for (int count = 0; count < 9; count++)
                     {
@@ -197,13 +197,13 @@ internal static class DarkletInstanceExtensions
                     DarkletTeamManager.Instance.mElementalAttackPercentage[(int)ComponentSettings.ConvertToEnumElement(att.GetElement())] += attVal;
                 }
                 break;
-            case Darklet_Data.Effects.HEAL: //Heal
+            case Darklet_Data.Effects.heal: //Heal
                 DarkletTeamManager.Instance.mNonElementalTeamStats[1] += attVal;
                 break;
-            case Darklet_Data.Effects.SHIELD: //Shield
+            case Darklet_Data.Effects.shield: //Shield
                 DarkletTeamManager.Instance.mNonElementalTeamStats[0] += attVal;
                 break;
-            case Darklet_Data.Effects.BREAKER: //Breaker
+            case Darklet_Data.Effects.breaker: //Breaker
                 DarkletTeamManager.Instance.mNonElementalTeamStats[2] += attVal;
                 break;
         }
@@ -239,14 +239,14 @@ internal static class DarkletInstanceExtensions
             exp = PlayerSettings.SacrificeExp[(int)inst.Rank, inst.Level - 1];
         }
 
-        if (comparedElem != Darklet_Data.Elements.NULL)
+        if (comparedElem != Darklet_Data.Elements.None)
         {
             // The 1.5x bonus applies whenever this darklet has DARK as either element, whatever
             // element it is compared with. Otherwise it applies only when the compared element
             // matches one of this darklet's elements, and ALL never counts as a match. A NULL
             // compared element never gets the bonus.
-            if (inst.FirstElement == Darklet_Data.Elements.DARK || inst.SecondElement == Darklet_Data.Elements.DARK ||
-                (comparedElem != Darklet_Data.Elements.ALL && (comparedElem == inst.FirstElement || comparedElem == inst.SecondElement)))
+            if (inst.FirstElement == Darklet_Data.Elements.Dark || inst.SecondElement == Darklet_Data.Elements.Dark ||
+                (comparedElem != Darklet_Data.Elements.All && (comparedElem == inst.FirstElement || comparedElem == inst.SecondElement)))
             {
                 // Rounded up, so 7 becomes 11 (10.5 rounded up) and any positive base grows by at
                 // least 1.
@@ -324,16 +324,16 @@ internal static class DarkletInstanceExtensions
         // CreatePanel.
         switch (inst.Rank)
         {
-            case Darklet_Data.Ranks.COM:
+            case Darklet_Data.Ranks.C:
                 borderTexture = "Textures/GUI/Gacha/Inventory/common";
                 break;
-            case Darklet_Data.Ranks.BRO:
+            case Darklet_Data.Ranks.B:
                 borderTexture = "Textures/GUI/Gacha/Inventory/bronze";
                 break;
-            case Darklet_Data.Ranks.SIL:
+            case Darklet_Data.Ranks.A:
                 borderTexture = "Textures/GUI/Gacha/Inventory/silver";
                 break;
-            case Darklet_Data.Ranks.GOL:
+            case Darklet_Data.Ranks.S:
                 borderTexture = "Textures/GUI/Gacha/Inventory/gold";
                 break;
         }
@@ -389,104 +389,104 @@ internal static class DarkletInstanceExtensions
 
         switch (inst.FirstElement)
         {
-            case Darklet_Data.Elements.WIND:
+            case Darklet_Data.Elements.Air:
                 firstElement = "air";
                 break;
-            case Darklet_Data.Elements.ALL:
+            case Darklet_Data.Elements.All:
                 firstElement = "all";
                 break;
-            case Darklet_Data.Elements.DARK:
+            case Darklet_Data.Elements.Dark:
                 firstElement = "dark";
                 break;
-            case Darklet_Data.Elements.EARTH:
+            case Darklet_Data.Elements.Earth:
                 firstElement = "earth";
                 break;
-            case Darklet_Data.Elements.FIRE:
+            case Darklet_Data.Elements.Fire:
                 firstElement = "fire";
                 break;
-            case Darklet_Data.Elements.ICE:
+            case Darklet_Data.Elements.Ice:
                 firstElement = "ice";
                 break;
-            case Darklet_Data.Elements.LIGHTNING:
+            case Darklet_Data.Elements.Lightning:
                 firstElement = "lightning";
                 break;
-            case Darklet_Data.Elements.MAGMA:
+            case Darklet_Data.Elements.Magma:
                 firstElement = "magma";
                 break;
-            case Darklet_Data.Elements.BLOOD:
+            case Darklet_Data.Elements.Mud:
                 firstElement = "mud";
                 break;
-            case Darklet_Data.Elements.MUD:
+            case Darklet_Data.Elements.Mud:
                 firstElement = "mud";
                 break;
-            case Darklet_Data.Elements.ICICLE:
+            case Darklet_Data.Elements.Water:
                 firstElement = "water";
                 break;
-            case Darklet_Data.Elements.WATER:
+            case Darklet_Data.Elements.Water:
                 firstElement = "water";
                 break;
-            case Darklet_Data.Elements.NEUTRAL:
+            case Darklet_Data.Elements.Shield:
                 firstElement = "shield";
                 break;
-            case Darklet_Data.Elements.BALANCE:
+            case Darklet_Data.Elements.Shield:
                 firstElement = "shield";
                 break;
-            case Darklet_Data.Elements.STRENGTH:
+            case Darklet_Data.Elements.Breaker:
                 firstElement = "breaker";
                 break;
         }
 
         // A NULL second element leaves firstElement unchanged, so a single-element darklet shows
         // only one icon, at x = -15.
-        if (inst.SecondElement != Darklet_Data.Elements.NULL)
+        if (inst.SecondElement != Darklet_Data.Elements.None)
         {
             string secondElement = string.Empty;
 
             switch (inst.SecondElement)
             {
-                case Darklet_Data.Elements.WIND:
+                case Darklet_Data.Elements.Air:
                     secondElement = "air";
                     break;
-                case Darklet_Data.Elements.ALL:
+                case Darklet_Data.Elements.All:
                     secondElement = "all";
                     break;
-                case Darklet_Data.Elements.DARK:
+                case Darklet_Data.Elements.Dark:
                     secondElement = "dark";
                     break;
-                case Darklet_Data.Elements.EARTH:
+                case Darklet_Data.Elements.Earth:
                     secondElement = "earth";
                     break;
-                case Darklet_Data.Elements.FIRE:
+                case Darklet_Data.Elements.Fire:
                     secondElement = "fire";
                     break;
-                case Darklet_Data.Elements.ICE:
+                case Darklet_Data.Elements.Ice:
                     secondElement = "ice";
                     break;
-                case Darklet_Data.Elements.LIGHTNING:
+                case Darklet_Data.Elements.Lightning:
                     secondElement = "lightning";
                     break;
-                case Darklet_Data.Elements.MAGMA:
+                case Darklet_Data.Elements.Magma:
                     secondElement = "magma";
                     break;
-                case Darklet_Data.Elements.BLOOD:
+                case Darklet_Data.Elements.Mud:
                     secondElement = "mud";
                     break;
-                case Darklet_Data.Elements.MUD:
+                case Darklet_Data.Elements.Mud:
                     secondElement = "mud";
                     break;
-                case Darklet_Data.Elements.ICICLE:
+                case Darklet_Data.Elements.Water:
                     secondElement = "water";
                     break;
-                case Darklet_Data.Elements.WATER:
+                case Darklet_Data.Elements.Water:
                     secondElement = "water";
                     break;
-                case Darklet_Data.Elements.NEUTRAL:
+                case Darklet_Data.Elements.Shield:
                     secondElement = "shield";
                     break;
-                case Darklet_Data.Elements.BALANCE:
+                case Darklet_Data.Elements.Shield:
                     secondElement = "shield";
                     break;
-                case Darklet_Data.Elements.STRENGTH:
+                case Darklet_Data.Elements.Breaker:
                     secondElement = "breaker";
                     break;
             }
@@ -552,16 +552,16 @@ internal static class DarkletInstanceExtensions
         
         switch (inst.Rank)
         {
-            case Darklet_Data.Ranks.COM:
+            case Darklet_Data.Ranks.C:
                 borderTexture = "Textures/GUI/Gacha/Inventory/common";
                 break;
-            case Darklet_Data.Ranks.BRO:
+            case Darklet_Data.Ranks.B:
                 borderTexture = "Textures/GUI/Gacha/Inventory/bronze";
                 break;
-            case Darklet_Data.Ranks.SIL:
+            case Darklet_Data.Ranks.A:
                 borderTexture = "Textures/GUI/Gacha/Inventory/silver";
                 break;
-            case Darklet_Data.Ranks.GOL:
+            case Darklet_Data.Ranks.S:
                 borderTexture = "Textures/GUI/Gacha/Inventory/gold";
                 break;
         }
@@ -594,52 +594,52 @@ internal static class DarkletInstanceExtensions
                 // NULL-element attributes write a line only for heal, shield or breaker. An ICICLE
                 // attribute writes no line, so it is out of step with the value rows in
                 // GetDarkletCurrStats.
-                case Darklet_Data.Elements.NULL:
+                case Darklet_Data.Elements.None:
                     switch (att.GetEffect())
                     {
-                        case Darklet_Data.Effects.HEAL:
+                        case Darklet_Data.Effects.heal:
                             value += SceneText.Localized.Attribute_Heal + "\n";
                             break;
-                        case Darklet_Data.Effects.SHIELD:
+                        case Darklet_Data.Effects.shield:
                             value += SceneText.Localized.Attribute_Shield + "\n";
                             break;
-                        case Darklet_Data.Effects.BREAKER:
+                        case Darklet_Data.Effects.breaker:
                             value += SceneText.Localized.Attribute_Breaker + "\n";
                             break;
                     }
                     break;
-                case Darklet_Data.Elements.WIND:
+                case Darklet_Data.Elements.Air:
                     value += SceneText.GetLocalizedElemName(WorldElements.Wind) + "\n";
                     break;
-                case Darklet_Data.Elements.DARK:
+                case Darklet_Data.Elements.Dark:
                     value += SceneText.GetLocalizedElemName(WorldElements.Dark) + "\n";
                     break;
-                case Darklet_Data.Elements.EARTH:
+                case Darklet_Data.Elements.Earth:
                     value += SceneText.GetLocalizedElemName(WorldElements.Earth) + "\n";
                     break;
-                case Darklet_Data.Elements.FIRE:
+                case Darklet_Data.Elements.Fire:
                     value += SceneText.GetLocalizedElemName(WorldElements.Fire) + "\n";
                     break;
-                case Darklet_Data.Elements.ICE:
+                case Darklet_Data.Elements.Ice:
                     value += SceneText.GetLocalizedElemName(WorldElements.Ice) + "\n";
                     break;
-                case Darklet_Data.Elements.LIGHTNING:
+                case Darklet_Data.Elements.Lightning:
                     value += SceneText.GetLocalizedElemName(WorldElements.Lightning) + "\n";
                     break;
-                case Darklet_Data.Elements.MAGMA:
+                case Darklet_Data.Elements.Magma:
                     value += SceneText.GetLocalizedElemName(WorldElements.Magma) + "\n";
                     break;
-                case Darklet_Data.Elements.MUD:
+                case Darklet_Data.Elements.Mud:
                     value += SceneText.GetLocalizedElemName(WorldElements.Mud) + "\n";
                     break;
-                case Darklet_Data.Elements.ICICLE:
+                case Darklet_Data.Elements.Water:
                     break;
-                case Darklet_Data.Elements.WATER:
+                case Darklet_Data.Elements.Water:
                     value += SceneText.GetLocalizedElemName(WorldElements.Water) + "\n";
                     break;
                 // ALL expands to nine lines, matching the nine value rows that the stats methods
                 // print for ALL.
-                case Darklet_Data.Elements.ALL:
+                case Darklet_Data.Elements.All:
                     value += SceneText.GetLocalizedElemName(WorldElements.Dark) + "\n";
                     value += SceneText.GetLocalizedElemName(WorldElements.Wind) + "\n";
                     value += SceneText.GetLocalizedElemName(WorldElements.Earth) + "\n";
@@ -668,7 +668,7 @@ internal static class DarkletInstanceExtensions
             DarkletAttribute att = inst.Attributes.Get(count);
             float attVal = att.CalculateAttrValue(inst.Level);
 
-            if (att.GetElement() == Darklet_Data.Elements.ALL)
+            if (att.GetElement() == Darklet_Data.Elements.All)
             {
                 for (int i = 0; i < 9; i++)
                 {
@@ -676,7 +676,7 @@ internal static class DarkletInstanceExtensions
 
                     // Percent effects get a % suffix; the other effects are printed as plain
                     // numbers.
-                    if (att.GetEffect() == Darklet_Data.Effects.P_ATK || att.GetEffect() == Darklet_Data.Effects.BREAKER)
+                    if (att.GetEffect() == Darklet_Data.Effects.elementPercentage || att.GetEffect() == Darklet_Data.Effects.breaker)
                     {
                         value += "%\n";
                     }
@@ -690,7 +690,7 @@ internal static class DarkletInstanceExtensions
             {
                 value += attVal.ToString("0.00");
 
-                if (att.GetEffect() == Darklet_Data.Effects.P_ATK || att.GetEffect() == Darklet_Data.Effects.BREAKER)
+                if (att.GetEffect() == Darklet_Data.Effects.elementPercentage || att.GetEffect() == Darklet_Data.Effects.breaker)
                 {
                     value += "%\n";
                 }
@@ -728,13 +728,13 @@ internal static class DarkletInstanceExtensions
                 DarkletAttribute att = inst.Attributes.Get(count);
                 float attVal = att.CalculateAttrValue(inst.Level + 1);
 
-                if (att.GetElement() == Darklet_Data.Elements.ALL)
+                if (att.GetElement() == Darklet_Data.Elements.All)
                 {
                     for (int i = 0; i < 9; i++)
                     {
                         value += attVal.ToString("0.00");
 
-                        if (att.GetEffect() == Darklet_Data.Effects.P_ATK || att.GetEffect() == Darklet_Data.Effects.BREAKER)
+                        if (att.GetEffect() == Darklet_Data.Effects.elementPercentage || att.GetEffect() == Darklet_Data.Effects.breaker)
                         {
                             value += "%\n";
                         }
@@ -748,7 +748,7 @@ internal static class DarkletInstanceExtensions
                 {
                     value += attVal.ToString("0.00");
 
-                    if (att.GetEffect() == Darklet_Data.Effects.P_ATK || att.GetEffect() == Darklet_Data.Effects.BREAKER)
+                    if (att.GetEffect() == Darklet_Data.Effects.elementPercentage || att.GetEffect() == Darklet_Data.Effects.breaker)
                     {
                         value += "%\n";
                     }
@@ -844,28 +844,28 @@ internal static class DarkletInstanceExtensions
 
         switch (inst.FirstElement)
         {
-            case Darklet_Data.Elements.WIND:
+            case Darklet_Data.Elements.Air:
                 first = SceneText.Localized.Element_Air;
                 break;
-            case Darklet_Data.Elements.EARTH:
+            case Darklet_Data.Elements.Earth:
                 first = SceneText.Localized.Element_Earth;
                 break;
-            case Darklet_Data.Elements.FIRE:
+            case Darklet_Data.Elements.Fire:
                 first = SceneText.Localized.Element_Fire;
                 break;
-            case Darklet_Data.Elements.ICE:
+            case Darklet_Data.Elements.Ice:
                 first = SceneText.Localized.Element_Ice;
                 break;
-            case Darklet_Data.Elements.LIGHTNING:
+            case Darklet_Data.Elements.Lightning:
                 first = SceneText.Localized.Element_Lightning;
                 break;
-            case Darklet_Data.Elements.MAGMA:
+            case Darklet_Data.Elements.Magma:
                 first = SceneText.Localized.Element_Magma;
                 break;
-            case Darklet_Data.Elements.MUD:
+            case Darklet_Data.Elements.Mud:
                 first = SceneText.Localized.Element_Mud;
                 break;
-            case Darklet_Data.Elements.WATER:
+            case Darklet_Data.Elements.Water:
                 first = SceneText.Localized.Element_Water;
                 break;
             default:
@@ -887,35 +887,35 @@ internal static class DarkletInstanceExtensions
 
                 switch (inst.FirstElement)
                 {
-                    case Darklet_Data.Elements.WIND:
+                    case Darklet_Data.Elements.Air:
                         multiElems[3] = SceneText.Localized.Element_Ice;
                         multiElems[4] = SceneText.Localized.Element_Lightning;
                         break;
-                    case Darklet_Data.Elements.LIGHTNING:
+                    case Darklet_Data.Elements.Lightning:
                         multiElems[3] = SceneText.Localized.Element_Air;
                         multiElems[4] = SceneText.Localized.Element_Fire;
                         break;
-                    case Darklet_Data.Elements.FIRE:
+                    case Darklet_Data.Elements.Fire:
                         multiElems[3] = SceneText.Localized.Element_Lightning;
                         multiElems[4] = SceneText.Localized.Element_Magma;
                         break;
-                    case Darklet_Data.Elements.MAGMA:
+                    case Darklet_Data.Elements.Magma:
                         multiElems[3] = SceneText.Localized.Element_Fire;
                         multiElems[4] = SceneText.Localized.Element_Earth;
                         break;
-                    case Darklet_Data.Elements.EARTH:
+                    case Darklet_Data.Elements.Earth:
                         multiElems[3] = SceneText.Localized.Element_Magma;
                         multiElems[4] = SceneText.Localized.Element_Mud;
                         break;
-                    case Darklet_Data.Elements.MUD:
+                    case Darklet_Data.Elements.Mud:
                         multiElems[3] = SceneText.Localized.Element_Earth;
                         multiElems[4] = SceneText.Localized.Element_Water;
                         break;
-                    case Darklet_Data.Elements.WATER:
+                    case Darklet_Data.Elements.Water:
                         multiElems[3] = SceneText.Localized.Element_Mud;
                         multiElems[4] = SceneText.Localized.Element_Ice;
                         break;
-                    case Darklet_Data.Elements.ICE:
+                    case Darklet_Data.Elements.Ice:
                         multiElems[3] = SceneText.Localized.Element_Water;
                         multiElems[4] = SceneText.Localized.Element_Air;
                         break;

@@ -359,7 +359,7 @@ public class DarkletTeamManager
 	public void NotifyDarkBurst()
 	{
 		//Heal garunteed
-		int flatheal = (int)mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Heal];
+		int flatheal = (int)mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Regen];
         int healLevel = EquipmentSettings.HealStats[EquipmentManager.Instance.HealLevel];
 		// Only constructed, never stored, so the constructor is what delivers the healing.
 		new MessageHealing(flatheal + healLevel);
@@ -491,7 +491,7 @@ public class DarkletTeamManager
                 {
                     DarkletAttribute attribute = mList[s].Attributes.Get(at);
                     Darklet_Data.Elements currAttributeElement = attribute.GetElement();
-                    if (currAttributeElement == Darklet_Data.Elements.None && attribute.GetEffect() == Darklet_Data.Effects.Breaker)
+                    if (currAttributeElement == Darklet_Data.Elements.None && attribute.GetEffect() == Darklet_Data.Effects.breaker)
                     {
                         mElementalAttackHard[(int)ComponentSettings.EnumElements.Holy] += leaderSkillPower;
                     }
@@ -532,10 +532,10 @@ public class DarkletTeamManager
                         {
                             switch (attribute.GetEffect())
                             {
-                                case Darklet_Data.Effects.Attack:
+                                case Darklet_Data.Effects.elementAddition:
                                     mElementalAttackHard[(int)ComponentSettings.ConvertToEnumElement(DarkletLeader.SecondElement)] += attribute.CalculateAttrValue(mList[s].Level);
                                     break;
-                                case Darklet_Data.Effects.AttackPercentage:
+                                case Darklet_Data.Effects.elementPercentage:
                                     mElementalAttackPercentage[(int)ComponentSettings.ConvertToEnumElement(DarkletLeader.SecondElement)] += attribute.CalculateAttrValue(mList[s].Level);
                                     break;
                             }
@@ -552,10 +552,10 @@ public class DarkletTeamManager
                         {
                             switch (attribute.GetEffect())
                             {
-                                case Darklet_Data.Effects.Attack:
+                                case Darklet_Data.Effects.elementAddition:
                                     mElementalAttackHard[(int)ComponentSettings.ConvertToEnumElement(DarkletLeader.FirstElement)] += attribute.CalculateAttrValue(mList[s].Level);
                                     break;
-                                case Darklet_Data.Effects.AttackPercentage:
+                                case Darklet_Data.Effects.elementPercentage:
                                     mElementalAttackPercentage[(int)ComponentSettings.ConvertToEnumElement(DarkletLeader.FirstElement)] += attribute.CalculateAttrValue(mList[s].Level);
                                     break;
                             }
@@ -590,7 +590,7 @@ public class DarkletTeamManager
             }
             break;
         case ComponentSettings.EnumLeaderSkill.HEALBONUS:
-            mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Heal]+= leaderSkillPower;
+            mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Regen]+= leaderSkillPower;
             break;
         case ComponentSettings.EnumLeaderSkill.SHIELDBONUSALL:
             mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Shield] += leaderSkillPower;

@@ -35,7 +35,7 @@ public class EvolveAnimationComp : MonoBehaviour
     /// end callbacks, then the evolved portrait replaces the two inputs. Each stage starts only
     /// when the previous one's callback fires, so reordering callbacks changes the sequence.
     /// </summary>
-    public void Init(DarkletLocalInstance evolvingDarklet, DarkletLocalInstance sacrificeDarklet, DarkletLocalInstance evolvedDarklet)
+    public void Init(DarkletInstance evolvingDarklet, DarkletInstance sacrificeDarklet, DarkletInstance evolvedDarklet)
     {
         SingletonBehavior<AudioManager>.Instance.PlayOnce(SoundNames.SFX_UI_NEW, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 
@@ -164,7 +164,7 @@ public class EvolveAnimationComp : MonoBehaviour
     /// Final reveal: rays and glows fade in, then a white-out covers the screen while the evolved
     /// creature's profile opens underneath it.
     /// </summary>
-    private void FinishEvolveAnimation(DarkletLocalInstance evolvedDarklet)
+    private void FinishEvolveAnimation(DarkletInstance evolvedDarklet)
     {
         SingletonBehavior<AudioManager>.Instance.PlayOnce(SoundNames.SFX_UI_EVOLVE, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 

@@ -68,7 +68,7 @@ public static class GameSettings
 	/// These three lists appear to be parallel, indexed per purchased darklet, so they should
 	/// change together.
 	/// </summary>
-	public static List<DarkletLocalInstance> mPurchasedNewDarklets = new List<DarkletLocalInstance>();
+	public static List<DarkletInstance> mPurchasedNewDarklets = new List<DarkletInstance>();
 	public static List<bool> mPurchasedDarkletsReveal = new List<bool>();
 	public static List<bool> mPurchasedDarkletsFirst = new List<bool>();
 

@@ -128,16 +128,16 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		string rarity = "";
 		switch (m_currDarklet.Rank)
 		{
-			case Darklet_Data.Ranks.COMMON:
+			case Darklet_Data.Ranks.C:
 				rarity = "common";
 				break;
-			case Darklet_Data.Ranks.BRONZE:
+			case Darklet_Data.Ranks.B:
 				rarity = "bronze";
 				break;
-			case Darklet_Data.Ranks.SILVER:
+			case Darklet_Data.Ranks.A:
 				rarity = "silver";
 				break;
-			case Darklet_Data.Ranks.GOLD:
+			case Darklet_Data.Ranks.S:
 				rarity = "gold";
 				break;
 		}
@@ -196,52 +196,52 @@ public class InventorDarkletLevelUp : MonoBehaviour
 
 				switch (attr.GetElement())
 				{
-					case Darklet_Data.Elements.AIR:
+					case Darklet_Data.Elements.Air:
 						attrType = "air";
 						break;
-					case Darklet_Data.Elements.ALL:
+					case Darklet_Data.Elements.All:
 						attrType = "all";
 						break;
-					case Darklet_Data.Elements.DARK:
+					case Darklet_Data.Elements.Dark:
 						attrType = "dark";
 						break;
-					case Darklet_Data.Elements.EARTH:
+					case Darklet_Data.Elements.Earth:
 						attrType = "earth";
 						break;
-					case Darklet_Data.Elements.FIRE:
+					case Darklet_Data.Elements.Fire:
 						attrType = "fire";
 						break;
-					case Darklet_Data.Elements.ICE:
+					case Darklet_Data.Elements.Ice:
 						attrType = "ice";
 						break;
-					case Darklet_Data.Elements.LIGHTNING:
+					case Darklet_Data.Elements.Lightning:
 						attrType = "lightning";
 						break;
-					case Darklet_Data.Elements.MAGMA:
+					case Darklet_Data.Elements.Magma:
 						attrType = "magma";
 						break;
-					case Darklet_Data.Elements.MUD1:
+					case Darklet_Data.Elements.Mud:
 						attrType = "mud";
 						break;
-					case Darklet_Data.Elements.MUD2:
+					case Darklet_Data.Elements.Mud:
 						attrType = "mud";
 						break;
-					case Darklet_Data.Elements.WATER1:
+					case Darklet_Data.Elements.Water:
 						attrType = "water";
 						break;
-					case Darklet_Data.Elements.WATER2:
+					case Darklet_Data.Elements.Water:
 						attrType = "water";
 						break;
-					case Darklet_Data.Elements.NONE:
+					case Darklet_Data.Elements.None:
 						switch (attr.GetEffect())
 						{
-							case Darklet_Data.Effects.HEAL:
+							case Darklet_Data.Effects.heal:
 								attrType = "heal";
 								break;
-							case Darklet_Data.Effects.SHIELD:
+							case Darklet_Data.Effects.shield:
 								attrType = "shield";
 								break;
-							case Darklet_Data.Effects.BREAK:
+							case Darklet_Data.Effects.breaker:
 								attrType = "breaker";
 								break;
 						}
@@ -254,7 +254,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 				//Get old value
 				float val = attr.CalculateAttrValue(m_currDarklet.Level);
 				string value = val.ToString("0.00");
-				if(attr.GetEffect() == Darklet_Data.Effects.HEAL_PERCENT || attr.GetEffect() == Darklet_Data.Effects.BREAK)
+				if(attr.GetEffect() == Darklet_Data.Effects.heal || attr.GetEffect() == Darklet_Data.Effects.breaker)
 				{
 					value += "%";
 				}
@@ -272,7 +272,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 					//Computing new value
 					val = attr.CalculateAttrValue(destinationLevel);
 					value = val.ToString("0.00");
-					if(attr.GetEffect() == Darklet_Data.Effects.HEAL_PERCENT || attr.GetEffect() == Darklet_Data.Effects.BREAK)
+					if(attr.GetEffect() == Darklet_Data.Effects.heal || attr.GetEffect() == Darklet_Data.Effects.breaker)
 					{
 						value += "%";
 					}
@@ -322,16 +322,16 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		string frame = null;
 		switch (m_currDarklet.Rank)
 		{
-			case Darklet_Data.Ranks.COMMON:
+			case Darklet_Data.Ranks.C:
 				frame = "Textures/GUI/Gacha/Inventory/common";
 				break;
-			case Darklet_Data.Ranks.BRONZE:
+			case Darklet_Data.Ranks.B:
 				frame = "Textures/GUI/Gacha/Inventory/bronze";
 				break;
-			case Darklet_Data.Ranks.SILVER:
+			case Darklet_Data.Ranks.A:
 				frame = "Textures/GUI/Gacha/Inventory/silver";
 				break;
-			case Darklet_Data.Ranks.GOLD:
+			case Darklet_Data.Ranks.S:
 				frame = "Textures/GUI/Gacha/Inventory/gold";
 				break;
 		}
@@ -346,49 +346,49 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		string element = string.Empty;
 		switch (m_currDarklet.FirstElement)
 		{
-			case Darklet_Data.Elements.AIR:
+			case Darklet_Data.Elements.Air:
 				element = "air";
 				break;
-			case Darklet_Data.Elements.ALL:
+			case Darklet_Data.Elements.All:
 				element = "all";
 				break;
-			case Darklet_Data.Elements.DARK:
+			case Darklet_Data.Elements.Dark:
 				element = "dark";
 				break;
-			case Darklet_Data.Elements.EARTH:
+			case Darklet_Data.Elements.Earth:
 				element = "earth";
 				break;
-			case Darklet_Data.Elements.FIRE:
+			case Darklet_Data.Elements.Fire:
 				element = "fire";
 				break;
-			case Darklet_Data.Elements.ICE:
+			case Darklet_Data.Elements.Ice:
 				element = "ice";
 				break;
-			case Darklet_Data.Elements.LIGHTNING:
+			case Darklet_Data.Elements.Lightning:
 				element = "lightning";
 				break;
-			case Darklet_Data.Elements.MAGMA:
+			case Darklet_Data.Elements.Magma:
 				element = "magma";
 				break;
-			case Darklet_Data.Elements.MUD1:
+			case Darklet_Data.Elements.Mud:
 				element = "mud";
 				break;
-			case Darklet_Data.Elements.MUD2:
+			case Darklet_Data.Elements.Mud:
 				element = "mud";
 				break;
-			case Darklet_Data.Elements.WATER1:
+			case Darklet_Data.Elements.Water:
 				element = "water";
 				break;
-			case Darklet_Data.Elements.WATER2:
+			case Darklet_Data.Elements.Water:
 				element = "water";
 				break;
-			case Darklet_Data.Elements.SHIELD1:
+			case Darklet_Data.Elements.Shield:
 				element = "shield";
 				break;
-			case Darklet_Data.Elements.SHIELD2:
+			case Darklet_Data.Elements.Shield:
 				element = "shield";
 				break;
-			case Darklet_Data.Elements.BREAK:
+			case Darklet_Data.Elements.Breaker:
 				element = "breaker";
 				break;
 		}
@@ -397,54 +397,54 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		float elemX = 130f;
 		// With two elements the first icon is placed at 130 and the second is moved 40 to the
 		// right.
-		if (m_currDarklet.SecondElement != Darklet_Data.Elements.NONE)
+		if (m_currDarklet.SecondElement != Darklet_Data.Elements.None)
 		{
 			string subElement = string.Empty;
 			switch (m_currDarklet.SecondElement)
 			{
-				case Darklet_Data.Elements.AIR:
+				case Darklet_Data.Elements.Air:
 					subElement = "air";
 					break;
-				case Darklet_Data.Elements.ALL:
+				case Darklet_Data.Elements.All:
 					subElement = "all";
 					break;
-				case Darklet_Data.Elements.DARK:
+				case Darklet_Data.Elements.Dark:
 					subElement = "dark";
 					break;
-				case Darklet_Data.Elements.EARTH:
+				case Darklet_Data.Elements.Earth:
 					subElement = "earth";
 					break;
-				case Darklet_Data.Elements.FIRE:
+				case Darklet_Data.Elements.Fire:
 					subElement = "fire";
 					break;
-				case Darklet_Data.Elements.ICE:
+				case Darklet_Data.Elements.Ice:
 					subElement = "ice";
 					break;
-				case Darklet_Data.Elements.LIGHTNING:
+				case Darklet_Data.Elements.Lightning:
 					subElement = "lightning";
 					break;
-				case Darklet_Data.Elements.MAGMA:
+				case Darklet_Data.Elements.Magma:
 					subElement = "magma";
 					break;
-				case Darklet_Data.Elements.MUD1:
+				case Darklet_Data.Elements.Mud:
 					subElement = "mud";
 					break;
-				case Darklet_Data.Elements.MUD2:
+				case Darklet_Data.Elements.Mud:
 					subElement = "mud";
 					break;
-				case Darklet_Data.Elements.WATER1:
+				case Darklet_Data.Elements.Water:
 					subElement = "water";
 					break;
-				case Darklet_Data.Elements.WATER2:
+				case Darklet_Data.Elements.Water:
 					subElement = "water";
 					break;
-				case Darklet_Data.Elements.SHIELD1:
+				case Darklet_Data.Elements.Shield:
 					subElement = "shield";
 					break;
-				case Darklet_Data.Elements.SHIELD2:
+				case Darklet_Data.Elements.Shield:
 					subElement = "shield";
 					break;
-				case Darklet_Data.Elements.BREAK:
+				case Darklet_Data.Elements.Breaker:
 					subElement = "breaker";
 					break;
 			}
@@ -481,16 +481,16 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		string leaderSkillBgPath = null;
 		switch (m_currDarklet.Rank)
 		{
-			case Darklet_Data.Ranks.COMMON:
+			case Darklet_Data.Ranks.C:
 				leaderSkillBgPath = "tab_common";
 				break;
-			case Darklet_Data.Ranks.BRONZE:
+			case Darklet_Data.Ranks.B:
 				leaderSkillBgPath = "tab_bronze";
 				break;
-			case Darklet_Data.Ranks.SILVER:
+			case Darklet_Data.Ranks.A:
 				leaderSkillBgPath = "tab_elemental";
 				break;
-			case Darklet_Data.Ranks.GOLD:
+			case Darklet_Data.Ranks.S:
 				leaderSkillBgPath = "tab_premium";
 				break;
 		}

@@ -76,19 +76,19 @@ public class InventorDarkletProfile : MonoBehaviour
 		string BGFrameIcon = string.Empty;
 		string topRankIcon = string.Empty;
 		switch(darklet.Rank){
-		case Darklet_Data.Ranks.Common:
+		case Darklet_Data.Ranks.C:
 			BGFrameIcon = "common";
 			topRankIcon = "tab_common";
 			break;
-		case Darklet_Data.Ranks.Bronze:
+		case Darklet_Data.Ranks.B:
 			BGFrameIcon = "bronze";
 			topRankIcon = "tab_bronze";
 			break;
-		case Darklet_Data.Ranks.Silver:
+		case Darklet_Data.Ranks.A:
 			BGFrameIcon = "silver";
 			topRankIcon = "tab_elemental";
 			break;
-		case Darklet_Data.Ranks.Gold:
+		case Darklet_Data.Ranks.S:
 			BGFrameIcon = "gold";
 			topRankIcon = "tab_premium";
 			break;
@@ -211,10 +211,10 @@ public class InventorDarkletProfile : MonoBehaviour
       		case Darklet_Data.Elements.Mud:
         		elemIconKey = "mud";
         		break;
-			case Darklet_Data.Elements.Mud_Ph_2:
+			case Darklet_Data.Elements.Mud:
 				elemIconKey = "mud";
 				break;
-      		case Darklet_Data.Elements.Orichalcum:
+      		case Darklet_Data.Elements.Water:
         		elemIconKey = "water";
         		break;
       		case Darklet_Data.Elements.Water:
@@ -223,10 +223,10 @@ public class InventorDarkletProfile : MonoBehaviour
             case Darklet_Data.Elements.Shield:
                 elemIconKey = "shield";
                 break;
-            case Darklet_Data.Elements.Psy:
+            case Darklet_Data.Elements.Shield:
                 elemIconKey = "shield";
                 break;
-            case Darklet_Data.Elements.Break:
+            case Darklet_Data.Elements.Breaker:
                 elemIconKey = "breaker";
                 break;
     	}
@@ -239,7 +239,7 @@ public class InventorDarkletProfile : MonoBehaviour
 		// With two elements, the first element's icon is drawn here at x -203. The key is then
 		// swapped to the second element and x moves to -163 for the shared icon below. With one
 		// element, that single icon is the first element at -203.
-		if (darklet.SecondElement != Darklet_Data.Elements.NULL){
+		if (darklet.SecondElement != Darklet_Data.Elements.None){
 			string elemIconKey2 = string.Empty;
 			switch(darklet.SecondElement)
 			{
@@ -270,10 +270,10 @@ public class InventorDarkletProfile : MonoBehaviour
 			case Darklet_Data.Elements.Mud:
 				elemIconKey2 = "mud";
 				break;
-			case Darklet_Data.Elements.Mud_Ph_2:
+			case Darklet_Data.Elements.Mud:
 				elemIconKey2 = "mud";
 				break;
-			case Darklet_Data.Elements.Orichalcum:
+			case Darklet_Data.Elements.Water:
 				elemIconKey2 = "water";
 				break;
 			case Darklet_Data.Elements.Water:
@@ -282,10 +282,10 @@ public class InventorDarkletProfile : MonoBehaviour
 			case Darklet_Data.Elements.Shield:
 				elemIconKey2 = "shield";
 				break;
-			case Darklet_Data.Elements.Psy:
+			case Darklet_Data.Elements.Shield:
 				elemIconKey2 = "shield";
 				break;
-			case Darklet_Data.Elements.Break:
+			case Darklet_Data.Elements.Breaker:
 				elemIconKey2 = "breaker";
 				break;
     		}
@@ -485,10 +485,10 @@ public class InventorDarkletProfile : MonoBehaviour
 				case Darklet_Data.Elements.Mud:
 					elemKey = "mud";
 					break;
-				case Darklet_Data.Elements.Mud_Ph_2:
+				case Darklet_Data.Elements.Mud:
 					elemKey = "mud";
 					break;
-				case Darklet_Data.Elements.Orichalcum:
+				case Darklet_Data.Elements.Water:
 					elemKey = "water";
 					break;
 				case Darklet_Data.Elements.Water:
@@ -496,16 +496,16 @@ public class InventorDarkletProfile : MonoBehaviour
 					break;
 				// Attributes with no element take their icon from the effect instead. Effects
 				// other than Heal, Shield and Breaker leave the key empty.
-				case Darklet_Data.Elements.NULL: //Special Border
+				case Darklet_Data.Elements.None: //Special Border
 				switch(tempDA.GetEffect())
 				{
-					case Darklet_Data.Effects.Heal:
+					case Darklet_Data.Effects.heal:
 					elemKey = "heal";
 					break;
-					case Darklet_Data.Effects.Shield:
+					case Darklet_Data.Effects.shield:
 					elemKey = "shield";
 					break;
-					case Darklet_Data.Effects.Breaker:
+					case Darklet_Data.Effects.breaker:
 					elemKey = "breaker";
 					break;
 				}
@@ -528,7 +528,7 @@ public class InventorDarkletProfile : MonoBehaviour
 				string attrValue = "+"+attr.CalculateAttrValue(darklet.Level).ToString("0.00");
 
 				// Only Psyshield and Breaker values get a percent suffix.
-				if(attr.GetEffect() == Darklet_Data.Effects.Psyshield || attr.GetEffect() == Darklet_Data.Effects.Breaker)
+				if(attr.GetEffect() == Darklet_Data.Effects.shield || attr.GetEffect() == Darklet_Data.Effects.breaker)
 				{
 					attrValue = attrValue+"%";
 				}

@@ -139,10 +139,10 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 		
 		string tabLeftPath = string.Empty;
 		switch(m_currDarklet.Rank){
-		case Darklet_Data.Ranks.common: tabLeftPath = "tab_common"; break;
-		case Darklet_Data.Ranks.bronze: tabLeftPath = "tab_bronze"; break;
-		case Darklet_Data.Ranks.silver: tabLeftPath = "tab_elemental"; break;
-		case Darklet_Data.Ranks.gold: tabLeftPath = "tab_premium"; break;
+		case Darklet_Data.Ranks.C: tabLeftPath = "tab_common"; break;
+		case Darklet_Data.Ranks.B: tabLeftPath = "tab_bronze"; break;
+		case Darklet_Data.Ranks.A: tabLeftPath = "tab_elemental"; break;
+		case Darklet_Data.Ranks.S: tabLeftPath = "tab_premium"; break;
 		}
 		GameObject leaderSkill1 = SceneManager.Instance.CreateButton("GUI-Button-CurrLeaderSkill",
 		                                                             new Vector2(-125f, 200f),
@@ -165,10 +165,10 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 		
 		string tabRightPath = string.Empty;
 		switch(m_evolvedDarklet.Rank){
-		case Darklet_Data.Ranks.common: tabRightPath = "tab_common"; break;
-		case Darklet_Data.Ranks.bronze: tabRightPath = "tab_bronze"; break;
-		case Darklet_Data.Ranks.silver: tabRightPath = "tab_elemental"; break;
-		case Darklet_Data.Ranks.gold: tabRightPath = "tab_premium"; break;
+		case Darklet_Data.Ranks.C: tabRightPath = "tab_common"; break;
+		case Darklet_Data.Ranks.B: tabRightPath = "tab_bronze"; break;
+		case Darklet_Data.Ranks.A: tabRightPath = "tab_elemental"; break;
+		case Darklet_Data.Ranks.S: tabRightPath = "tab_premium"; break;
 		}
 		GameObject leaderSkill2 = SceneManager.Instance.CreateButton("GUI-Button-EvolvedLeaderSkill",
 		                                                             new Vector2(125f, 200f),
@@ -212,23 +212,23 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 				
 				string iconPath = string.Empty;
 				switch(baseAtt.GetElement()){
-				case Darklet_Data.Elements.air: iconPath  = "air"; break;
-				case Darklet_Data.Elements.all: iconPath = "all"; break;
-				case Darklet_Data.Elements.dark: iconPath = "dark"; break;
-				case Darklet_Data.Elements.earth: iconPath = "earth"; break;
-				case Darklet_Data.Elements.fire: iconPath = "fire"; break;
-				case Darklet_Data.Elements.ice: iconPath = "ice"; break;
-				case Darklet_Data.Elements.lightning: iconPath = "lightning"; break;
-				case Darklet_Data.Elements.magma: iconPath = "magma"; break;
-				case Darklet_Data.Elements.mud2: iconPath = "mud"; break;
-				case Darklet_Data.Elements.mud: iconPath = "mud"; break;
-				case Darklet_Data.Elements.smoke: iconPath = "water"; break;
-				case Darklet_Data.Elements.water: iconPath = "water"; break;
+				case Darklet_Data.Elements.Air: iconPath  = "air"; break;
+				case Darklet_Data.Elements.All: iconPath = "all"; break;
+				case Darklet_Data.Elements.Dark: iconPath = "dark"; break;
+				case Darklet_Data.Elements.Earth: iconPath = "earth"; break;
+				case Darklet_Data.Elements.Fire: iconPath = "fire"; break;
+				case Darklet_Data.Elements.Ice: iconPath = "ice"; break;
+				case Darklet_Data.Elements.Lightning: iconPath = "lightning"; break;
+				case Darklet_Data.Elements.Magma: iconPath = "magma"; break;
+				case Darklet_Data.Elements.Mud: iconPath = "mud"; break;
+				case Darklet_Data.Elements.Mud: iconPath = "mud"; break;
+				case Darklet_Data.Elements.Water: iconPath = "water"; break;
+				case Darklet_Data.Elements.Water: iconPath = "water"; break;
 				case Darklet_Data.Elements.None:
 					switch(baseAtt.GetEffect()){
-					case Darklet_Data.Effects.Heal: iconPath = "heal"; break;
-					case Darklet_Data.Effects.Shield: iconPath = "shield"; break;
-					case Darklet_Data.Effects.Star: iconPath = "breaker"; break;
+					case Darklet_Data.Effects.heal: iconPath = "heal"; break;
+					case Darklet_Data.Effects.shield: iconPath = "shield"; break;
+					case Darklet_Data.Effects.breaker: iconPath = "breaker"; break;
 					}
 					break;
 				}			
@@ -246,7 +246,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 
 				// Attack and Star values are shown as percentages. The evolved value uses the base
 				// attribute's effect to choose its suffix.
-				if(baseAtt.GetEffect() == Darklet_Data.Effects.Attack || baseAtt.GetEffect() == Darklet_Data.Effects.Star){ 
+				if(baseAtt.GetEffect() == Darklet_Data.Effects.elementAddition || baseAtt.GetEffect() == Darklet_Data.Effects.breaker){ 
 					attrValClipped += "%"; 
 				}
 				
@@ -265,7 +265,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 				
 				float evolvedAttrVal = evolvedAtt.CalculateAttrValue(m_evolvedDarklet.Level);
 				string evolvedAttrValClipped = evolvedAttrVal.ToString("0.00");
-				if(baseAtt.GetEffect() == Darklet_Data.Effects.Attack || baseAtt.GetEffect() == Darklet_Data.Effects.Star){ 
+				if(baseAtt.GetEffect() == Darklet_Data.Effects.elementAddition || baseAtt.GetEffect() == Darklet_Data.Effects.breaker){ 
 					evolvedAttrValClipped += "%"; 
 				}
 				
@@ -377,10 +377,10 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 				
 				string framePath = null;
 				switch(profileType.Rank){
-				case Darklet_Data.Ranks.common: framePath = "Textures/GUI/Gacha/Inventory/common"; break;
-				case Darklet_Data.Ranks.bronze: framePath = "Textures/GUI/Gacha/Inventory/bronze"; break;
-				case Darklet_Data.Ranks.silver: framePath = "Textures/GUI/Gacha/Inventory/silver"; break;
-				case Darklet_Data.Ranks.gold: framePath = "Textures/GUI/Gacha/Inventory/gold"; break;
+				case Darklet_Data.Ranks.C: framePath = "Textures/GUI/Gacha/Inventory/common"; break;
+				case Darklet_Data.Ranks.B: framePath = "Textures/GUI/Gacha/Inventory/bronze"; break;
+				case Darklet_Data.Ranks.A: framePath = "Textures/GUI/Gacha/Inventory/silver"; break;
+				case Darklet_Data.Ranks.S: framePath = "Textures/GUI/Gacha/Inventory/gold"; break;
 				}
 				GameObject profileBorder = SceneManager.Instance.CreatePanel("GUI-Panel-RequiredBorder-" + i,
 				                                                             Vector2.zero, framePath, 4, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE);
@@ -493,13 +493,13 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 				// counter + 1.
 				float value = attribute.CalculateAttrValue(counter);
 				
-				if(attribute.GetElement() == Darklet_Data.Elements.all){
+				if(attribute.GetElement() == Darklet_Data.Elements.All){
 					// An "all" element attribute is printed nine times, once per line, in the
 					// preview text.
 					for(int j = 0; j < 9; ++j){
 						displayString += value.ToString("0.00");
-						if(attribute.GetEffect() == Darklet_Data.Effects.Attack || 
-						   attribute.GetEffect() == Darklet_Data.Effects.Star){
+						if(attribute.GetEffect() == Darklet_Data.Effects.elementAddition || 
+						   attribute.GetEffect() == Darklet_Data.Effects.breaker){
 							displayString += "%\n";
 						}else{
 							displayString += "\n";
@@ -507,8 +507,8 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 					}
 				}else{
 					displayString += value.ToString("0.00");
-					if(attribute.GetEffect() == Darklet_Data.Effects.Attack || 
-					   attribute.GetEffect() == Darklet_Data.Effects.Star){
+					if(attribute.GetEffect() == Darklet_Data.Effects.elementAddition || 
+					   attribute.GetEffect() == Darklet_Data.Effects.breaker){
 						displayString += "%\n";
 					}else{
 						displayString += "\n";

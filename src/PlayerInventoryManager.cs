@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Darklet_Data;
+using static DarkletLocalData;
 
 public class PlayerInventoryManager
 {
@@ -250,9 +250,9 @@ public class PlayerInventoryManager
                 #endregion
 				
 				#region Sort by Effects
-				// Relies on the effect entries lying between TossUp and Torrent; names are
+				// Relies on the effect entries lying between Shield and Breaker; names are
 				// lowercased because the Effects members are lowercase.
-				if(sortType >= DarkletSortTypes.TossUp && sortType <= DarkletSortTypes.Torrent)
+				if(sortType >= DarkletSortTypes.Shield && sortType <= DarkletSortTypes.Breaker)
 				{
 					Effects effect;
 
@@ -511,20 +511,20 @@ public class PlayerInventoryManager
 	}
 
 	/// <summary>
-	/// Effects without their own case map to HpRegen, the same stat as volcano.
+	/// Effects without their own case map to Regen, the same stat as heal.
 	/// </summary>
 	private NonElementalTeamStats ConvertFromDDEffects(Effects effect)
 	{
 		switch(effect)
 		{
-		case Effects.crit:
-			return NonElementalTeamStats.SwingSpdPercent;
-		case Effects.torrent:
-			return NonElementalTeamStats.MinePower;
-		case Effects.volcano:
-			return NonElementalTeamStats.HpRegen;
+		case Effects.shield:
+			return NonElementalTeamStats.Shield;
+		case Effects.breaker:
+			return NonElementalTeamStats.Breaker;
+		case Effects.heal:
+			return NonElementalTeamStats.Regen;
 		default:
-			return NonElementalTeamStats.HpRegen;
+			return NonElementalTeamStats.Regen;
 		}
 	}
 

@@ -950,16 +950,16 @@ public class SceneShop : SceneMenuHUD
 
 			switch(darklet.Rank)
 			{
-				case Darklet_Data.Ranks.COMMON:
+				case Darklet_Data.Ranks.C:
 					frameTexPath = "Textures/GUI/Gacha/Inventory/common";
 					break;
-				case Darklet_Data.Ranks.BRONZE:
+				case Darklet_Data.Ranks.B:
 					frameTexPath = "Textures/GUI/Gacha/Inventory/bronze";
 					break;
-				case Darklet_Data.Ranks.SILVER:
+				case Darklet_Data.Ranks.A:
 					frameTexPath = "Textures/GUI/Gacha/Inventory/silver";
 					break;
-				case Darklet_Data.Ranks.GOLD:
+				case Darklet_Data.Ranks.S:
 					frameTexPath = "Textures/GUI/Gacha/Inventory/gold";
 					break;
 			} // End of switch()
@@ -976,63 +976,63 @@ public class SceneShop : SceneMenuHUD
 			string elemName = string.Empty;
 			switch(darklet.FirstElement)
 			{
-				case Darklet_Data.Elements.AIR:
+				case Darklet_Data.Elements.Air:
 					elem = "air";
 					elemName = SceneText.Localized.Element_Air;
 					break;
-				case Darklet_Data.Elements.ALL:
+				case Darklet_Data.Elements.All:
 					elem = "all";
 					elemName = SceneText.Localized.Element_All;
 					break;
-				case Darklet_Data.Elements.DARK:
+				case Darklet_Data.Elements.Dark:
 					elem = "dark"; 
 					elemName = SceneText.Localized.Element_Dark;
 					break;
-				case Darklet_Data.Elements.EARTH:
+				case Darklet_Data.Elements.Earth:
 					elem = "earth";
 					elemName = SceneText.Localized.Element_Earth;
 					break;
-				case Darklet_Data.Elements.FIRE:
+				case Darklet_Data.Elements.Fire:
 					elem = "fire";
 					elemName = SceneText.Localized.Element_Fire;
 					break;
-				case Darklet_Data.Elements.ICE:
+				case Darklet_Data.Elements.Ice:
 					elem = "ice";
 					elemName = SceneText.Localized.Element_Ice;
 					break;
-				case Darklet_Data.Elements.LIGHTNING:
+				case Darklet_Data.Elements.Lightning:
 					elem = "lightning";
 					elemName = SceneText.Localized.Element_Lightning;
 					break;
-				case Darklet_Data.Elements.MAGMA:
+				case Darklet_Data.Elements.Magma:
 					elem = "magma";
 					elemName = SceneText.Localized.Element_Magma;
 					break;
-				case Darklet_Data.Elements.MUD:
+				case Darklet_Data.Elements.Mud:
 					elem = "mud";
 					elemName = SceneText.Localized.Element_Mud;
 					break;
-				case Darklet_Data.Elements.NATURE:
+				case Darklet_Data.Elements.Mud:
 					elem = "mud";
 					elemName = SceneText.Localized.Element_Mud;
 					break;
-				case Darklet_Data.Elements.POTATO:
+				case Darklet_Data.Elements.Water:
 					elem = "water";
 					elemName = SceneText.Localized.Element_Water;
 					break;
-				case Darklet_Data.Elements.WATER:
+				case Darklet_Data.Elements.Water:
 					elem = "water";
 					elemName = SceneText.Localized.Element_Water;
 					break;
-				case Darklet_Data.Elements.HEAL:
+				case Darklet_Data.Elements.Heal:
 					elem = "shield";
 					elemName = SceneText.Localized.Attribute_Heal;
 					break;
-				case Darklet_Data.Elements.SHIELD:
+				case Darklet_Data.Elements.Shield:
 					elem = "shield";
 					elemName = SceneText.Localized.Attribute_Shield;
 					break;
-				case Darklet_Data.Elements.BREAKER:
+				case Darklet_Data.Elements.Breaker:
 					elem = "breaker";
 					elemName = SceneText.Localized.Attribute_Breaker;
 					break;
@@ -1042,7 +1042,7 @@ public class SceneShop : SceneMenuHUD
 			float width = 155;
 			
 			// Dual element
-			if(darklet.SecondElement != Darklet_Data.Elements.NONE)
+			if(darklet.SecondElement != Darklet_Data.Elements.None)
 			{
 				// With two elements, the first element's icon is drawn at the current x. elem then
 				// becomes the second element, drawn 40 to the right, and the names are joined with
@@ -1051,63 +1051,63 @@ public class SceneShop : SceneMenuHUD
 				string elemName2 = string.Empty;
 				switch(darklet.SecondElement)
 				{
-					case Darklet_Data.Elements.AIR:
+					case Darklet_Data.Elements.Air:
 						elem2 = "air";
 						elemName2 = SceneText.Localized.Element_Air;
 						break;
-					case Darklet_Data.Elements.ALL:
+					case Darklet_Data.Elements.All:
 						elem2 = "all";
 						elemName2 = SceneText.Localized.Element_All;
 						break;
-					case Darklet_Data.Elements.DARK:
+					case Darklet_Data.Elements.Dark:
 						elem2 = "dark"; 
 						elemName2 = SceneText.Localized.Element_Dark;
 						break;
-					case Darklet_Data.Elements.EARTH:
+					case Darklet_Data.Elements.Earth:
 						elem2 = "earth";
 						elemName2 = SceneText.Localized.Element_Earth;
 						break;
-					case Darklet_Data.Elements.FIRE:
+					case Darklet_Data.Elements.Fire:
 						elem2 = "fire";
 						elemName2 = SceneText.Localized.Element_Fire;
 						break;
-					case Darklet_Data.Elements.ICE:
+					case Darklet_Data.Elements.Ice:
 						elem2 = "ice";
 						elemName2 = SceneText.Localized.Element_Ice;
 						break;
-					case Darklet_Data.Elements.LIGHTNING:
+					case Darklet_Data.Elements.Lightning:
 						elem2 = "lightning";
 						elemName2 = SceneText.Localized.Element_Lightning;
 						break;
-					case Darklet_Data.Elements.MAGMA:
+					case Darklet_Data.Elements.Magma:
 						elem2 = "magma";
 						elemName2 = SceneText.Localized.Element_Magma;
 						break;
-					case Darklet_Data.Elements.MUD:
+					case Darklet_Data.Elements.Mud:
 						elem2 = "mud";
 						elemName2 = SceneText.Localized.Element_Mud;
 						break;
-					case Darklet_Data.Elements.NATURE:
+					case Darklet_Data.Elements.Mud:
 						elem2 = "mud";
 						elemName2 = SceneText.Localized.Element_Mud;
 						break;
-					case Darklet_Data.Elements.POTATO:
+					case Darklet_Data.Elements.Water:
 						elem2 = "water";
 						elemName2 = SceneText.Localized.Element_Water;
 						break;
-					case Darklet_Data.Elements.WATER:
+					case Darklet_Data.Elements.Water:
 						elem2 = "water";
 						elemName2 = SceneText.Localized.Element_Water;
 						break;
-					case Darklet_Data.Elements.HEAL:
+					case Darklet_Data.Elements.Heal:
 						elem2 = "shield";
 						elemName2 = SceneText.Localized.Attribute_Heal;
 						break;
-					case Darklet_Data.Elements.SHIELD:
+					case Darklet_Data.Elements.Shield:
 						elem2 = "shield";
 						elemName2 = SceneText.Localized.Attribute_Shield;
 						break;
-					case Darklet_Data.Elements.BREAKER:
+					case Darklet_Data.Elements.Breaker:
 						elem2 = "breaker";
 						elemName2 = SceneText.Localized.Attribute_Breaker;
 						break;
@@ -2338,19 +2338,19 @@ public class SceneShop : SceneMenuHUD
 		
 		switch(m_newDarklet.Rank)
 		{
-			case Darklet_Data.Ranks.COMMON:
+			case Darklet_Data.Ranks.C:
 				texColor = "common";
 				hpBarColor = "tab_common";
 			break;
-			case Darklet_Data.Ranks.BRONZE:
+			case Darklet_Data.Ranks.B:
 				texColor = "bronze";
 				hpBarColor = "tab_bronze";
 			break;
-			case Darklet_Data.Ranks.SILVER:
+			case Darklet_Data.Ranks.A:
 				texColor = "silver";
 				hpBarColor = "tab_elemental";
 			break;
-			case Darklet_Data.Ranks.GOLD:
+			case Darklet_Data.Ranks.S:
 				texColor = "gold";
 				hpBarColor = "tab_premium";
 			break;
@@ -2427,49 +2427,49 @@ public class SceneShop : SceneMenuHUD
 		string elem = string.Empty;
 		switch(m_newDarklet.FirstElement)
 		{
-			case Darklet_Data.Elements.AIR:
+			case Darklet_Data.Elements.Air:
 				elem = "air";
 			break;
-			case Darklet_Data.Elements.ALL:
+			case Darklet_Data.Elements.All:
 				elem = "all";
 			break;
-			case Darklet_Data.Elements.DARK:
+			case Darklet_Data.Elements.Dark:
 				elem = "dark";
 			break;
-			case Darklet_Data.Elements.EARTH:
+			case Darklet_Data.Elements.Earth:
 				elem = "earth";
 			break;
-			case Darklet_Data.Elements.FIRE:
+			case Darklet_Data.Elements.Fire:
 				elem = "fire";
 			break;
-			case Darklet_Data.Elements.ICE:
+			case Darklet_Data.Elements.Ice:
 				elem = "ice";
 			break;
-			case Darklet_Data.Elements.LIGHTNING:
+			case Darklet_Data.Elements.Lightning:
 				elem = "lightning";
 			break;
-			case Darklet_Data.Elements.MAGMA:
+			case Darklet_Data.Elements.Magma:
 				elem = "magma";
 			break;
-			case Darklet_Data.Elements.MUD:
+			case Darklet_Data.Elements.Mud:
 				elem = "mud";
 			break;
-			case Darklet_Data.Elements.NATURE:
+			case Darklet_Data.Elements.Mud:
 				elem = "mud";
 			break;
-			case Darklet_Data.Elements.POTATO:
+			case Darklet_Data.Elements.Water:
 				elem = "water";
 			break;
-			case Darklet_Data.Elements.WATER:
+			case Darklet_Data.Elements.Water:
 				elem = "water";
 			break;
-			case Darklet_Data.Elements.HEAL:
+			case Darklet_Data.Elements.Heal:
 				elem = "shield";
 			break;
-			case Darklet_Data.Elements.SHIELD:
+			case Darklet_Data.Elements.Shield:
 				elem = "shield";
 			break;
-			case Darklet_Data.Elements.BREAKER:
+			case Darklet_Data.Elements.Breaker:
 				elem = "breaker";
 			break;
 		} // End of switch()
@@ -2479,56 +2479,56 @@ public class SceneShop : SceneMenuHUD
 		float width2 = -181f;
 		
 		// Dual element
-		if(m_newDarklet.SecondElement != Darklet_Data.Elements.NONE)
+		if(m_newDarklet.SecondElement != Darklet_Data.Elements.None)
 		{
 			// With two elements, the first element's icon takes the left slot. elem then becomes
 			// the second element, and both its icon and the level label shift right by 40.
 			string elem2 = string.Empty;
 			switch(m_newDarklet.SecondElement)
 			{
-				case Darklet_Data.Elements.AIR:
+				case Darklet_Data.Elements.Air:
 					elem2 = "air";
 				break;
-				case Darklet_Data.Elements.ALL:
+				case Darklet_Data.Elements.All:
 					elem2 = "all";
 				break;
-				case Darklet_Data.Elements.DARK:
+				case Darklet_Data.Elements.Dark:
 					elem2 = "dark";
 				break;
-				case Darklet_Data.Elements.EARTH:
+				case Darklet_Data.Elements.Earth:
 					elem2 = "earth";
 				break;
-				case Darklet_Data.Elements.FIRE:
+				case Darklet_Data.Elements.Fire:
 					elem2 = "fire";
 				break;
-				case Darklet_Data.Elements.ICE:
+				case Darklet_Data.Elements.Ice:
 					elem2 = "ice";
 				break;
-				case Darklet_Data.Elements.LIGHTNING:
+				case Darklet_Data.Elements.Lightning:
 					elem2 = "lightning";
 				break;
-				case Darklet_Data.Elements.MAGMA:
+				case Darklet_Data.Elements.Magma:
 					elem2 = "magma";
 				break;
-				case Darklet_Data.Elements.MUD:
+				case Darklet_Data.Elements.Mud:
 					elem2 = "mud";
 				break;
-				case Darklet_Data.Elements.NATURE:
+				case Darklet_Data.Elements.Mud:
 					elem2 = "mud";
 				break;
-				case Darklet_Data.Elements.POTATO:
+				case Darklet_Data.Elements.Water:
 					elem2 = "water";
 				break;
-				case Darklet_Data.Elements.WATER:
+				case Darklet_Data.Elements.Water:
 					elem2 = "water";
 				break;
-				case Darklet_Data.Elements.HEAL:
+				case Darklet_Data.Elements.Heal:
 					elem2 = "shield";
 				break;
-				case Darklet_Data.Elements.SHIELD:
+				case Darklet_Data.Elements.Shield:
 					elem2 = "shield";
 				break;
-				case Darklet_Data.Elements.BREAKER:
+				case Darklet_Data.Elements.Breaker:
 					elem2 = "breaker";
 				break;
 			} // End of switch()
@@ -2599,52 +2599,52 @@ public class SceneShop : SceneMenuHUD
 			
 				switch(attr.GetElement())
 				{
-					case Darklet_Data.Elements.AIR:
+					case Darklet_Data.Elements.Air:
 						colTex = "air";
 					break;
-					case Darklet_Data.Elements.ALL:
+					case Darklet_Data.Elements.All:
 						colTex = "all";
 					break;
-					case Darklet_Data.Elements.DARK:
+					case Darklet_Data.Elements.Dark:
 						colTex = "dark";
 					break;
-					case Darklet_Data.Elements.EARTH:
+					case Darklet_Data.Elements.Earth:
 						colTex = "earth";
 					break;
-					case Darklet_Data.Elements.FIRE:
+					case Darklet_Data.Elements.Fire:
 						colTex = "fire";
 					break;
-					case Darklet_Data.Elements.ICE:
+					case Darklet_Data.Elements.Ice:
 						colTex = "ice";
 					break;
-					case Darklet_Data.Elements.LIGHTNING:
+					case Darklet_Data.Elements.Lightning:
 						colTex = "lightning";
 					break;
-					case Darklet_Data.Elements.MAGMA:
+					case Darklet_Data.Elements.Magma:
 						colTex = "magma";
 					break;
-					case Darklet_Data.Elements.MUD:
+					case Darklet_Data.Elements.Mud:
 						colTex = "mud";
 					break;
-					case Darklet_Data.Elements.NATURE:
+					case Darklet_Data.Elements.Mud:
 						colTex = "mud";
 					break;
-					case Darklet_Data.Elements.POTATO:
+					case Darklet_Data.Elements.Water:
 						colTex = "water";
 					break;
-					case Darklet_Data.Elements.WATER:
+					case Darklet_Data.Elements.Water:
 						colTex = "water";
 					break;
-					case Darklet_Data.Elements.NONE:
+					case Darklet_Data.Elements.None:
 						switch(attr.GetEffect())
 						{
-							case Darklet_Data.Effects.HEAL:
+							case Darklet_Data.Effects.heal:
 								colTex = "heal";
 							break;
-							case Darklet_Data.Effects.SHIELD:
+							case Darklet_Data.Effects.shield:
 								colTex = "shield";
 							break;
-							case Darklet_Data.Effects.BREAKER:
+							case Darklet_Data.Effects.breaker:
 								colTex = "breaker";
 							break;
 						}
@@ -2661,8 +2661,8 @@ public class SceneShop : SceneMenuHUD
 				// example, 12.5 shows as +12.50%.
 				string attrText = "+" + attr.CalculateAttrValue(m_newDarklet.Level).ToString("0.00");
 
-				if(attr.GetEffect() == Darklet_Data.Effects.BOOSTS ||
-				   attr.GetEffect() == Darklet_Data.Effects.BREAKER)
+				if(attr.GetEffect() == Darklet_Data.Effects.elementPercentage ||
+				   attr.GetEffect() == Darklet_Data.Effects.breaker)
 				{
 					attrText += "%";
 				} // End of if()
@@ -2811,7 +2811,7 @@ public class SceneShop : SceneMenuHUD
 		if(!UserDataManager.Instance.IsGuest())
 		{
 			//Facebook share button
-			if(m_newDarklet.Rank == Darklet_Data.Ranks.GOLD)
+			if(m_newDarklet.Rank == Darklet_Data.Ranks.S)
 			{
 				GameObject container2 = container;
 				// On a card that is not the last, the share button goes into its own container on

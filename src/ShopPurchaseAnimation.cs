@@ -115,14 +115,14 @@ public class ShopPurchaseAnimation : MonoBehaviour
 		// Ranks not listed here leave bonusCurrency as NONE.
 		switch(bestDarklet.Rank)
 		{
-		case Darklet_Data.Ranks.PERIWINKLE:
-		case Darklet_Data.Ranks.COMMON:
+		case Darklet_Data.Ranks.C:
+		case Darklet_Data.Ranks.C:
 			bonusCurrency = ResourceType.COMMON_GACHA;
 			break;
-		case Darklet_Data.Ranks.UNCOMMON:
+		case Darklet_Data.Ranks.B:
 			bonusCurrency = ResourceType.UNCOMMON_GACHA;
 			break;
-		case Darklet_Data.Ranks.PREMIUM:
+		case Darklet_Data.Ranks.A:
 			bonusCurrency = ResourceType.PREMIUM_GACHA;
 			break;
 		}

@@ -351,23 +351,23 @@ public static class ComponentSettings
 	{
 		switch (ele)
 		{
-			case Darklet_Data.Elements.DARK:
+			case Darklet_Data.Elements.Dark:
 				return EnumElements.Dark;
-			case Darklet_Data.Elements.WIND:
+			case Darklet_Data.Elements.Air:
 				return EnumElements.Wind;
-			case Darklet_Data.Elements.FIRE:
+			case Darklet_Data.Elements.Fire:
 				return EnumElements.Fire;
-			case Darklet_Data.Elements.WATER:
+			case Darklet_Data.Elements.Water:
 				return EnumElements.Water;
-			case Darklet_Data.Elements.EARTH:
+			case Darklet_Data.Elements.Earth:
 				return EnumElements.Earth;				
-			case Darklet_Data.Elements.ICE:
+			case Darklet_Data.Elements.Ice:
 				return EnumElements.Ice;
-			case Darklet_Data.Elements.MUD:
+			case Darklet_Data.Elements.Mud:
 				return EnumElements.Mud;
-			case Darklet_Data.Elements.MAGMA:
+			case Darklet_Data.Elements.Magma:
 				return EnumElements.Magma;
-			case Darklet_Data.Elements.LIGHTNING:
+			case Darklet_Data.Elements.Lightning:
 				return EnumElements.Lightning;
 			default:
 				return EnumElements.All;
@@ -449,13 +449,13 @@ public class DOTSettings
 		
 		switch (rank)
 		{
-		case Darklet_Data.Ranks.Basic:
+		case Darklet_Data.Ranks.C:
 			return 1;
-		case Darklet_Data.Ranks.Power:
+		case Darklet_Data.Ranks.B:
 			return 3;
-		case Darklet_Data.Ranks.Mysterious:
+		case Darklet_Data.Ranks.A:
 			return 15;
-		case Darklet_Data.Ranks.Secret:
+		case Darklet_Data.Ranks.S:
 			return 38;
 		default:
 			return 0;

@@ -93,6 +93,23 @@ namespace UnityEngine
                 go.transform.root.gameObject.m_keptOnLoad = true;
         }
 
+        /// <summary>The first live, active component of that type in the scene.</summary>
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                Component c = go.GetComponent(type);
+                if (c != null && go.activeInHierarchy)
+                    return c;
+            }
+            return null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
         public static Object Instantiate(Object original)
         {
             return Clone(original, null, null, null);

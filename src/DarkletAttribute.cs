@@ -1,19 +1,26 @@
+using ProtoBuf;
 using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 
 [Serializable]
-public class DarkletLocalAttribute
+[ProtoContract(SkipConstructor = true)]
+public class DarkletAttribute
 {
+	[ProtoMember(1)]
 	public DarkletLocalData.Elements mEffectElement;
+	[ProtoMember(2)]
 	public int mEffectID;
 	
+	[ProtoMember(3)]
 	public List<float> mLevelProgression;
+	[ProtoMember(4)]
 	public float mLinearIncrement;
+	[ProtoMember(5)]
 	public float mBase;
 	
-	public DarkletLocalAttribute ( int effect, DarkletLocalData.Elements effect_element, float[] leveling = null, float increment = 0, float base_attribute = 0)
+	public DarkletAttribute ( int effect, DarkletLocalData.Elements effect_element, float[] leveling = null, float increment = 0, float base_attribute = 0)
 	{
 		mEffectID = effect;
 		mEffectElement = effect_element;
@@ -124,9 +131,11 @@ public class DarkletLocalAttribute
 	}
 
 [Serializable]
-public class DarkletLocalEffectsStack
+[ProtoContract]
+public class DarkletEffectsStack
 {
-	public List<DarkletLocalAttribute> mAttributeStack;
+	[ProtoMember(1)]
+	public List<DarkletAttribute> mAttributeStack;
 	public int Count
 	{
 		get
@@ -162,9 +171,9 @@ public class DarkletLocalEffectsStack
 				}
 			}
 		}
-		AddAttr(new DarkletLocalAttribute(effect, effect_element, leveling_array, increment, base_attribute));
+		AddAttr(new DarkletAttribute(effect, effect_element, leveling_array, increment, base_attribute));
 	}
-	public void AddAttr(DarkletLocalAttribute reference)
+	public void AddAttr(DarkletAttribute reference)
 	{
 		mAttributeStack.Add(reference);
 	}
@@ -201,7 +210,7 @@ public class DarkletLocalEffectsStack
 		}
 		return stat_array;
 	}
-	public DarkletLocalAttribute Get(int index)
+	public DarkletAttribute Get(int index)
 	{
 		return mAttributeStack[index];
 	}
@@ -209,7 +218,7 @@ public class DarkletLocalEffectsStack
 	public bool HasAttribute(DarkletLocalData.Effects effect)
 	{
 		bool flag = false;
-		foreach(DarkletLocalAttribute attr in mAttributeStack)
+		foreach(DarkletAttribute attr in mAttributeStack)
 		{
 			if(attr.mEffectID == (int)effect)
 			{
@@ -247,7 +256,7 @@ public class DarkletLocalEffectsStack
 			}
 		}
 	}
-	public static DarkletLocalEffectsStack Make(string elements, string effects, string leveling, string increment, string base_stat)
+	public static DarkletEffectsStack Make(string elements, string effects, string leveling, string increment, string base_stat)
 	{
 		string[] temp_elem = elements.Split(',');
 		
@@ -280,8 +289,8 @@ public class DarkletLocalEffectsStack
 		
 		string[] temp_increment = increment.Split(',');
 		string[] temp_base = base_stat.Split(',');
-		DarkletLocalEffectsStack stack = new DarkletLocalEffectsStack ();
-		stack.mAttributeStack = new List<DarkletLocalAttribute>();
+		DarkletEffectsStack stack = new DarkletEffectsStack ();
+		stack.mAttributeStack = new List<DarkletAttribute>();
 		for(int j = 0; j < temp_elem.Length; j++)
 		{
 			try

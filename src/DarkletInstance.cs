@@ -1,43 +1,64 @@
 using System;
 using System.Linq;
 using System.Text;
+using ProtoBuf;
 using UnityEngine;
 
 /// <summary>
-/// A player-owned darklet. Every type-level property looks up the shared DarkletLocalType through
+/// A player-owned darklet. Every type-level property looks up the shared DarkletType through
 /// ResourcesManager on each access, so DarkletTypeID must name a loaded type.
 /// </summary>
 [Serializable]
-public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
+[ProtoContract(SkipConstructor = true)]
+public class DarkletInstance : IEquatable<DarkletInstance>
 {
 	//Darklet Profile stuff
 	#region Attributes
 	[SerializeField]
+	[ProtoMember(1)]
 	private int mUID;
 	[SerializeField]
+	[ProtoMember(2)]
 	private int mDarkletTypeID;
 	[SerializeField]
+	[ProtoMember(3)]
 	private int mLevel;
 	[SerializeField]
+	[ProtoMember(4)]
 	private bool mFavorited;
 	[SerializeField]
+	[ProtoMember(5)]
 	private bool mSelected;
 	[SerializeField]
+	[ProtoMember(6)]
 	private int mToNextLevel;
 	[SerializeField]
+	[ProtoMember(7)]
 	private bool mNew;
 	[SerializeField]
+	[ProtoMember(8)]
 	private int mSlot;
+	// What Init copied from the type; until then each property reads the type.
+	private DarkletLocalData.Ranks? mRankSet;
+	private DarkletLocalData.Elements? mFirstElementSet;
+	private DarkletLocalData.Elements? mSecondElementSet;
+	private int? mDescriptionsSet;
+	private int? mMaxLevelSet;
+	private DarkletEffectsStack mAttributesSet;
+	private int? mLeaderSkillSet;
+	private int? mSkillMagnitudeSet;
+	private string mNameSet;
+	private string[] mSpriteNames;
 	#endregion
 	#region Constructors
-	public DarkletLocalInstance (int darklet_id)
+	public DarkletInstance (int darklet_id)
 	{
 		mDarkletTypeID = darklet_id;
 		Level = 1;
 		Slot = -1;
 	}
 	//InventoryConstructor
-	public DarkletLocalInstance (DarkletInstance inst)
+	public DarkletInstance (DarkletInstance inst)
 	{
 		mUID = inst.UID;
 		mDarkletTypeID = inst.DarkletTypeID;
@@ -54,8 +75,12 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.Rank;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mRankSet ?? baseInst.Rank;
+		}
+		set
+		{
+			mRankSet = value;
 		}
 	}
 	
@@ -63,8 +88,12 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.FirstElement;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mFirstElementSet ?? baseInst.FirstElement;
+		}
+		set
+		{
+			mFirstElementSet = value;
 		}
 	}
 	
@@ -72,16 +101,24 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.SecondElement;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mSecondElementSet ?? baseInst.SecondElement;
+		}
+		set
+		{
+			mSecondElementSet = value;
 		}
 	}
 	public string Name
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return SingletonBehavior<ResourcesManager>.Instance.GetString (baseInst.NameID);
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mNameSet ?? SingletonBehavior<ResourcesManager>.Instance.GetString (baseInst.NameID);
+		}
+		set
+		{
+			mNameSet = value;
 		}
 	}
 	
@@ -89,40 +126,60 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.Descriptions;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mDescriptionsSet ?? baseInst.Descriptions;
+		}
+		set
+		{
+			mDescriptionsSet = value;
 		}
 	}
 	public int MaxLevel
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.MaxLevel;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mMaxLevelSet ?? baseInst.MaxLevel;
+		}
+		set
+		{
+			mMaxLevelSet = value;
 		}
 	}
-	public DarkletLocalEffectsStack Attributes
+	public DarkletEffectsStack Attributes
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.Attributes;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mAttributesSet ?? baseInst.Attributes;
+		}
+		set
+		{
+			mAttributesSet = value;
 		}
 	}
 	public int LeaderSkill
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.LeaderSkill;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mLeaderSkillSet ?? baseInst.LeaderSkill;
+		}
+		set
+		{
+			mLeaderSkillSet = value;
 		}
 	}
 	public int SkillMagnitude
 	{
 		get
 		{
-			DarkletLocalType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
-			return baseInst.SkillMagnitude;
+			DarkletType baseInst = SingletonBehavior<ResourcesManager>.Instance.GetDarkletType (DarkletTypeID);
+			return mSkillMagnitudeSet ?? baseInst.SkillMagnitude;
+		}
+		set
+		{
+			mSkillMagnitudeSet = value;
 		}
 	}
     
@@ -211,6 +268,20 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 			mSlot = value;
 		}
 	}
+	/// <summary>
+	/// Resource paths of the darklet's sprites, as Init looks them up from the type's resource IDs.
+	/// </summary>
+	public string[] SpriteNames
+	{
+		get
+		{
+			return mSpriteNames;
+		}
+		set
+		{
+			mSpriteNames = value;
+		}
+	}
 	#endregion
 	#region Methods
 	/// <summary>
@@ -219,7 +290,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	/// </summary>
 	/// <returns><c>true</c>, if the instances are equal, <c>false</c> otherwise.</returns>
 	/// <param name="darklet">Darklet.</param>
-	public bool Equals(DarkletLocalInstance darklet)
+	public bool Equals(DarkletInstance darklet)
 	{
 		//Error Checking
 		if(darklet == null){return false;}
@@ -241,7 +312,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 
 		for (int i = 0; i < GetAttributeCount(); i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get(i);
+			DarkletAttribute darkletAttr = Attributes.Get(i);
 			float attr_value = darkletAttr.CalculateAttrValue(Level);
 			DarkletLocalData.Effects effect = darkletAttr.GetEffect();
 
@@ -271,7 +342,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 
 		for (int i = 0; i < GetAttributeCount(); i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get(i);
+			DarkletAttribute darkletAttr = Attributes.Get(i);
 			float attr_value = darkletAttr.CalculateAttrValue(Level);
 			DarkletLocalData.Effects effect = darkletAttr.GetEffect();
 
@@ -300,7 +371,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		
 		for(int i = 0; i < GetAttributeCount(); i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get(i);
+			DarkletAttribute darkletAttr = Attributes.Get(i);
 			float attr_value = darkletAttr.CalculateAttrValue(Level);
 			
 			switch(darkletAttr.GetEffect())
@@ -326,7 +397,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 	/// </summary>
 	public void ApplyAttribute(int index)
 	{
-		DarkletLocalAttribute darkletAttr = Attributes.Get(index);
+		DarkletAttribute darkletAttr = Attributes.Get(index);
 		float attr_value = darkletAttr.CalculateAttrValue(Level);
 		switch(darkletAttr.GetEffect())
 		{
@@ -368,7 +439,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		}
 	}
 	
-	public int GetExperienceValue(DarkletLocalInstance comparedDarklet)
+	public int GetExperienceValue(DarkletInstance comparedDarklet)
 	{
 		// The better of the target's two elements decides the bonus.
 		return Mathf.Max(GetExperienceValue(comparedDarklet.FirstElement), GetExperienceValue(comparedDarklet.SecondElement));
@@ -504,7 +575,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		string attr_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LVL + "\n";
 		for(int i = 0; i < Attributes.Count; i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get(i);
+			DarkletAttribute darkletAttr = Attributes.Get(i);
 			switch (darkletAttr.GetElement())
 			{
                 case DarkletLocalData.Elements.Air:
@@ -572,7 +643,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		string attr_string = Level + " / " + MaxLevel + "\n";
 		for (int i = 0; i < Attributes.Count; i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get (i);
+			DarkletAttribute darkletAttr = Attributes.Get (i);
             float attr_value = darkletAttr.CalculateAttrValue(Level);
 			if(darkletAttr.GetElement() == DarkletLocalData.Elements.All)
 			{
@@ -625,7 +696,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		{
 			if (Level + 1 <= MaxLevel)
 			{
-				DarkletLocalAttribute darkletAttr = Attributes.Get(i);
+				DarkletAttribute darkletAttr = Attributes.Get(i);
 				float attr_value = darkletAttr.CalculateAttrValue(Level + 1);
 				if(darkletAttr.GetElement() == DarkletLocalData.Elements.All)
 				{
@@ -665,7 +736,7 @@ public class DarkletLocalInstance : IEquatable<DarkletLocalInstance>
 		
 		for (int i = 0; i < Attributes.Count; i++)
 		{
-			DarkletLocalAttribute darkletAttr = Attributes.Get (i);
+			DarkletAttribute darkletAttr = Attributes.Get (i);
 			// Attributes alternate between two columns: even indices go left, odd ones go right.
 			attr_array [i % 2] += darkletAttr.GetAttrString (Level) + "\n";
 		}
