@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DosGame;
 
 /// <summary>
 /// Beam head that moves along its velocity and queues one more body segment each time it has

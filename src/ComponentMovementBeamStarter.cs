@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DosGame;
 
 /// <summary>
 /// Spawns a beam child on message and forwards the end message to every child it owns.

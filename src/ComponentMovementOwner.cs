@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DosGame;
 
 /// <summary>
 /// Keeps this object at its owner's position, offset by the velocity attribute and one unit down.

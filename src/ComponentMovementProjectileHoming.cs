@@ -1,5 +1,4 @@
 using System;
-using DosGame;
 using UnityEngine;
 
 /// <summary>

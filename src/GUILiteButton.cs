@@ -4,8 +4,8 @@ using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Helpers;
-using VelvavanEnums;
+//TMP using Helpers;
+//TMP using VelvavanEnums;
 using System.Linq;
 
 /// <summary>

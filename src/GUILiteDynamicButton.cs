@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using GameEnums;
+//TMP using GameEnums;
 
 /// <summary>
 /// Text button whose width comes from its label unless a width is passed to Init.

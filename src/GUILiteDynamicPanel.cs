@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameEnums;
+//TMP using GameEnums;
 
 /// <summary>
 /// Resizable panel with an optional header title, scaled to the screen height.

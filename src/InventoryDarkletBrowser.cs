@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SceneInventoryObjects;
+//TMP using SceneInventoryObjects;
 
 /// <summary>
 /// Inventory darklet browser.

@@ -4,6 +4,15 @@
 public class NetworkData
 {
 	/// <summary>
+	/// The service that the player signs in with; a guest has none.
+	/// </summary>
+	public enum SocialPlatform
+	{
+		Guest,
+		Facebook
+	}
+
+	/// <summary>
 	/// The order sets the integer values. Reordering changes any stored or transmitted value.
 	/// </summary>
 	public enum DailyElements

@@ -2,7 +2,7 @@ using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine;
-using DDDDatabase;
+//TMP using DDDDatabase;
 
 public partial class SceneInGame : SceneMenuHUD
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using DDDSpreadsheets;
+//TMP using DDDSpreadsheets;
 
 public static class SceneSettings{
 	//Offset of drop shadows

@@ -18,8 +18,26 @@ namespace UnityEngine
         LinuxEditor = 16,
     }
 
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2,
+    }
+
     public static class Application
     {
+        /// <summary>The game's version, as its player settings name it.</summary>
+        public static string version { get; set; } = "1.0.0";
+
+        public static string identifier { get; set; } = "com.example.game";
+
+        /// <summary>A phone on this machine's local network, where the game's server stand-in is.</summary>
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
+
         private static string s_persistentDataPath = Path.Combine(AppContext.BaseDirectory, "run");
 
         /// <summary>Not Unity's: names the run folder that persistentDataPath and PlayerPrefs use.</summary>

@@ -38,8 +38,22 @@ namespace UnityEngine
             }
             if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
                 return GameObject.Prefab(Path.GetFileName(path));
-            Object placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
-            placeholder.name = Path.GetFileName(path);
+            return Placeholder(systemTypeInstance, Path.GetFileName(path));
+        }
+
+        /// <summary>
+        /// A blank asset: a 1 by 1 texture, a sprite over one, or an object of that type whose
+        /// sprite fields hold blank sprites.
+        /// </summary>
+        private static Object Placeholder(Type type, string name)
+        {
+            if (type == typeof(Sprite))
+                return Sprite.Create((Texture2D)Placeholder(typeof(Texture2D), name), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+            Object placeholder = type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(1, 1) : (Object)Activator.CreateInstance(type, true);
+            placeholder.name = name;
+            foreach (System.Reflection.FieldInfo field in type.GetFields())
+                if (field.FieldType == typeof(Sprite) && !field.IsStatic)
+                    field.SetValue(placeholder, Placeholder(typeof(Sprite), field.Name));
             return placeholder;
         }
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Where in the game an interstitial ad may be shown.
+/// </summary>
+public enum InterstitialLocations
+{
+    NEWADDEDANNOUNCEMENT
+}

@@ -1,0 +1,46 @@
+// Stand-ins for Unity Analytics and Unity Ads (UnityEngine.Analytics, UnityEngine.Advertisements):
+// analytics keeps what it is sent, and an ad-less device has no ad ready.
+using System.Collections.Generic;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult
+    {
+        Ok = 0,
+        NotInitialized = 1,
+    }
+
+    public static class Analytics
+    {
+        /// <summary>Not Unity's: the events kept, one line each.</summary>
+        public static readonly List<string> Sent = new List<string>();
+
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            Sent.Add(customEventName);
+            return AnalyticsResult.Ok;
+        }
+
+        public static AnalyticsResult SetUserId(string userId)
+        {
+            return AnalyticsResult.Ok;
+        }
+
+        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        {
+            Sent.Add("transaction " + productId);
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public static class Advertisement
+    {
+        public static bool isSupported { get { return false; } }
+        public static bool isInitialized { get { return false; } }
+        public static bool IsReady() { return false; }
+        public static bool IsReady(string placementId) { return false; }
+    }
+}
