@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A panel that shows its textures one after another as frames, at a set number of frames a
-/// second, once or in a loop.
+/// second: once (PLAY, PLAYTOFRAME), over and over (LOOP), backwards (REVERSE), or not (STOP).
 /// </summary>
 public class GUILiteAnimatedPanel : GUILitePanel
 {
@@ -12,7 +12,7 @@ public class GUILiteAnimatedPanel : GUILitePanel
     private int m_currentFrame;
     private float m_frameTimer;
     private bool m_isPlaying;
-    private AnimatedPanelControl m_control = AnimatedPanelControl.ONCE;
+    private AnimatedPanelControl m_control = AnimatedPanelControl.PLAY;
     private AnimationEndDelegate m_onLastFrame;
 
     public void Init(string id, Vector2 pos, List<string> frames, int framesPerSecond, int depth, GUIStretchType stretch, GUIAnchorPoint anchor, bool isLoadScreen = false)
@@ -26,6 +26,7 @@ public class GUILiteAnimatedPanel : GUILitePanel
     public void SetControl(AnimatedPanelControl control)
     {
         m_control = control;
+        m_isPlaying = control != AnimatedPanelControl.STOP;
     }
 
     /// <summary>
@@ -77,7 +78,19 @@ public class GUILiteAnimatedPanel : GUILitePanel
         while (m_isPlaying && m_frameTimer >= m_secondsPerFrame && m_secondsPerFrame > 0f)
         {
             m_frameTimer -= m_secondsPerFrame;
-            if (m_currentFrame + 1 < m_frames.Count)
+            if (m_control == AnimatedPanelControl.REVERSE)
+            {
+                if (m_currentFrame > 0)
+                {
+                    m_currentFrame--;
+                    LoadTexture(m_frames[m_currentFrame]);
+                }
+                else
+                {
+                    m_isPlaying = false;
+                }
+            }
+            else if (m_currentFrame + 1 < m_frames.Count)
             {
                 m_currentFrame++;
                 LoadTexture(m_frames[m_currentFrame]);
