@@ -820,7 +820,7 @@ public class BossRushManager
             dash.transform.SetParent(FlockManager.Instance.GetFlock().transform);
             GameObjectManager.Instance.Publish(dash, ComponentMessages.TURN_ON);
 
-            AudioManager.Instance.PlayOnce((int)SFXList.ENEMY_SKIP, SoundLibrary.GetSoundLayerString(SoundLayers.SFX));
+            AudioManager.Instance.PlayOnce((int)SoundNames.SFX_GAME_DOT_DARK_BURST, SoundLibrary.GetSoundLayerString(SoundLayers.SFX));
         }
     }
 

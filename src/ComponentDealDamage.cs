@@ -69,7 +69,7 @@ public class ComponentDealDamage : ComponentBase
 
         // The mode decides how much is subtracted from the raw power; any other start mode applies
         // no dampening, only the floor of 5 below.
-        if(LevelManager.Instance.StartMode == StartModeType.MAIN)
+        if(LevelManager.Instance.StartMode == StartModeType.DRAW)
         {
             if (LevelManager.Instance.CurrentLevelElement != WorldElements.Tutorial)
             {

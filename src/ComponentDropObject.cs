@@ -11,7 +11,7 @@ public class ComponentDropObject : ComponentBase
     /// <summary>
     /// What object to drop
     /// </summary>
-    public GameObjectType ItemDrop = GameObjectType.NONE;
+    public GameObjectType ItemDrop = GameObjectType.NULL;
 	
     public ComponentMessages messageToEnable = ComponentMessages.NONE;
     public ComponentMessages messagetoDisable = ComponentMessages.NONE;
@@ -81,7 +81,7 @@ public class ComponentDropObject : ComponentBase
     public override void DoCreate()
     {
         // NONE means nothing to drop, so the job does nothing.
-        if (ItemDrop != GameObjectType.NONE)
+        if (ItemDrop != GameObjectType.NULL)
         {
             GameObject spawnt = GameObjectManager.Instance.CreateGameObject(ItemDrop, false);
             Transform spawnTransform = spawnt.transform;

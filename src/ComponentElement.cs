@@ -172,7 +172,7 @@ public class ComponentElement : ComponentBase
     public void SetElement(ComponentSettings.EnumElements newElement)
     {
         // Make sure the new element is within our range of the list
-        if (newElement >= ComponentSettings.EnumElements.ELEMENT_COUNT)
+        if (newElement >= ComponentSettings.EnumElements.Num_Elems)
         {
             mInitialized = false;
             return;

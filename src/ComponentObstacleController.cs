@@ -241,7 +241,7 @@ public class ComponentObstacleController : ComponentBase
 			if(reachedWayPoint)
 			{
 				// Get next way point
-				if(m_moveBehavior == ObstacleMoveBehavior.CIRCULAR)
+				if(m_moveBehavior == ObstacleMoveBehavior.MOVE_CYCLE)
 				{
 					// For circular loop, waypoints is just incremental
 					m_currWaypoint++;

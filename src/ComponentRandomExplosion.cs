@@ -89,7 +89,7 @@ public class ComponentRandomExplosion : ComponentBase {
 	
 	public void CreateExplosion(Vector3 pos)
 	{
-		if (type != GameObjectType.UNDEFINED)
+		if (type != GameObjectType.NULL)
 		{
 			GameObject objectToCreate = GameObjectManager.Instance.CreateGameObject(type, false);
 			Transform trans = objectToCreate.transform;

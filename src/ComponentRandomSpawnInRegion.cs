@@ -111,7 +111,7 @@ public class ComponentRandomSpawnInRegion : ComponentBase {
 	
 	public void CreateExplosion(Vector3 pos)
 	{
-		if (type != GameObjectType.UNDEFINED)
+		if (type != GameObjectType.NULL)
 		{
 			GameObject objectToCreate = GameObjectManager.Instance.CreateGameObject(type, false);
 			Transform trans = objectToCreate.transform;

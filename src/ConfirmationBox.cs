@@ -282,7 +282,7 @@ public class ConfirmationBox
             (id == "GUI-Button-Confirm-" + m_id))
         {
             AudioManager.Instance.PlayOnce(
-                (int)Audio.GUI_BUTTON_SELECT,
+                (int)SoundNames.SFX_UI_SELECT,
                 SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             return true;
         }
@@ -295,7 +295,7 @@ public class ConfirmationBox
                  if (id == "GUI-Button-" + buttonText + "-" + m_id)
                  {
                      AudioManager.Instance.PlayOnce(
-                         (int)Audio.GUI_BUTTON_SELECT,
+                         (int)SoundNames.SFX_UI_SELECT,
                          SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
                      return true;
                  }
@@ -356,14 +356,14 @@ public class ConfirmationBox
                 m_id == "Ending")
             {
                 AudioManager.Instance.PlayOnce(
-                    (int)Audio.REWARD_POPUP,
+                    (int)SoundNames.SFX_UI_NEW,
                     SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             }
 
             if (m_id == "Quit App")
             {
                 AudioManager.Instance.PlayOnce(
-                    (int)Audio.GUI_BUTTON_SELECT,
+                    (int)SoundNames.SFX_UI_SELECT,
                     SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             }
 
@@ -377,12 +377,12 @@ public class ConfirmationBox
                         // These range checks depend on the ResourceType values from each base type
                         // to its _DAMAGE type being contiguous. Reordering the enum changes which
                         // rewards count.
-                        if ((int)reward[0] >= (int)ResourceType.SMALL_XP_DARKLET && 
-                            (int)reward[0] <= (int)ResourceType.SMALL_XP_DARKLET_DAMAGE)
+                        if ((int)reward[0] >= (int)ResourceType.SMALL_XP_DARKLET_BUNDLE && 
+                            (int)reward[0] <= (int)ResourceType.SMALL_XP_DARKLET_RANDOM)
                         {
                             int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.C) * reward[1];
 
-                            if ((int)reward[0] == (int)ResourceType.SMALL_XP_DARKLET)
+                            if ((int)reward[0] == (int)ResourceType.SMALL_XP_DARKLET_BUNDLE)
                             {
                                 // The base type counts eight times. For example, with a star value
                                 // of 5, a quantity of 2 gives 10, and the base type raises it to
@@ -391,21 +391,21 @@ public class ConfirmationBox
                             }
                             count += darkletStars;
                         }
-                        else if ((int)reward[0] >= (int)ResourceType.MED_XP_DARKLET && 
-                            (int)reward[0] <= (int)ResourceType.MED_XP_DARKLET_DAMAGE)
+                        else if ((int)reward[0] >= (int)ResourceType.MED_XP_DARKLET_BUNDLE && 
+                            (int)reward[0] <= (int)ResourceType.MED_XP_DARKLET_RANDOM)
                         {
                             int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.B) * reward[1];
-                            if ((int)reward[0] == (int)ResourceType.MED_XP_DARKLET)
+                            if ((int)reward[0] == (int)ResourceType.MED_XP_DARKLET_BUNDLE)
                             {
                                 darkletStars *= 8;
                             }
                             count += darkletStars;
                         }
-                        else if ((int)reward[0] >= (int)ResourceType.LARGE_XP_DARKLET && 
-                            (int)reward[0] <= (int)ResourceType.LARGE_XP_DARKLET_DAMAGE)
+                        else if ((int)reward[0] >= (int)ResourceType.LARGE_XP_DARKLET_BUNDLE && 
+                            (int)reward[0] <= (int)ResourceType.LARGE_XP_DARKLET_RANDOM)
                         {
                             int darkletStars = DOTSettings.GetDarkletStarValue(Darklet_Data.Ranks.A) * reward[1];
-                            if ((int)reward[0] == (int)ResourceType.LARGE_XP_DARKLET)
+                            if ((int)reward[0] == (int)ResourceType.LARGE_XP_DARKLET_BUNDLE)
                             {
                                 darkletStars *= 8;
                             }
@@ -490,7 +490,7 @@ public class ConfirmationBox
         foreach (int[] r in rewards)
         {
             // Gem packs are never merged, and each one is listed before the merged entries.
-            if (r[0] == (int)ResourceType.PRO_GEM_PACK)
+            if (r[0] == (int)ResourceType.PURE_AETHER)
             {
                 simplifiedRewards.Add(r);
                 continue;

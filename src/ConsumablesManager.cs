@@ -52,11 +52,11 @@ public class ConsumablesManager
         // One slot for each Item_Data.Effects name, indexed by the enum value. Gold and Cooldown
         // start at 1 because they are factors; the others start at 0 because they are counts.
         mItemBonusStats = new float[Enum.GetNames(typeof(Item_Data.Effects)).Length];
-        mItemBonusStats[(int)Item_Data.Effects.Shield] = 0.0f;
-        mItemBonusStats[(int)Item_Data.Effects.Darkness] = 0.0f;
-        mItemBonusStats[(int)Item_Data.Effects.Skip] = 0.0f;
-        mItemBonusStats[(int)Item_Data.Effects.Gold] = 1.0f;
-        mItemBonusStats[(int)Item_Data.Effects.Cooldown] = 1.0f;
+        mItemBonusStats[(int)Item_Data.Effects.shield] = 0.0f;
+        mItemBonusStats[(int)Item_Data.Effects.breaker] = 0.0f;
+        mItemBonusStats[(int)Item_Data.Effects.skip] = 0.0f;
+        mItemBonusStats[(int)Item_Data.Effects.elemateria] = 1.0f;
+        mItemBonusStats[(int)Item_Data.Effects.attackspeed] = 1.0f;
     }
 
     public void Update()
@@ -142,7 +142,7 @@ public class ConsumablesManager
         }
 
         // The float is truncated, so 5f gives 5 skips.
-        BossRushManager.Instance.LevelSkipNum = (int)mItemBonusStats[(int)Item_Data.Effects.Skip];
+        BossRushManager.Instance.LevelSkipNum = (int)mItemBonusStats[(int)Item_Data.Effects.skip];
 
         RefreshInventory();
     }
@@ -158,10 +158,10 @@ public class ConsumablesManager
         }
 
         mDoOnce = true;
-        BossRushManager.Instance.IncrementDarknessGauge(mItemBonusStats[(int)Item_Data.Effects.Darkness]);
-        BossRushManager.Instance.IncrementShield(mItemBonusStats[(int)Item_Data.Effects.Shield]);
-        BossRushManager.Instance.GoldMultiplier = mItemBonusStats[(int)Item_Data.Effects.Gold];
-        BossRushManager.Instance.SetFlockWeaponCooldownFactor(mItemBonusStats[(int)Item_Data.Effects.Cooldown]);
+        BossRushManager.Instance.IncrementDarknessGauge(mItemBonusStats[(int)Item_Data.Effects.breaker]);
+        BossRushManager.Instance.IncrementShield(mItemBonusStats[(int)Item_Data.Effects.shield]);
+        BossRushManager.Instance.GoldMultiplier = mItemBonusStats[(int)Item_Data.Effects.elemateria];
+        BossRushManager.Instance.SetFlockWeaponCooldownFactor(mItemBonusStats[(int)Item_Data.Effects.attackspeed]);
     }
 
     public void RefreshInventory()

@@ -64,31 +64,31 @@ public class DarkletAttribute
 		string attr_string = string.Empty;
 		switch (mEffectElement) {
 			case DarkletLocalData.Elements.Air:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Wind) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Wind) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Dark:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Dark) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Dark) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Earth:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Earth) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Earth) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Fire:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Fire) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Fire) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Ice:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Ice) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Ice) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Lightning:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Lightning) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Lightning) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Magma:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Magma) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Magma) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Mud:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Mud) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Mud) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.Water:
-				attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Water) + "\t\t";
+				attr_string += SceneText.GetLocalizedElemName (WorldElements.Water) + "\t\t";
 				break;
 			case DarkletLocalData.Elements.All:
 				attr_string += "ALL\t\t";
@@ -101,13 +101,13 @@ public class DarkletAttribute
 				switch (this.GetEffect ())
 				{
 					case DarkletLocalData.Effects.heal:
-						attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Heal + "\t\t";
+						attr_string += SceneText.Localized.Attribute_Heal + "\t\t";
 						break;
 					case DarkletLocalData.Effects.shield:
-						attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Shield + "\t\t";
+						attr_string += SceneText.Localized.Attribute_Shield + "\t\t";
 						break;
 					case DarkletLocalData.Effects.breaker:
-						attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Breaker + "\n";
+						attr_string += SceneText.Localized.Attribute_Breaker + "\n";
 						break;
 				}
 				break;

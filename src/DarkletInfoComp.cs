@@ -40,105 +40,105 @@ public class DarkletInfoComp : MonoBehaviour
 		switch (darklet.FirstElement)
 		{
 		case DarkletLocalData.Elements.Air:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Air;
+			name = SceneText.Localized.Element_Air;
 			break;
 		case DarkletLocalData.Elements.All:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_All;
+			name = SceneText.Localized.Element_All;
 			break;
 		case DarkletLocalData.Elements.Dark:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Dark;
+			name = SceneText.Localized.Element_Dark;
 			break;
 		case DarkletLocalData.Elements.Earth:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Earth;
+			name = SceneText.Localized.Element_Earth;
 			break;
 		case DarkletLocalData.Elements.Fire:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Fire;
+			name = SceneText.Localized.Element_Fire;
 			break;
 		case DarkletLocalData.Elements.Ice:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Ice;
+			name = SceneText.Localized.Element_Ice;
 			break;
 		case DarkletLocalData.Elements.Lightning:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Lightning;
+			name = SceneText.Localized.Element_Lightning;
 			break;
 		case DarkletLocalData.Elements.Magma:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Magma;
+			name = SceneText.Localized.Element_Magma;
 			break;
 		case DarkletLocalData.Elements.Mud:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+			name = SceneText.Localized.Element_Mud;
 			break;
 		// Sand shares the Mud label and Steam shares the Water label; the second switch repeats
 		// this mapping, so change both together.
 		case DarkletLocalData.Elements.Sand:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+			name = SceneText.Localized.Element_Mud;
 			break;
 		case DarkletLocalData.Elements.Steam:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+			name = SceneText.Localized.Element_Water;
 			break;
 		case DarkletLocalData.Elements.Water:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+			name = SceneText.Localized.Element_Water;
 			break;
 		case DarkletLocalData.Elements.Heal:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Heal;
+			name = SceneText.Localized.Attribute_Heal;
 			break;
 		case DarkletLocalData.Elements.Shield:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Shield;
+			name = SceneText.Localized.Attribute_Shield;
 			break;
 		case DarkletLocalData.Elements.Breaker:
-			name = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Breaker;
+			name = SceneText.Localized.Attribute_Breaker;
 			break;
 		}
 		
 		// The slash and the second name are added only when a second element exists; otherwise the
 		// label shows just the first element.
-		if (darklet.SecondElement != DarkletLocalData.Elements.Neutral)
+		if (darklet.SecondElement != DarkletLocalData.Elements.None)
 		{
 			string secondElemName = string.Empty;
 			switch (darklet.SecondElement)
 			{
 			case DarkletLocalData.Elements.Air:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Air;
+				secondElemName = SceneText.Localized.Element_Air;
 				break;
 			case DarkletLocalData.Elements.All:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_All;
+				secondElemName = SceneText.Localized.Element_All;
 				break;
 			case DarkletLocalData.Elements.Dark:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Dark;
+				secondElemName = SceneText.Localized.Element_Dark;
 				break;
 			case DarkletLocalData.Elements.Earth:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Earth;
+				secondElemName = SceneText.Localized.Element_Earth;
 				break;
 			case DarkletLocalData.Elements.Fire:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Fire;
+				secondElemName = SceneText.Localized.Element_Fire;
 				break;
 			case DarkletLocalData.Elements.Ice:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Ice;
+				secondElemName = SceneText.Localized.Element_Ice;
 				break;
 			case DarkletLocalData.Elements.Lightning:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Lightning;
+				secondElemName = SceneText.Localized.Element_Lightning;
 				break;
 			case DarkletLocalData.Elements.Magma:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Magma;
+				secondElemName = SceneText.Localized.Element_Magma;
 				break;
 			case DarkletLocalData.Elements.Mud:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+				secondElemName = SceneText.Localized.Element_Mud;
 				break;
 			case DarkletLocalData.Elements.Sand:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+				secondElemName = SceneText.Localized.Element_Mud;
 				break;
 			case DarkletLocalData.Elements.Steam:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+				secondElemName = SceneText.Localized.Element_Water;
 				break;
 			case DarkletLocalData.Elements.Water:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+				secondElemName = SceneText.Localized.Element_Water;
 				break;
 			case DarkletLocalData.Elements.Heal:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Heal;
+				secondElemName = SceneText.Localized.Attribute_Heal;
 				break;
 			case DarkletLocalData.Elements.Shield:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Shield;
+				secondElemName = SceneText.Localized.Attribute_Shield;
 				break;
 			case DarkletLocalData.Elements.Breaker:
-				secondElemName = SingletonBehavior<SceneText>.Instance.Localized.Attribute_Breaker;
+				secondElemName = SceneText.Localized.Attribute_Breaker;
 				break;
 			}
 			

@@ -572,64 +572,64 @@ public class DarkletInstance : IEquatable<DarkletInstance>
 	/// </summary>
 	public string GetDarkletAttrNames()
 	{
-		string attr_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LVL + "\n";
+		string attr_string = SceneText.Localized.Gacha_LVL + "\n";
 		for(int i = 0; i < Attributes.Count; i++)
 		{
 			DarkletAttribute darkletAttr = Attributes.Get(i);
 			switch (darkletAttr.GetElement())
 			{
                 case DarkletLocalData.Elements.Air:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Wind) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Wind) + "\n";
 					break;
                 case DarkletLocalData.Elements.Dark:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Dark) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Dark) + "\n";
 					break;
                 case DarkletLocalData.Elements.Earth:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Earth) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Earth) + "\n";
 					break;
                 case DarkletLocalData.Elements.Fire:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Fire) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Fire) + "\n";
 					break;
                 case DarkletLocalData.Elements.Ice:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Ice) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Ice) + "\n";
 					break;
                 case DarkletLocalData.Elements.Lightning:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Lightning) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Lightning) + "\n";
 					break;
                 case DarkletLocalData.Elements.Magma:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Magma) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Magma) + "\n";
 					break;
                 case DarkletLocalData.Elements.Mud:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Mud) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Mud) + "\n";
 					break;
                 case DarkletLocalData.Elements.Water:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Water) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Water) + "\n";
 					break;
                 case DarkletLocalData.Elements.Sand:
 				case DarkletLocalData.Elements.Steam:
 				break;
 				case DarkletLocalData.Elements.All:
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Dark) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Wind) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Earth) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Fire) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Water) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Lightning) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Magma) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Mud) + "\n";
-					attr_string += SingletonBehavior<SceneText>.Instance.GetLocalizedElemName (WorldElements.Ice) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Dark) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Wind) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Earth) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Fire) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Water) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Lightning) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Magma) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Mud) + "\n";
+					attr_string += SceneText.GetLocalizedElemName (WorldElements.Ice) + "\n";
 				break;
 				case DarkletLocalData.Elements.None:
 					switch(darkletAttr.GetEffect())
 					{
 						case DarkletLocalData.Effects.heal:
-							attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Heal + "\n";
+							attr_string += SceneText.Localized.Attribute_Heal + "\n";
 						break;
 						case DarkletLocalData.Effects.shield:
-							attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Shield + "\n";
+							attr_string += SceneText.Localized.Attribute_Shield + "\n";
 						break;
 						case DarkletLocalData.Effects.breaker:
-							attr_string += SingletonBehavior<SceneText>.Instance.Localized.Attribute_Breaker + "\n";
+							attr_string += SceneText.Localized.Attribute_Breaker + "\n";
 						break;
 					}
 				break;
@@ -689,7 +689,7 @@ public class DarkletInstance : IEquatable<DarkletInstance>
 		}
         else
         {
-            attr_string += SingletonBehavior<SceneText>.Instance.Localized.Gacha_MaxLevel + "\n";
+            attr_string += SceneText.Localized.Gacha_MaxLevel + "\n";
         }
 
 		for (int i = 0; i < Attributes.Count; i++)
@@ -751,75 +751,75 @@ public class DarkletInstance : IEquatable<DarkletInstance>
 	
 	public string GetLeaderSkillString ()
 	{
-		string skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_NoLeaderSkill;
+		string skill_string = SceneText.Localized.Gacha_NoLeaderSkill;
 
 		switch (LeaderSkill)
 		{
 		case 1:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillSingleElem;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillSingleElem;
 			break;
 		case 2:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillMultiElem;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillMultiElem;
 			break;
 		case 3:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillAllElem;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillAllElem;
 			break;
 		case 4:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillBreaker;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillBreaker;
 			break;
 		case 5:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillShieldAtStart;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillShieldAtStart;
 			break;
 		case 6:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillShieldOnBreak;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillShieldOnBreak;
 			break;
 		case 7:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillDualElem;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillDualElem;
 			break;
 		case 8:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillPandarklet;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillPandarklet;
 			break;
 		case 9:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillResurrection;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillResurrection;
 			break;
 		case 10:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillHealDarklets;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillHealDarklets;
 			break;
 		case 11:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillAddShieldsAll;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillAddShieldsAll;
 			break;
 		case 12:
-			skill_string = SingletonBehavior<SceneText>.Instance.Localized.Gacha_LeaderSkillShieldOnBreakAll;
+			skill_string = SceneText.Localized.Gacha_LeaderSkillShieldOnBreakAll;
 			break;
 		}
 		
 		// Dark, and any element not listed below, keeps the Dark label.
-		string element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Dark;
+		string element_string = SceneText.Localized.Element_Dark;
 		switch(FirstElement)
 		{
 		case DarkletLocalData.Elements.Air:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Air;
+			element_string = SceneText.Localized.Element_Air;
 			break;
 		case DarkletLocalData.Elements.Earth:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Earth;
+			element_string = SceneText.Localized.Element_Earth;
 			break;
 		case DarkletLocalData.Elements.Fire:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Fire;
+			element_string = SceneText.Localized.Element_Fire;
 			break;
 		case DarkletLocalData.Elements.Ice:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Ice;
+			element_string = SceneText.Localized.Element_Ice;
 			break;
 		case DarkletLocalData.Elements.Lightning:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Lightning;
+			element_string = SceneText.Localized.Element_Lightning;
 			break;
 		case DarkletLocalData.Elements.Magma:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Magma;
+			element_string = SceneText.Localized.Element_Magma;
 			break;
 		case DarkletLocalData.Elements.Mud:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+			element_string = SceneText.Localized.Element_Mud;
 			break;
 		case DarkletLocalData.Elements.Water:
-			element_string = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+			element_string = SceneText.Localized.Element_Water;
 			break;
 		}
 		
@@ -839,36 +839,36 @@ public class DarkletInstance : IEquatable<DarkletInstance>
 			switch(FirstElement)
 			{
 			case DarkletLocalData.Elements.Air:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Ice;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Lightning;
+				element_strings[3] = SceneText.Localized.Element_Ice;
+				element_strings[4] = SceneText.Localized.Element_Lightning;
 				break;
 			case DarkletLocalData.Elements.Lightning:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Air;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Fire;
+				element_strings[3] = SceneText.Localized.Element_Air;
+				element_strings[4] = SceneText.Localized.Element_Fire;
 				break;
 			case DarkletLocalData.Elements.Fire:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Lightning;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Magma;
+				element_strings[3] = SceneText.Localized.Element_Lightning;
+				element_strings[4] = SceneText.Localized.Element_Magma;
 				break;
 			case DarkletLocalData.Elements.Magma:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Fire;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Earth;
+				element_strings[3] = SceneText.Localized.Element_Fire;
+				element_strings[4] = SceneText.Localized.Element_Earth;
 				break;
 			case DarkletLocalData.Elements.Earth:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Magma;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
+				element_strings[3] = SceneText.Localized.Element_Magma;
+				element_strings[4] = SceneText.Localized.Element_Mud;
 				break;
 			case DarkletLocalData.Elements.Mud:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Earth;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
+				element_strings[3] = SceneText.Localized.Element_Earth;
+				element_strings[4] = SceneText.Localized.Element_Water;
 				break;
 			case DarkletLocalData.Elements.Water:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Mud;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Ice;
+				element_strings[3] = SceneText.Localized.Element_Mud;
+				element_strings[4] = SceneText.Localized.Element_Ice;
 				break;
 			case DarkletLocalData.Elements.Ice:
-				element_strings[3] = SingletonBehavior<SceneText>.Instance.Localized.Element_Water;
-				element_strings[4] = SingletonBehavior<SceneText>.Instance.Localized.Element_Air;
+				element_strings[3] = SceneText.Localized.Element_Water;
+				element_strings[4] = SceneText.Localized.Element_Air;
 				break;
 			}
 			skill_string = string.Format(skill_string, element_strings);

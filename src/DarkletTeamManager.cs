@@ -493,7 +493,7 @@ public class DarkletTeamManager
                     Darklet_Data.Elements currAttributeElement = attribute.GetElement();
                     if (currAttributeElement == Darklet_Data.Elements.None && attribute.GetEffect() == Darklet_Data.Effects.breaker)
                     {
-                        mElementalAttackHard[(int)ComponentSettings.EnumElements.Holy] += leaderSkillPower;
+                        mElementalAttackHard[(int)ComponentSettings.EnumElements.All] += leaderSkillPower;
                     }
                 }
             }

@@ -385,7 +385,7 @@ public class DialogueManager
 		// it are not left stalled.
 		if(SceneManager.Instance.SceneName == "SceneInGame") {
 			// Only show level dialogue in the normal game mode
-			if(LevelManager.Instance.StartMode != StartModeType.GAME || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
+			if(LevelManager.Instance.StartMode != StartModeType.DRAW || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
 			{
 				new MessageGameGUI(GameGUIEvents.DIALOGUE_LEVELSTART_ENDED);
 				return;

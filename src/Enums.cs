@@ -9,7 +9,11 @@ public enum AchievementTypes
     NONE = -1,
     DAILY,
     ACHIEVEMENTS,
-    SPECIAL
+    SPECIAL,
+    /// <summary>
+    /// The number of types.
+    /// </summary>
+    TOTAL
 }
 
 public struct AgentParams

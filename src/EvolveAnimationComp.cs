@@ -37,7 +37,7 @@ public class EvolveAnimationComp : MonoBehaviour
     /// </summary>
     public void Init(DarkletInstance evolvingDarklet, DarkletInstance sacrificeDarklet, DarkletInstance evolvedDarklet)
     {
-        SingletonBehavior<AudioManager>.Instance.PlayOnce(SoundNames.SFX_UI_NEW, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+        SingletonBehavior<AudioManager>.Instance.PlayOnce((int)SoundNames.SFX_UI_NEW, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 
         mAnimationTarget1.AddScaling(1f, 1.5f, 0.01f, Easing.TYPE.LERP);
         GameObject profilePic1 = evolvingDarklet.GetProfile(mAnimationTarget1.transform, Vector2.zero, true, true, false);
@@ -166,7 +166,7 @@ public class EvolveAnimationComp : MonoBehaviour
     /// </summary>
     private void FinishEvolveAnimation(DarkletInstance evolvedDarklet)
     {
-        SingletonBehavior<AudioManager>.Instance.PlayOnce(SoundNames.SFX_UI_EVOLVE, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+        SingletonBehavior<AudioManager>.Instance.PlayOnce((int)SoundNames.SFX_UI_EVOLVE, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 
         portraitOverGlow.SetActive(true);
         portraitGlow.GetComponent<GUILitePanel>().FadeMode = WrapMode.Once;

@@ -172,6 +172,17 @@ public class GUILite : MonoBehaviour
         SortByDepth(transform);
     }
 
+    /// <summary>
+    /// Takes the object out of this widget's children, keeping where it stands on the screen.
+    /// </summary>
+    public void RemoveChild(GameObject child)
+    {
+        if (child != null && child.transform.parent == transform)
+        {
+            child.transform.SetParent(null, true);
+        }
+    }
+
     private static void SortByDepth(Transform parent)
     {
         if (parent == null)

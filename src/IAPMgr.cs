@@ -322,7 +322,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 		{
 			return;
 		}
-		SingletonBehavior<SceneManager>.Instance.CreateNetworkLoadingScreen(10);
+		SingletonBehavior<SceneManager>.Instance.CreateNetworkLoadScreen();
 		string iapID = IAPSettings.IapIDs[iap_pack_index];
 		m_Controller.InitiatePurchase(iapID);
 	}
@@ -410,7 +410,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 
 		// Reached on both success and failure, so the loading screen opened by BuyProduct is
 		// always closed.
-		SingletonBehavior<SceneManager>.Instance.DestoryNetworkLoadingScreen();
+		SingletonBehavior<SceneManager>.Instance.RemoveNetworkLoadScreen();
 		// Returning Complete on failure as well means the store treats the transaction as finished
 		// and will not deliver it again.
 		return PurchaseProcessingResult.Complete;
@@ -421,7 +421,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 	/// </summary>
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 	{
-		SingletonBehavior<SceneManager>.Instance.DestoryNetworkLoadingScreen();
+		SingletonBehavior<SceneManager>.Instance.RemoveNetworkLoadScreen();
 
 		switch (failureReason)
 		{
@@ -446,7 +446,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 		if (m_AppleExtensions != null)
 		{
 			mIsRestoringPurchases = true;
-			SingletonBehavior<SceneManager>.Instance.CreateNetworkLoadingScreen(10);
+			SingletonBehavior<SceneManager>.Instance.CreateNetworkLoadScreen();
 			m_AppleExtensions.RestoreTransactions((result) =>
 			{
 				if (result)
@@ -457,7 +457,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 				{
 					ConfirmationBox confirmBox3 = new ConfirmationBox("Purchase Restoration Failed.", false, "Restore Purchases");
 				}
-				SingletonBehavior<SceneManager>.Instance.DestoryNetworkLoadingScreen();
+				SingletonBehavior<SceneManager>.Instance.RemoveNetworkLoadScreen();
 				mIsRestoringPurchases = false;
 			});
 		}

@@ -61,7 +61,7 @@ public class InGameRoulette
 	
 	public InGameRoulette (List<int[]> refList, bool isBossLevel = false)
 	{
-		AudioManager.Instance.PlayOnce((int)SoundID.RouletteOpen, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+		AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_GACHA, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 		
 		if (refList != null)
 		{
@@ -390,7 +390,7 @@ public class InGameRoulette
 		switch (obj.GetComponent<GUILiteButton>().ID)
 		{
 		case "GUI-Button-RouletteClose":
-			AudioManager.Instance.PlayOnce((int)SoundID.MenuButtonTap, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			return true;
 		default:
 			return false;

@@ -9,6 +9,14 @@ public sealed class InputManager
 {
     static readonly InputManager instance;
     
+    /// <summary>
+    /// The touch ID that the mouse is given, as it has no Touch of its own.
+    /// </summary>
+    public int MouseGUIID
+    {
+        get { return 88; }
+    }
+
     public static InputManager Instance
     {
         get

@@ -687,7 +687,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		
 		if (obj.GetComponent<GUILiteButton>().ID.StartsWith("GUI-Button-DarkletProfile-"))
 		{
-			AudioManager.Instance.PlayOnce(AudioLibrarySFX.GUI_FILLER_2, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SCOREBOARD, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			return true;
 		}
 		
@@ -697,10 +697,10 @@ public class InventorDarkletLevelUp : MonoBehaviour
 			case "GUI-Button-SelectDarklets":
 			case "GUI-Button-LevelUpConfirm":
 			case "GUI-Button-LevelUpMassSelect":
-				AudioManager.Instance.PlayOnce(AudioLibrarySFX.GUI_SELECT_BUTTON, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				return true;
 			case "GUI-Button-EmptySacrifice":
-				AudioManager.Instance.PlayOnce(AudioLibrarySFX.GUI_FILLER_2, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SCOREBOARD, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				return true;
 			default:
 				return false;
@@ -955,7 +955,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 	
 	private void FinishingAnimation()
 	{
-		AudioManager.Instance.PlayOnce(AudioLibrarySFX.GUI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+		AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 
 		m_profileGlow.SetActive(true);
 		m_profileGlow.GetComponent<GUILitePanel>().FadeMode = WrapMode.Once;
@@ -1060,7 +1060,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 				// takes about one second of frames.
 				if(m_currentPercentage >= 1.0f)
 				{
-					AudioManager.Instance.PlayOnce(AudioLibrarySFX.GUI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+					AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 					m_currentLevel ++;
 					m_currentPercentage = 0;
 					

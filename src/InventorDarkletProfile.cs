@@ -346,7 +346,7 @@ public class InventorDarkletProfile : MonoBehaviour
 
 		// The favourite button is hidden during any tutorial step, so favouriting is possible only
 		// in the Normal tutorial state.
-		if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Normal){
+		if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled){
 			favBtn.SetActive(false);
 		}
 
@@ -655,7 +655,7 @@ public class InventorDarkletProfile : MonoBehaviour
 			}
 
 		}
-		else if(PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.browsing)
+		else if(PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.team)
 		{
 			// Swap Button
 			GameObject swapBtn = SceneManager.Instance.CreateDynamicButton("GUI-Button-Swap", 
@@ -767,7 +767,7 @@ public class InventorDarkletProfile : MonoBehaviour
 			CloseProfile();
 			// Back returns to the team view when the profile was opened from plain browsing. In
 			// every other mode it returns to the darklet browser.
-			if(PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.browsing){
+			if(PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.team){
 				GetComponent<InventoryTeam>().ShowTeam();
 			}else{
 				GetComponent<InventoryDarkletBrowser>().ShowBrowser();
@@ -860,7 +860,7 @@ public class InventorDarkletProfile : MonoBehaviour
 		
 			// Any tutorial state other than Normal ends the team tutorial here and saves that at
 			// once.
-			if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Normal)
+			if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled)
 			{
 				PlayerSettings.GachaTutorialState = PlayerSettings.GUIGachaTutorialState.Team_completed;
 					

@@ -484,7 +484,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 				AppendSelectedIndicator(childTarget);
 
 			// when the tutorial is running, disable this 
-			if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.none)
+			if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled)
 			{
 				// During any tutorial the pinned darklet is drawn disabled so it cannot be tapped
 				// again.
@@ -707,7 +707,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 				else if(PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.select_levelup)
 				{
 					// disable max level darklets since you can't level it up
-					if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.none)
+					if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Disabled)
 					{
 						// Outside the tutorial, a darklet already at MaxLevel is greyed out
 						// because it cannot level.
@@ -750,7 +750,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 						hardAuraSelected = true;
 					}
 				}
-				else if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.none)
+				else if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled)
 				{
 					if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Evolve_selecting)
 					{
@@ -954,14 +954,14 @@ public class InventoryDarkletBrowser : MonoBehaviour
 				PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.browsing_levelup_mass_sacrifice)
 			{
 				// play sfx
-				AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryLevel, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				GetComponent<InventorDarkletProfile>().ShowDarkletProfile(darklet);
 				return true;
 			}
-			else if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.none &&
+			else if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Disabled &&
 				PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.browsing_levelup_sacrifice)
 			{
-				AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryLevel, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				GetComponent<InventorDarkletProfile>().ShowDarkletProfile(darklet);
 				return true;
 			}
@@ -973,10 +973,10 @@ public class InventoryDarkletBrowser : MonoBehaviour
 				// Holding the pinned darklet itself does nothing apart from clearing pointers.
 				if(darklet != m_contextDarklet)
 				{
-					AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryLevel, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+					AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 					int slot = GetComponent<InventoryTeam>().Slot;
 					DarkletTeamManager.Instance.SwapDarklet(slot, darklet);
-					if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.none)
+					if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled)
 					{
 						// Finishing a swap during the tutorial ends the team tutorial and saves
 						// it, so the tutorial is not offered again.
@@ -1005,14 +1005,14 @@ public class InventoryDarkletBrowser : MonoBehaviour
 		{
 			case "GUI-Button-PrevPage":
 			case "GUI-Button-NextPage":
-				AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryLevel, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				break;
 			
 			case "GUI-Button-Back":
 			case "GUI-Button-TeamConfirm":
 			case "GUI-Button-SellConfirm":
 			case "GUI-Button-LevelUpMassConfirm":
-				AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryBack, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				break;
 		}
 		
@@ -1027,7 +1027,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 			PlayerSettings.InventoryGUIState == PlayerSettings.GUIInventoryState.select_levelup)
 		{
 			if(obj.GetComponent<GUILiteButton>().ID.StartsWith("GUI-Button-DarkletProfile-"))
-				AudioManager.Instance.PlayOnce((int)GlobalSettings.SFX.InventoryLevel, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LEVEL_UP, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 		}
 	}
 

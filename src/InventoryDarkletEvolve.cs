@@ -433,7 +433,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 		// During the tutorial, confirm is forced off unless something is chosen and the darklet is
 		// level 1. This path assumes confirmButton exists, which only holds when the sacrifice
 		// check passed.
-		if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.None){
+		if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled){
 			if(m_chosenDarklets.Count == 0 || m_currDarklet.Level != 1){
 				confirmButton.GetComponent<GUILiteCostButton>().Disable();
 				
@@ -597,7 +597,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 			}else{
 				// The tutorial skips the confirm box and posts the confirm message directly, so
 				// evolving starts at once.
-				if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.None){
+				if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled){
 					new MessageDestroyPointers();
 					new MessageConfirmBoxConfirm("Evolve");
 				}else{
@@ -828,7 +828,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 
 
 		// The achievement only counts evolves made outside the gacha tutorial.
-		if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.None){
+		if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Disabled){
 			AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, 
 			                                                          (int)AchievementDetails.ACHIEVEMENTS.DNA_DESIGNER, 
 			                                                          2, 1);

@@ -22,7 +22,7 @@ public class LuckyWheelPopup : MonoBehaviour
     {
         SaveGame saveGame = Singleton<SaveGameManager>.Instance.SaveGame;
 
-        string subtitle = saveGame.LuckyWheelNumRegularRollsTaken < ItemSettings.LuckyWheelNumRegularRolls ? SingletonBehavior<SceneText>.Instance.Localized.LuckyWheel_TapToRoll.ToUpper() : string.Empty;
+        string subtitle = saveGame.LuckyWheelNumRegularRollsTaken < ItemSettings.LuckyWheelNumRegularRolls ? SceneText.Localized.LuckyWheel_TapToRoll.ToUpper() : string.Empty;
         mSubtitle.SetText(subtitle);
 
         mGlow.AddRotation(0f, -360f, 5f, Easing.TYPE.LERP);

@@ -944,7 +944,7 @@ public class PlayerInventoryManager
 
 		// Walks every gacha group from Fire to Ice in enum order, so the order of GachaGroups
 		// decides which groups are covered.
-		for(int i = (int)GachaGroups.Fire; i <= (int)GachaGroups.Ice; i += 1)
+		for(int i = (int)GachaGroups.FIRE; i <= (int)GachaGroups.WATER; i += 1)
 		{
 			GachaGroups gachaType = (GachaGroups)i;
 			List<DarkletInstance> allDarklets = GachaManager.Instance.GetDarkletsInGachaType(gachaType);

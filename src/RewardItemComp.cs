@@ -19,12 +19,12 @@ public class RewardItemComp : MonoBehaviour
     public void Init(AchievementTypes type, int rewardNum)
     {
         // rewardNum is zero-based, so the title displays it plus one.
-        mTitle.SetText(SingletonBehavior<SceneText>.Instance.Localized.Rewards_RewardNum + (rewardNum + 1));
+        mTitle.SetText(SceneText.Localized.Rewards_RewardNum + (rewardNum + 1));
         for (int i = 0; i < mStars.Length; ++i)
         {
             mStars[i].SetActive(i < SingletonBehavior<AchievementsManager>.Instance.GetStarCount(type, rewardNum, 0));
         }
-        mDesc.SetText(SingletonBehavior<AchievementsManager>.Instance.GetDesc(type, rewardNum, SingletonBehavior<SceneText>.Instance.CurrLocale));
+        mDesc.SetText(SingletonBehavior<AchievementsManager>.Instance.GetDesc(type, rewardNum, SceneText.CurrLocale));
 
         List<int[]> rewards = SingletonBehavior<AchievementsManager>.Instance.GetReward(type, rewardNum);
         for (int i = 0; i < rewards.Count; ++i)
@@ -51,7 +51,7 @@ public class RewardItemComp : MonoBehaviour
         {
             mProgress.gameObject.SetActive(true);
             mClaimButton.gameObject.SetActive(true);
-            mProgress.SetText(SingletonBehavior<SceneText>.Instance.Localized.Rewards_Progress + SingletonBehavior<AchievementsManager>.Instance.GetAchievementProgress(type, rewardNum) + "/" + SingletonBehavior<AchievementsManager>.Instance.GetReqAmount(type, rewardNum));
+            mProgress.SetText(SceneText.Localized.Rewards_Progress + SingletonBehavior<AchievementsManager>.Instance.GetAchievementProgress(type, rewardNum) + "/" + SingletonBehavior<AchievementsManager>.Instance.GetReqAmount(type, rewardNum));
 
             // The claim button is enabled only once progress reaches the required amount.
             if (SingletonBehavior<AchievementsManager>.Instance.GetAchievementProgress(type, rewardNum) < SingletonBehavior<AchievementsManager>.Instance.GetReqAmount(type, rewardNum))

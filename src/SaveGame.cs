@@ -178,7 +178,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 
 	private const string mORB = "CurrentOrb_";
 
-    private int[] m_orbs = new int[(int)ItemSettings.ElementOrbs.MAX];
+    private int[] m_orbs = new int[(int)ItemSettings.ElementOrbs.TOTALTYPES];
 
     //Lucky Wheel Start
 	private const string mLUCKYWHEELREWARDLIST = "LuckyWheelRewardID";
@@ -407,7 +407,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_currWorld = WorldElements.World_Map;
         m_audioSFX = 1;//ON
         m_audioBGM = 1;//ON
-        m_language = (int)Localizations.LANG_EN;//English
+        m_language = (int)Localizations.English;//English
         m_lastClearedLevel = 0;//DefaultLevelCount;
 
 		// New profiles use UTC+8 as their clock. That is also the fallback wherever server time is
@@ -422,7 +422,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_freeRareMorphStartTime = now;
         m_memUnlock = new int[NumMemoryIDs];
         m_memRevealed = new int[NumMemoryIDs];
-        m_powerBossLevels = new int[(int)WorldElements.World_Max];
+        m_powerBossLevels = new int[(int)WorldElements.Num_Elems];
         m_rewardToCollect = new List<int[]>();
 		m_vipTierClaimed = new int[NumVipTiers];
 		m_vipTierUnlocked = new int[NumVipTiers];
@@ -2175,7 +2175,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         SaveGameManager.Instance.SaveString(mREGENSTART, m_regenStartTime.ToString(), false);
 
         string[] enumOrbNames = System.Enum.GetNames(typeof(ItemSettings.ElementOrbs));
-        for(int i = 0; i < (int)ItemSettings.ElementOrbs.MAX; i++)
+        for(int i = 0; i < (int)ItemSettings.ElementOrbs.TOTALTYPES; i++)
         {
             SaveGameManager.Instance.SaveInt(mORB + enumOrbNames[i], m_orbs[i], false);
         }
@@ -2220,12 +2220,12 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
         // Memory keys combine the world name and, for the map, the dark-memory type name. Renaming
         // either enum would orphan existing saves.
-        for (int i = 0; i < (int)WorldElements.World_Max; i++)
+        for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
             if (i == (int)WorldElements.World_Map)
             {
                 //Save the Map panel
-                for (int map = (int)DarkMemoryType.DarkMemoryType_Normal; map <= (int)DarkMemoryType.DarkMemoryType_Boss2; map++)
+                for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
                     // Map slots are indexed as map value plus memory type, and other worlds at
                     // their enum value plus 2. This matches GetMemoryUnlocked and must stay in
@@ -2245,7 +2245,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		SaveGameManager.Instance.SaveInt(mDAILYDUNGEONATTEMPTSLEFT, m_dailyDungeonAttemptsLeft, false);
 		SaveGameManager.Instance.SaveInt(mPOWEREDBOSS, (int)m_currPowerBossElem, false);
 		string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-		for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.World_Max - 1; i++)
+		for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
 		{
 			SaveGameManager.Instance.SaveInt(mPOWEREDBOSSLEVELS + enumPowerBossWorldnames[i], m_powerBossLevels[i], false);
 		}
@@ -2433,11 +2433,11 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 
         //Load the unlocked panel for each world
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = 0; i < (int)WorldElements.World_Max; i++)
+        for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
             if (i == (int)WorldElements.World_Map)
             {
-                for (int map = (int)DarkMemoryType.DarkMemoryType_Normal; map <= (int)DarkMemoryType.DarkMemoryType_Boss2; map++)
+                for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
                     m_memUnlock[i + map] = SaveGameManager.Instance.LoadInt(mNEWMEMORYID + enumWorldnames[i] + ((DarkMemoryType)map).ToString(), 0, false);
                     m_memRevealed[i + map] = SaveGameManager.Instance.LoadInt(mNEWMEMORYIDREVEALED + enumWorldnames[i] + ((DarkMemoryType)map).ToString(), 0, false);
@@ -2451,7 +2451,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         }
 
         string[] enumOrbNames = System.Enum.GetNames(typeof(ItemSettings.ElementOrbs));
-        for (int i = 0; i < (int)ItemSettings.ElementOrbs.MAX; i++)
+        for (int i = 0; i < (int)ItemSettings.ElementOrbs.TOTALTYPES; i++)
         {
             m_orbs[i] = SaveGameManager.Instance.LoadInt(mORB + enumOrbNames[i], 0, false);
         }
@@ -2506,7 +2506,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
         // The last WorldElements value before World_Max is not given a power boss level. This
         // range must match DoSave and the server save and load.
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.World_Max - 1; i++)
+        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             m_powerBossLevels[i] = SaveGameManager.Instance.LoadInt (mPOWEREDBOSSLEVELS+enumPowerBossWorldnames[i], 1, false);
 		}
@@ -2784,7 +2784,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         SaveGameManager.Instance.SaveString(mREGENSTART, m_regenStartTime.ToString(), true);
 
         string[] enumOrbNames = System.Enum.GetNames(typeof(ItemSettings.ElementOrbs));
-        for (int i = 0; i < (int)ItemSettings.ElementOrbs.MAX; i++)
+        for (int i = 0; i < (int)ItemSettings.ElementOrbs.TOTALTYPES; i++)
         {
             SaveGameManager.Instance.SaveInt(mORB + enumOrbNames[i], m_orbs[i], true);
         }
@@ -2817,12 +2817,12 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 
         //Limit 10 Panels
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = 0; i < (int)WorldElements.World_Max; i++)
+        for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
             if (i == (int)WorldElements.World_Map)
             {
                 //Save the Map panel
-                for (int map = (int)DarkMemoryType.DarkMemoryType_Normal; map <= (int)DarkMemoryType.DarkMemoryType_Boss2; map++)
+                for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
                     SaveGameManager.Instance.SaveInt(mNEWMEMORYID + enumWorldnames[i] + ((DarkMemoryType)map).ToString(), m_memUnlock[i + map], true);
                 }
@@ -2845,7 +2845,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         SaveGameManager.Instance.SaveInt(mPOWEREDBOSS, (int)m_currPowerBossElem, true);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.World_Max - 1; i++)
+        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             SaveGameManager.Instance.SaveInt(mPOWEREDBOSSLEVELS + enumPowerBossWorldnames[i], m_powerBossLevels[i], true);
         }
@@ -3023,11 +3023,11 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_isLoginRewardAvail = SaveGameManager.Instance.LoadInt(mHASERWARD, 0, true);
 
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = 0; i < (int)WorldElements.World_Max; i++)
+        for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
             if (i == (int)WorldElements.World_Map)
             {
-                for (int map = (int)DarkMemoryType.DarkMemoryType_Normal; map <= (int)DarkMemoryType.DarkMemoryType_Boss2; map++)
+                for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
                     // The map has one slot per dark-memory type. Other worlds sit two slots past
                     // their enum value, matching GetMemoryUnlocked. Only unlock counts come from
@@ -3042,7 +3042,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         }
 
         string[] enumOrbNames = System.Enum.GetNames(typeof(ItemSettings.ElementOrbs));
-        for (int i = 0; i < (int)ItemSettings.ElementOrbs.MAX; i++)
+        for (int i = 0; i < (int)ItemSettings.ElementOrbs.TOTALTYPES; i++)
         {
             loadedValue = SaveGameManager.Instance.LoadInt(mORB + enumOrbNames[i], true);
             if (loadedValue != 0)
@@ -3074,7 +3074,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_currPowerBossElem = (WorldElements)SaveGameManager.Instance.LoadInt(mPOWEREDBOSS, -1, true);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.World_Max - 1; i++)
+        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             m_powerBossLevels[i] = SaveGameManager.Instance.LoadInt (mPOWEREDBOSSLEVELS+enumPowerBossWorldnames[i], 1, true);
         }

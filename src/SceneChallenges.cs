@@ -27,7 +27,7 @@ public class SceneChallenges : SceneMenuHUD
 	{
 		m_saveGame = SaveGameManager.Instance.SaveGame;
 		
-		AudioManager.Instance.PlayLoop((int)SoundID.CommonLoop, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
+		AudioManager.Instance.PlayLoop((int)SoundNames.BGM_MENU, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
 
 		base.Start();
 		
@@ -87,7 +87,7 @@ public class SceneChallenges : SceneMenuHUD
 		case "GUI-Button-BossRush":
 		case "GUI-Button-PowerBoss":
 		case "GUI-Button-DailyDungeon":
-			AudioManager.Instance.PlayOnce((int)SoundID.MenuButtonTap, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			return true;
 		default:
 			return false;

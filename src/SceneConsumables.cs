@@ -583,14 +583,14 @@ public class SceneConsumables : SceneMenuHUD
 		case "GUI-Button-Friends":
 		case "GUI-Button-BossRewards":
 		case "GUI-Button-BossRewardsConfirm":
-			AudioManager.Instance.PlayOnce(SFX.GUI_Button_01, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			return true;
 		default:
 			if(obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-Consumables_") ||
 			   obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-GlobalSendEnergy-") ||
 			   	obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-FriendsSendEnergy-"))
 			{
-				AudioManager.Instance.PlayOnce(SFX.GUI_Button_01, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				return true;
 			}
 			break;

@@ -221,7 +221,7 @@ public class SceneEnding : SceneGUI
 			new MessageMusicFade(false, 1f, 0, SoundLayers.BGM);
 		}
 		
-		if(e.Event == SceneEvent.START)
+		if(e.Event == SceneEvent.READY)
 		{
 			LoadNextPanel(true);
 		}

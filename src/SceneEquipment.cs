@@ -94,7 +94,7 @@ public class SceneEquipment : SceneMenuHUD
             }
         }
 
-        AudioManager.Instance.PlayLoop((Ids)BGMIds.GUI_GAME, SoundLibrary.GetSoundLayerString(SoundLayers.BGM));
+        AudioManager.Instance.PlayLoop((int)SoundNames.BGM_MENU, SoundLibrary.GetSoundLayerString(SoundLayers.BGM));
 
         base.Start();
 
@@ -894,19 +894,19 @@ public class SceneEquipment : SceneMenuHUD
 
         if (obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-EquipCol-"))
         {
-            AudioManager.Instance.PlayOnce((Ids)UiIds.GENERIC_CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+            AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             return true;
         }
 
         if (obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-EquipSel-"))
         {
-            AudioManager.Instance.PlayOnce((Ids)UiIds.GENERIC_CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+            AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             return true;
         }
 
         if (obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-Equip-"))
         {
-            AudioManager.Instance.PlayOnce((Ids)UiIds.GENERIC_CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+            AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             return true;
         }
         switch (obj.GetComponent<GUILiteButton>().ID)
@@ -918,7 +918,7 @@ public class SceneEquipment : SceneMenuHUD
             case "GUI-Button-Abilities":
             case "GUI-Button-DOT":
             case "GUI-Button-DOTPowerList":
-                AudioManager.Instance.PlayOnce((Ids)UiIds.GENERIC_CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+                AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
                 return true;
             default:
                 return false;
@@ -1268,7 +1268,7 @@ public class SceneEquipment : SceneMenuHUD
         var sceneEvt = (MessageSceneEvent)m;
         switch (sceneEvt.Event)
         {
-            case SceneEvent.START_OF_LOAD:
+            case SceneEvent.EXIT:
                 {
                     // Equipment_completed also starts the DOT dialogue, so leaving between the two
                     // tutorials resumes at DOT.

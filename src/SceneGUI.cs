@@ -90,7 +90,7 @@ public class SceneGUI : MonoBehaviour
 			if(SceneManager.Instance.IsAnnouncementsShowing == true && SceneManager.Instance.IsAnnouncementAnimating == false)
 			{
 				// If announcements is showing and user pressed back, go to next page 
-				AudioManager.Instance.PlayOnce((int)AUDIO.GUI_BUTTONVALID, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				StartCoroutine(SceneManager.Instance.CreateAnnouncementNextPage());			
 				m_BackButtonPressed = true;
 			}

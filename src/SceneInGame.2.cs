@@ -318,7 +318,7 @@ public partial class SceneInGame : SceneMenuHUD
         //======================================================
         // Power Menu for real level. Tutorial doesn't support powers.
         //======================================================
-        if ((LevelManager.Instance.StartMode != StartModeType.NORMAL && LevelManager.Instance.StartMode != StartModeType.PROLOGUE)
+        if ((LevelManager.Instance.StartMode != StartModeType.DRAW && LevelManager.Instance.StartMode != StartModeType.PROLOGUE)
             || ManagerSettings.World_CurrentElement != WorldElements.Tutorial || LevelManager.Instance.CurrentLevel == 2)
         {
             //===================
@@ -381,7 +381,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementDark.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 // The border grades damage against dampening plus an offset: 5 or more is good,
                 // TIMER_FLICKER_NORMAL_THRESHHOLD or more is great, 15 or more is excellent, and
@@ -420,7 +420,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementWind.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Wind) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -449,7 +449,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementFire.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Fire) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -478,7 +478,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementWater.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Water) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -508,7 +508,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementEarth.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Earth) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -537,7 +537,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementIce.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Ice) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -566,7 +566,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementMud.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Mud) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -595,7 +595,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementMagma.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Magma) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -625,7 +625,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 guiButtonElementLightning.GetComponent<GUILiteButton>().Disable();
             }
-            else if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            else if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 var border = "border_basic";
                 if (DarkletTeamManager.Instance.GetTotalDamage(ComponentSettings.EnumElements.Lightning) * w >= (elementPowerDampening + 20f)) { border = "border_extreme"; }
@@ -683,7 +683,7 @@ public partial class SceneInGame : SceneMenuHUD
             //===========================================
             // Create Legend
             //===========================================
-            if (LevelManager.Instance.StartMode == StartModeType.NORMAL)
+            if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 // The legend is built only in NORMAL mode, matching the borders it explains.
                 var legendPanel = SceneManager.Instance.CreateCustomDynamicPanel("GUI-Panel-Legend",

@@ -68,7 +68,7 @@ public partial class SceneInGame : SceneMenuHUD
         
 		// Only standard and boss rush runs offer continue and retry. Daily dungeon gets a centred
 		// exit only, and any other mode gets no buttons.
-		if (LevelManager.Instance.StartMode == StartModeType.STANDARD || LevelManager.Instance.StartMode == StartModeType.BOSSRUSH) {
+		if (LevelManager.Instance.StartMode == StartModeType.DRAW || LevelManager.Instance.StartMode == StartModeType.BOSSRUSH) {
 			int iContinueCost = 0;
 			// The tutorial continue is free, so it shows cost 0 and keeps the cash shop HUD
 			// hidden.

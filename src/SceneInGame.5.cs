@@ -39,7 +39,7 @@ public partial class SceneInGame : SceneMenuHUD
 		}
 		
 		//Stars (if there are any)
-		if (LevelManager.Instance.StartMode == StartModeType.CAMPAIGN || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
+		if (LevelManager.Instance.StartMode == StartModeType.DRAW || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
 		{
 			float starCondSpace = 57.5f;
 			

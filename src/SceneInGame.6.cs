@@ -54,7 +54,7 @@ public partial class SceneInGame : SceneMenuHUD
         //Also Prevention: If not tutorial complete, do not award any rewards nor stars at all
         if (m_saveGame.TutorialComplete || (m_saveGame.CurrWorld == WorldElements.Wind && LevelManager.Instance.CurrentLevel == 1))
         {
-            if (LevelManager.Instance.StartMode == StartModeType.CAMPAIGN)
+            if (LevelManager.Instance.StartMode == StartModeType.DRAW)
             {
                 // On Android store builds that have not yet shown the rating prompt,
                 // LastBossFought marks a newly beaten boss level for the prompt and is reset to 0
@@ -338,7 +338,7 @@ public partial class SceneInGame : SceneMenuHUD
     public void CheckHighScore()
     {
         //Stars achievement
-        if (LevelManager.Instance.StartMode == StartModeType.CAMPAIGN || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
+        if (LevelManager.Instance.StartMode == StartModeType.DRAW || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
         {
             ShowAchievementCrowns(0);
         }

@@ -28,7 +28,7 @@ public partial class SceneInGame : SceneMenuHUD
 			guiButtonDraw.GetComponent<GUILiteButton>().LoadTexture("Textures/HUD/hud_pen_normal", false);
             guiPanelDrawEffect.SetActive(false);
             guiPanelDrawWhiteOut.SetActive(false);
-			AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.DRAW_START, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_DRAW_TRACE, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			break;
 		case GameGUIEvents.UI_DRAW_START:
 			// While the UI is disabled, drawing starts no slow motion, effects or GAME_DRAW_START.
@@ -39,7 +39,7 @@ public partial class SceneInGame : SceneMenuHUD
                 guiPanelDrawEffect.SetActive(true);
                 guiPanelDrawWhiteOut.SetActive(true);
                 new MessageGameGUI(GameGUIEvents.GAME_DRAW_START);
-				AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.DRAW_START, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_DRAW_TRACE, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			}
 			break;
 		case GameGUIEvents.GAME_START:
@@ -467,7 +467,7 @@ public partial class SceneInGame : SceneMenuHUD
 				{
 					// This holds for every start mode other than STORY, so the border slides out
 					// of view in all of those modes.
-					if (LevelManager.Instance.StartMode != StartModeType.STORY || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
+					if (LevelManager.Instance.StartMode != StartModeType.DRAW || LevelManager.Instance.StartMode == StartModeType.PROLOGUE)
 					{
 						// Moves the boss border to the -76.5 offset, and OnEnemySpawned brings it
 						// back to 0.
@@ -754,7 +754,7 @@ public partial class SceneInGame : SceneMenuHUD
 				// While paused, element buttons still take the press but make no sound.
 				if (!m_bIsPaused)
 				{
-					AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+					AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				}
 				
                 return true;
@@ -763,12 +763,12 @@ public partial class SceneInGame : SceneMenuHUD
                 return true;
 
             case "GUI-Button-DefeatContinue":
-				AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.REWARD_BUTTON_SCRATCH, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
                 return true;
 
             case "GUI-Button-DefeatExit":
             case "GUI-Button-DefeatRetry":
-				AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.REWARD_ITEM_LOST, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_LOCKED, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
                 return true;
 
 			case "GUI-Button-Pause":
@@ -780,11 +780,11 @@ public partial class SceneInGame : SceneMenuHUD
 			case "GUI-Button-LSCancel":
 				case "GUI-Button-PBossShare":
 				case "GUI-Button-BossRushShare":
-				AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				return true;
 
 			case "GUI-Button-FastForward":
-				AudioManager.Instance.PlayOnce(AudioManager.AUDIO_EVENT_ID.CLICK, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				StartFastForward();
 				return true;
             }

@@ -288,7 +288,7 @@ public partial class SceneInGame : SceneMenuHUD
             // same as exiting, and is saved before the level reloads.
             case "GUI-Button-DefeatRetry":
                 m_bIsGameStarted = false;
-                if (LevelManager.Instance.StartMode == StartModeType.NORMAL && m_saveGame.TutorialComplete && m_saveGame.LastClearedLevel< 20)
+                if (LevelManager.Instance.StartMode == StartModeType.DRAW && m_saveGame.TutorialComplete && m_saveGame.LastClearedLevel< 20)
                 {
                     m_saveGame.LossCounter++;
                     m_saveGame.Save(true);

@@ -84,7 +84,7 @@ public class SceneIntro : SceneGUI
 		if(!DDAssetBundleManager.Instance.HasLoaded)
 			return;
 			
-		AudioManager.Instance.PlayLoop(SFX.BGM_INTRO, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
+		AudioManager.Instance.PlayLoop((int)SoundNames.BGM_START, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
 		m_screenPanels = new List<GameObject>();
  		float scale = Screen.width / SceneManager.Instance.XScale;
  		
@@ -92,15 +92,15 @@ public class SceneIntro : SceneGUI
  		m_panelNum = 0;
  		m_nextPanel = 1;
  		
-		GameObject bg = SceneManager.Instance.CreatePanel("GUI-Panel-BlackBG", Vector2.zero, "Textures/GUI/Common/common_ui_1x1_black", GUILayer.DEFAULT,GUIStretchType.FILL, GUIAnchorPoint.BOTTOM_LEFT, false, false);
-		m_container = SceneManager.Instance.CreatePanelContainer("GUI-Container-Panels", Vector2.zero, GUILayer.DEFAULT, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE, false);
+		GameObject bg = SceneManager.Instance.CreatePanel("GUI-Panel-BlackBG", Vector2.zero, "Textures/GUI/Common/common_ui_1x1_black", (int)GameLayer.GUI,GUIStretchType.FILL, GUIAnchorPoint.BOTTOM_LEFT, false, false);
+		m_container = SceneManager.Instance.CreatePanelContainer("GUI-Container-Panels", Vector2.zero, (int)GameLayer.GUI, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE, false);
 		bg.GetComponent<GUILite>().AddChild(m_container);
 		
 		// Scales the container so the 614-pixel-wide comic fills the screen width at the
 		// SceneManager scale factor.
 		m_container.transform.localScale *= scale / COMIC_PIXEL_WIDTH;
 		
-		AudioManager.Instance.PlayOnce(SFX.PAGE_TURN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+		AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 		
 		// Only the first page's text is loaded here, with no fade; the chain of fades starts on
 		// the ENTER scene event.
@@ -142,7 +142,7 @@ public class SceneIntro : SceneGUI
 									TextManager.Instance.IntroDialogue[m_pageNum],
 									m_textRects[m_pageNum], 
 									SceneText.DefaultFont,
-									GUILayer.DEFAULT, 
+									(int)GameLayer.GUI, 
 									48, 
 									TextAnchor.MiddleCenter, 
 				 					GUIAnchorPoint.MIDDLE_MIDDLE,
@@ -154,7 +154,7 @@ public class SceneIntro : SceneGUI
 			newPanel = SceneManager.Instance.CreatePanel("GUI-Panel-Panel-" + m_panelNum + "-" + m_pageNum,					
 				   m_panelPos[m_pageNum][m_panelNum - 1], 
 				   "memories/mem-intro/" + m_nextPanel, 
-				   GUILayer.DEFAULT, 
+				   (int)GameLayer.GUI, 
 				   GUIStretchType.SQUARE_RATIO, 
 				   GUIAnchorPoint.MIDDLE_MIDDLE, true, false);
 			
@@ -171,7 +171,7 @@ public class SceneIntro : SceneGUI
 		
 		if(isFadeIn) {
 			// Play page turn sound
-			AudioManager.Instance.PlayOnce(SFX.PAGE_TURN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+			AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 			newPanel.GetComponent<GUILite>().FadeIn(0.5f, 1f, false);
 			// Each fade-in chains the next load, so the whole sequence runs without input until a
 			// page ends.
@@ -209,7 +209,7 @@ public class SceneIntro : SceneGUI
 			new MessageMusicFade(false, 1f, 0f, SoundLayers.BGM);
 		}
 
-		if(message.Event == SceneEvent.ENTER) {
+		if(message.Event == SceneEvent.READY) {
 			LoadNextPanel(true);
 		}
 	}

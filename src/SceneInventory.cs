@@ -21,7 +21,7 @@ public class SceneInventory : SceneMenuHUD
 			
 		m_saveGame = SaveGameManager.Instance.SaveGame;
 
-		AudioManager.Instance.PlayLoop(SFX.BGM_INVENTORY, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
+		AudioManager.Instance.PlayLoop((int)SoundNames.BGM_MENU, SoundLibrary.GetSoundLayerString(SoundLayers.BGM), false);
 		
 		// Setup HUD
 		base.Start();
@@ -124,7 +124,7 @@ public class SceneInventory : SceneMenuHUD
 			case "GUI-Button-Evolve":
 			case "GUI-Button-Sell":
 			case "GUI-Button-Level":
-				AudioManager.Instance.PlayOnce(SFX.BUTTON_TOUCH, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+				AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_BUTTON_DOWN, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
 				return true;
 			default:
 				return false;
@@ -237,7 +237,7 @@ public class SceneInventory : SceneMenuHUD
 		base.OnSceneEvent(m);
 		MessageSceneEvent message = (MessageSceneEvent)m;
 
-		if(message.Event == SceneEvent.ENTER) {
+		if(message.Event == SceneEvent.READY) {
 			// The first inventory entry in a tutorial step plays its intro dialogue and, for
 			// level-up and evolve, moves on to the pick step; the leader step keeps its state
 			// here.

@@ -628,7 +628,7 @@ public class SceneMainMenu : SceneGUI
 
         if (obj.GetComponent<GUILiteButton>().ID.Contains("GUI-Button-AnnouncementButtons-"))
         {
-            AudioManager.Instance.PlayOnce((int)GUI.SFX_Button_Large_Confirm, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+            AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
             return true;
         }
 
@@ -637,7 +637,7 @@ public class SceneMainMenu : SceneGUI
             case "GUI-Button-Language":
             case "GUI-Button-Facebook":
             case "GUI-Button-Guest":
-                AudioManager.Instance.PlayOnce((int)GUI.SFX_Button_Large_Confirm, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
+                AudioManager.Instance.PlayOnce((int)SoundNames.SFX_UI_SELECT, SoundLibrary.GetSoundLayerString(SoundLayers.GUI));
                 return true;
             default:
                 return false;

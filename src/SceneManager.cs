@@ -39,6 +39,11 @@ public class SceneManager : SingletonBehavior<SceneManager>
     public Sprite GuiLiteDynamicButtonSprite;
     public Sprite GuiLiteDynamicPanelSprite;
     public Sprite GuiLiteInputFieldBackgroundSprite;
+    /// <summary>
+    /// Prefabs of a comic panel and of a darklet's profile card.
+    /// </summary>
+    public GameObject guiTemplatePanel;
+    public GameObject DarkletProfileTemplate;
 
     /// <summary>
     /// Called once the last announcement page is closed.
@@ -63,6 +68,8 @@ public class SceneManager : SingletonBehavior<SceneManager>
         GuiLiteDynamicButtonSprite = Resources.Load<Sprite>("Sprites/button_dynamic");
         GuiLiteDynamicPanelSprite = Resources.Load<Sprite>("Sprites/panel_dynamic");
         GuiLiteInputFieldBackgroundSprite = Resources.Load<Sprite>("Sprites/inputfield_background");
+        guiTemplatePanel = Resources.Load<GameObject>("Prefabs/GUI/ComicPanel");
+        DarkletProfileTemplate = Resources.Load<GameObject>("Prefabs/GUI/DarkletProfile");
     }
 
     #region Scene

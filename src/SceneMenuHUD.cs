@@ -1281,8 +1281,8 @@ public class SceneMenuHUD : SceneGUI
 					m_saveGame.AddGold( 100000, false );
 					m_saveGame.AddPremium( 10000, false, true );
 					ItemSettings.ProcessReward( new List<int[]>() {
-						new int[2] { (int)ResourceType.EQUIPMENT_TOKEN, 1000 },
-						new int[2] { (int)ResourceType.PHEONIX_FEATHER, 10000 },
+						new int[2] { (int)ResourceType.RANDOM_CORE_PART, 1000 },
+						new int[2] { (int)ResourceType.PHOENIX_DARKLET, 10000 },
 					});
 						
 					m_saveGame.Save( false );

@@ -677,7 +677,7 @@ public class SceneShop : SceneMenuHUD
 				m_isBulkPurchase = false;
 				
 				//if its gacha tutorial we need to destroy the pointers
-				if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.None)
+				if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled)
 				{
 					//destroys arrows and sparkle pattern
 					new MessageDestroyPointers();

@@ -154,7 +154,7 @@ public class SceneWorldMap : SceneMenuHUD {
         MessageSceneEvent e = (MessageSceneEvent)m;
 
         switch(e.Event) {
-            case SceneEvent.START:
+            case SceneEvent.READY:
                 // worldButtons[1] is the first stage in the table.
                 if(m_saveGame.StageOneTutorialAvailable) {
                     worldButtons[1].GetComponent<GUILiteButton>().Enable(true);

@@ -40,9 +40,9 @@ public class VipSettings
 			ItemSettings.New(ResourceType.PURE_AETHER, 38),//1=Pure Aether
 			ItemSettings.New(ResourceType.ELEMATARIA, 1888),//0=Elemateria
 			ItemSettings.New(ResourceType.ENERGY, 88),//10=Energy
-			ItemSettings.New(ResourceType.STAR_CHANGER, 1),//26=Random Darklet Package
-			ItemSettings.New(ResourceType.DARKLET_STAR, 1),//58=Darklet Star Glyph
-			ItemSettings.New(ResourceType.SUPPORT_BUFFS_2, 1)//37=Light Glyph
+			ItemSettings.New(ResourceType.COMMON_GACHA, 1),//26=Random Darklet Package
+			ItemSettings.New(ResourceType.UNCOMMON_GACHA, 1),//58=Darklet Star Glyph
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1)//37=Light Glyph
         },
 
 		new List<int[]>() //Gold VIP Reward
@@ -50,10 +50,10 @@ public class VipSettings
 			ItemSettings.New(ResourceType.PURE_AETHER, 88),//1=Pure Aether
 			ItemSettings.New(ResourceType.ELEMATARIA, 3888),//0=Elemateria
 			ItemSettings.New(ResourceType.ENERGY, 188),//10=Energy
-			ItemSettings.New(ResourceType.STAR_CHANGER, 3),//26=Random Darklet Package
-			ItemSettings.New(ResourceType.TIME_RESPAWN_GLYPH, 1),//47=Time Glyph
-			ItemSettings.New(ResourceType.LUCKY_BUFFS_2, 1),//66=Terror Glyph
-			ItemSettings.New(ResourceType.SUPPORT_BUFFS_1, 1)//63=Freeze Glyph
+			ItemSettings.New(ResourceType.COMMON_GACHA, 3),//26=Random Darklet Package
+			ItemSettings.New(ResourceType.ENERGY, 1),//47=Time Glyph
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1),//66=Terror Glyph
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1)//63=Freeze Glyph
         },
 
 		new List<int[]>() //Plat VIP Reward
@@ -61,10 +61,10 @@ public class VipSettings
 			ItemSettings.New(ResourceType.PURE_AETHER, 138),//1=Pure Aether
 			ItemSettings.New(ResourceType.ELEMATARIA, 6888),//0=Elemateria
 			ItemSettings.New(ResourceType.ENERGY, 288),//10=Energy
-			ItemSettings.New(ResourceType.STAR_CHANGER, 5),//26=Random Darklet Package
-			ItemSettings.New(ResourceType.COMBAT_BUFFS_1, 1),//64=Freeze Glyph
-			ItemSettings.New(ResourceType.LUCKY_BUFFS_1, 1),//67=Shock Glyph
-			ItemSettings.New(ResourceType.TIME_RESPAWN_GLYPH, 1)//47=Time Glyph
+			ItemSettings.New(ResourceType.COMMON_GACHA, 5),//26=Random Darklet Package
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1),//64=Freeze Glyph
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1),//67=Shock Glyph
+			ItemSettings.New(ResourceType.ENERGY, 1)//47=Time Glyph
 		},
 
 		new List<int[]>() //Platinum VIP Reward
@@ -72,10 +72,10 @@ public class VipSettings
 			ItemSettings.New(ResourceType.PURE_AETHER, 238),//1=Pure Aether
 			ItemSettings.New(ResourceType.ELEMATARIA, 8888),//0=Elemateria
 			ItemSettings.New(ResourceType.ENERGY, 388),//10=Energy
-			ItemSettings.New(ResourceType.STAR_CHANGER, 8),//26=Random Darklet Package
-			ItemSettings.New(ResourceType.COMBAT_BUFFS_2, 1),//65=Spark Glyph
-			ItemSettings.New(ResourceType.TIME_RESPAWN_GLYPH, 2),//47=Time Glyph
-			ItemSettings.New(ResourceType.AIR_WEAPON_BOX, 12)//23=New Weapon Box
+			ItemSettings.New(ResourceType.COMMON_GACHA, 8),//26=Random Darklet Package
+			ItemSettings.New(ResourceType.RANDOM_CORE_PART, 1),//65=Spark Glyph
+			ItemSettings.New(ResourceType.ENERGY, 2),//47=Time Glyph
+			ItemSettings.New(ResourceType.CORE_PART_BUNDLE, 12)//23=New Weapon Box
 		}
 	};
 }

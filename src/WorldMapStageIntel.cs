@@ -84,7 +84,7 @@ public class WorldMapStageIntel : MonoBehaviour
 		}
 	
 		// Set Status Text
-		string status = SingletonBehavior<SceneText>.Instance.Localized.Legend_NormalDamage;
+		string status = SceneText.Localized.Legend_NormalDamage;
 		// The first element in slot order that reaches a tier decides the label, not the strongest
 		// one; this must use the same formula as the loop above.
 		for (int i = 0; i < 9; ++i)
@@ -99,13 +99,13 @@ public class WorldMapStageIntel : MonoBehaviour
 				attackRating = 0f;
 
 			if (attackRating >= 7f)
-				{ status = SingletonBehavior<SceneText>.Instance.Localized.Legend_ExtremeDamage; break; }
+				{ status = SceneText.Localized.Legend_ExtremeDamage; break; }
 			else if (attackRating >= 6f)
-				{ status = SingletonBehavior<SceneText>.Instance.Localized.Legend_ExcellentDamage; break; }
+				{ status = SceneText.Localized.Legend_ExcellentDamage; break; }
 			else if (attackRating >= 5f)
-				{ status = SingletonBehavior<SceneText>.Instance.Localized.Legend_GreatDamage; break; }
+				{ status = SceneText.Localized.Legend_GreatDamage; break; }
 			else if (attackRating >= 4f)
-				{ status = SingletonBehavior<SceneText>.Instance.Localized.Legend_GoodDamage; break; }
+				{ status = SceneText.Localized.Legend_GoodDamage; break; }
 		}
 			
 		damageStatusText.SetText(status);

@@ -39,8 +39,8 @@ public class WorldMapStageRewards : MonoBehaviour
 		// The localized stage format receives the stage number as {0}, and the finished header is
 		// converted to upper case.
 		StageName.SetText(string.Format(
-			SingletonBehavior<SceneText>.Instance.GetLocalizedElemName(element) + " - " +
-			SingletonBehavior<SceneText>.Instance.Localized.WorldMap_Stage,
+			SceneText.GetLocalizedElemName(element) + " - " +
+			SceneText.Localized.WorldMap_Stage,
 				stage.ToString()).ToUpper());
 		StageDesc.SetText(Singleton<TextManager>.Instance.GetLevelDesc(stage));
 		

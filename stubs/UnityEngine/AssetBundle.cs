@@ -28,6 +28,12 @@ namespace UnityEngine
             return LoadAsset(name, typeof(Object));
         }
 
+        /// <summary>A bundle read here holds no engine assets.</summary>
+        public Object[] LoadAllAssets()
+        {
+            return new Object[0];
+        }
+
         public void Unload(bool unloadAllLoadedObjects)
         {
             m_destroyed = true;

@@ -38,6 +38,7 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
     }
 
     public class AudioListener : Behaviour

@@ -37,12 +37,39 @@ namespace UnityEngine
                 centre.y + (position.y - Screen.height / 2f) * unitsPerPixel, centre.z + position.z);
         }
 
+        /// <summary>The ray from the camera through a screen point, straight into the scene.</summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Vector3 origin = ScreenToWorldPoint(position);
+            return new Ray(origin, transform.rotation * Vector3.forward);
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             float pixelsPerUnit = Screen.height / (2f * orthographicSize);
             Vector3 centre = transform.position;
             return new Vector3(Screen.width / 2f + (position.x - centre.x) * pixelsPerUnit,
                 Screen.height / 2f + (position.y - centre.y) * pixelsPerUnit, position.z - centre.z);
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return origin + direction * distance;
         }
     }
 }

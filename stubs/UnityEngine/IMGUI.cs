@@ -29,6 +29,7 @@ namespace UnityEngine
         public Vector2 mousePosition { get; set; }
         public int button { get; set; }
         public KeyCode keyCode { get; set; }
+        public char character { get; set; }
     }
 
     public class GUIContent
@@ -102,6 +103,7 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }
         public static string TextField(Rect position, string text) { return text; }
+        public static string TextField(Rect position, string text, int maxLength) { return text; }
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
         public static void BringWindowToFront(int windowID) { }
         public static void DragWindow() { }
@@ -120,6 +122,7 @@ namespace UnityEngine
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
