@@ -416,17 +416,8 @@ internal static class DarkletInstanceExtensions
             case Darklet_Data.Elements.Mud:
                 firstElement = "mud";
                 break;
-            case Darklet_Data.Elements.Mud:
-                firstElement = "mud";
-                break;
             case Darklet_Data.Elements.Water:
                 firstElement = "water";
-                break;
-            case Darklet_Data.Elements.Water:
-                firstElement = "water";
-                break;
-            case Darklet_Data.Elements.Shield:
-                firstElement = "shield";
                 break;
             case Darklet_Data.Elements.Shield:
                 firstElement = "shield";
@@ -471,17 +462,8 @@ internal static class DarkletInstanceExtensions
                 case Darklet_Data.Elements.Mud:
                     secondElement = "mud";
                     break;
-                case Darklet_Data.Elements.Mud:
-                    secondElement = "mud";
-                    break;
                 case Darklet_Data.Elements.Water:
                     secondElement = "water";
-                    break;
-                case Darklet_Data.Elements.Water:
-                    secondElement = "water";
-                    break;
-                case Darklet_Data.Elements.Shield:
-                    secondElement = "shield";
                     break;
                 case Darklet_Data.Elements.Shield:
                     secondElement = "shield";
@@ -633,9 +615,6 @@ internal static class DarkletInstanceExtensions
                     value += SceneText.GetLocalizedElemName(WorldElements.Mud) + "\n";
                     break;
                 case Darklet_Data.Elements.Water:
-                    break;
-                case Darklet_Data.Elements.Water:
-                    value += SceneText.GetLocalizedElemName(WorldElements.Water) + "\n";
                     break;
                 // ALL expands to nine lines, matching the nine value rows that the stats methods
                 // print for ALL.

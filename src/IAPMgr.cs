@@ -75,7 +75,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 
         // Each configured ID is registered as consumable. On the Mac App Store it maps to the same
         // ID with ".mac" appended.
-        foreach (string iapID in IAPSettings.IapIDs)
+        foreach (string iapID in IAPSettings.IAPAetherPacks)
         {   
             builder.AddProduct(iapID, ProductType.Consumable, new IDs() { { iapID + ".mac", "MacAppStore" } });
         }
@@ -175,12 +175,12 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 	}
 
 	/// <summary>
-	/// The index must be valid for IAPSettings.IapIDs, or it throws. An unlisted product returns 0.
+	/// The index must be valid for IAPSettings.IAPAetherPacks, or it throws. An unlisted product returns 0.
 	/// The price string is parsed with the current culture.
 	/// </summary>
 	public float GetItemCost(int index)
 	{
-		string iapID = IAPSettings.IapIDs[index];
+		string iapID = IAPSettings.IAPAetherPacks[index];
 		foreach (var item in mItemList)
 		{
 			if (item.ID == iapID)
@@ -194,7 +194,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 
     public string GetItemCurrencySymbol(int index)
     {
-        string iapID = IAPSettings.IapIDs[index];
+        string iapID = IAPSettings.IAPAetherPacks[index];
         foreach (var item in mItemList)
         {
             if (item.ID == iapID)
@@ -208,7 +208,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 
     public string GetItemCurrencyCode(int index)
     {
-        string iapID = IAPSettings.IapIDs[index];
+        string iapID = IAPSettings.IAPAetherPacks[index];
         foreach (var item in mItemList)
         {
             if (item.ID == iapID)
@@ -323,7 +323,7 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 			return;
 		}
 		SingletonBehavior<SceneManager>.Instance.CreateNetworkLoadScreen();
-		string iapID = IAPSettings.IapIDs[iap_pack_index];
+		string iapID = IAPSettings.IAPAetherPacks[iap_pack_index];
 		m_Controller.InitiatePurchase(iapID);
 	}
 	#endregion
@@ -333,14 +333,14 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 	// Overrided from IStoreListener
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
 	{
-		// A purchase counts as valid only if its product ID is in IAPSettings.IapIDs and its
+		// A purchase counts as valid only if its product ID is in IAPSettings.IAPAetherPacks and its
 		// receipt passes validation.
 		bool validPurchase = false;
 
 		int iap_index = 0;
-		for (int i=0; i<IAPSettings.IapIDs.Length; i++)
+		for (int i=0; i<IAPSettings.IAPAetherPacks.Length; i++)
 		{
-			if (string.Equals(args.purchasedProduct.definition.id, IAPSettings.IapIDs[i], StringComparison.Ordinal))
+			if (string.Equals(args.purchasedProduct.definition.id, IAPSettings.IAPAetherPacks[i], StringComparison.Ordinal))
 			{
 				validPurchase = true;
 				iap_index = i;
@@ -362,8 +362,8 @@ public class IAPMgr : Singleton<IAPMgr>, IStoreListener
 				Debug.Log("Receipt count: " + receipts.Length);
 				foreach (IPurchaseReceipt receipt in receipts)
 				{
-					Debug.Log("Receipt ID: " + receipt.productID + ", " + string.Equals(receipt.productID, IAPSettings.IapIDs[iap_index], StringComparison.Ordinal));
-					if (string.Equals(receipt.productID, IAPSettings.IapIDs[iap_index], StringComparison.Ordinal))
+					Debug.Log("Receipt ID: " + receipt.productID + ", " + string.Equals(receipt.productID, IAPSettings.IAPAetherPacks[iap_index], StringComparison.Ordinal));
+					if (string.Equals(receipt.productID, IAPSettings.IAPAetherPacks[iap_index], StringComparison.Ordinal))
 					{
 						// Our product.
 

@@ -223,12 +223,6 @@ public class InventorDarkletLevelUp : MonoBehaviour
 					case Darklet_Data.Elements.Mud:
 						attrType = "mud";
 						break;
-					case Darklet_Data.Elements.Mud:
-						attrType = "mud";
-						break;
-					case Darklet_Data.Elements.Water:
-						attrType = "water";
-						break;
 					case Darklet_Data.Elements.Water:
 						attrType = "water";
 						break;
@@ -373,17 +367,8 @@ public class InventorDarkletLevelUp : MonoBehaviour
 			case Darklet_Data.Elements.Mud:
 				element = "mud";
 				break;
-			case Darklet_Data.Elements.Mud:
-				element = "mud";
-				break;
 			case Darklet_Data.Elements.Water:
 				element = "water";
-				break;
-			case Darklet_Data.Elements.Water:
-				element = "water";
-				break;
-			case Darklet_Data.Elements.Shield:
-				element = "shield";
 				break;
 			case Darklet_Data.Elements.Shield:
 				element = "shield";
@@ -429,17 +414,8 @@ public class InventorDarkletLevelUp : MonoBehaviour
 				case Darklet_Data.Elements.Mud:
 					subElement = "mud";
 					break;
-				case Darklet_Data.Elements.Mud:
-					subElement = "mud";
-					break;
 				case Darklet_Data.Elements.Water:
 					subElement = "water";
-					break;
-				case Darklet_Data.Elements.Water:
-					subElement = "water";
-					break;
-				case Darklet_Data.Elements.Shield:
-					subElement = "shield";
 					break;
 				case Darklet_Data.Elements.Shield:
 					subElement = "shield";
@@ -949,7 +925,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 			GetComponent<SceneInventory>().ShowPointerToHUD(BottomButtons.BACK);
 			AnalyticsManager.Instance.EventString(AnalyticsSettings.Event.tutorial_progress, "Level: levelup");
 			
-			AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.unlock_darklet, new Dictionary<string, object>{{ "level", "levelup" }});
+			AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.general, new Dictionary<string, object>{{ "level", "levelup" }});
 		}
 	}
 	

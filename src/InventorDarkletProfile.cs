@@ -211,18 +211,9 @@ public class InventorDarkletProfile : MonoBehaviour
       		case Darklet_Data.Elements.Mud:
         		elemIconKey = "mud";
         		break;
-			case Darklet_Data.Elements.Mud:
-				elemIconKey = "mud";
-				break;
       		case Darklet_Data.Elements.Water:
         		elemIconKey = "water";
         		break;
-      		case Darklet_Data.Elements.Water:
-        		elemIconKey = "water";
-                break;
-            case Darklet_Data.Elements.Shield:
-                elemIconKey = "shield";
-                break;
             case Darklet_Data.Elements.Shield:
                 elemIconKey = "shield";
                 break;
@@ -270,17 +261,8 @@ public class InventorDarkletProfile : MonoBehaviour
 			case Darklet_Data.Elements.Mud:
 				elemIconKey2 = "mud";
 				break;
-			case Darklet_Data.Elements.Mud:
-				elemIconKey2 = "mud";
-				break;
 			case Darklet_Data.Elements.Water:
 				elemIconKey2 = "water";
-				break;
-			case Darklet_Data.Elements.Water:
-				elemIconKey2 = "water";
-				break;
-			case Darklet_Data.Elements.Shield:
-				elemIconKey2 = "shield";
 				break;
 			case Darklet_Data.Elements.Shield:
 				elemIconKey2 = "shield";
@@ -484,12 +466,6 @@ public class InventorDarkletProfile : MonoBehaviour
 					break;
 				case Darklet_Data.Elements.Mud:
 					elemKey = "mud";
-					break;
-				case Darklet_Data.Elements.Mud:
-					elemKey = "mud";
-					break;
-				case Darklet_Data.Elements.Water:
-					elemKey = "water";
 					break;
 				case Darklet_Data.Elements.Water:
 					elemKey = "water";

@@ -221,8 +221,6 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 				case Darklet_Data.Elements.Lightning: iconPath = "lightning"; break;
 				case Darklet_Data.Elements.Magma: iconPath = "magma"; break;
 				case Darklet_Data.Elements.Mud: iconPath = "mud"; break;
-				case Darklet_Data.Elements.Mud: iconPath = "mud"; break;
-				case Darklet_Data.Elements.Water: iconPath = "water"; break;
 				case Darklet_Data.Elements.Water: iconPath = "water"; break;
 				case Darklet_Data.Elements.None:
 					switch(baseAtt.GetEffect()){

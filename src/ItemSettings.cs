@@ -261,6 +261,38 @@ public static class ItemSettings
 	/// <summary>
 	/// Each row has two values. The first row uses -1 in its second column.
 	/// </summary>
+	/// <summary>
+	/// The Pure Aether bundles of the cash shop, by their row of PremiumPurchaseNumbers: the free
+	/// one first, then the five for sale.
+	/// </summary>
+	public enum PremiumBundles
+	{
+		FREE,
+		TIER_1,
+		TIER_2,
+		TIER_3,
+		TIER_4,
+		TIER_5,
+		Total
+	}
+	/// <summary>
+	/// The Elemateria and orb bundles, by their row of GoldPurchaseNumbers and OrbPurchaseNumbers.
+	/// </summary>
+	public enum NonPremiumBundles
+	{
+		FREE,
+		TIER_1,
+		TIER_2,
+		TIER_3,
+		Total
+	}
+	/// <summary>
+	/// An item as the reward lists hold it: {resource type, amount}.
+	/// </summary>
+	public static int[] New(ResourceType type, int amount)
+	{
+		return new int[] { (int)type, amount };
+	}
 	public static readonly float[][] PremiumPurchaseNumbers = new float[][]
 	{
 		new float[] {5f, -1f},

@@ -25,6 +25,10 @@ public class NetworkData
 		MUD,
 		WATER,
 		ICE,
-		AETHER
+		AETHER,
+		/// <summary>
+		/// No daily dungeon of this kind today.
+		/// </summary>
+		NONE
 	}
 }

@@ -428,7 +428,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		m_vipTierUnlocked = new int[NumVipTiers];
         // Array sizes come from ItemSettings and the enums when the object is built. The load and
         // save loops index these arrays with the same bounds.
-        m_luckyWheelCollectedRewards = new int[ItemSettings.LuckyWheelNumTotalRewards];
+        m_luckyWheelCollectedRewards = new int[ItemSettings.LuckyWheelNumRewardSlots];
 		m_firstPremiumPurchase = new int[ItemSettings.PremiumPurchaseNumbers.Length];
 
 		m_lastBossFought = 0;
@@ -551,6 +551,24 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		get { return (m_hasRatingPromptShown == 1) ? true : false; }
 		set { m_hasRatingPromptShown = (value) ? 1 : 0; }
 	}
+
+    /// <summary>
+    /// Whether the player owns a darklet of that type.
+    /// </summary>
+    public bool IsDarkletCollected(int darkletTypeID)
+    {
+        return PlayerInventoryManager.Instance.List.Exists(d => d.DarkletTypeID == darkletTypeID);
+    }
+
+    /// <summary>
+    /// Unlocks the full game once its purchase has been validated: the unlocked inventory replaces
+    /// the tutorial's, and the save is written.
+    /// </summary>
+    public void UnlockGame()
+    {
+        PlayerInventoryManager.Instance.RefreshInventoryWithUnlockGame();
+        Save(true);
+    }
 
     public bool RequiresRatingsPrompt
     {
@@ -760,9 +778,9 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		{
 			//Then no issue, just increment the bonus as per normal
 			m_currentLoginBonusTier++;
-			if (m_currentLoginBonusTier >= ItemSettings.DailyLoginNumberOfRewards)
+			if (m_currentLoginBonusTier >= ItemSettings.MaximumLoginBonusTier)
 			{
-				m_currentLoginBonusCycle = (m_currentLoginBonusCycle + 1) % ItemSettings.DailyLoginNumberOfCycles;
+				m_currentLoginBonusCycle = (m_currentLoginBonusCycle + 1) % ItemSettings.MaximumLoginBonusCycle;
 				m_currentLoginBonusTier = 0;
 			}
 			
@@ -785,7 +803,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		//Handle daily reset tickets
 		if (GetTimeSpanToDailyReset().TotalSeconds < 0)
 		{
-			m_dailyDungeonAttemptsLeft = ManagerSettings.DungeonDailyAttemptsAvail;
+			m_dailyDungeonAttemptsLeft = DailyDungeonSettings.MaxDailyDungeonAttempts;
 			// A claimed VIP tier index 3 gives one extra daily dungeon attempt on every reset.
 			if(IsVipTierClaimed(3)) //Vip 4
 			{
@@ -797,7 +815,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 
 			//When new day, reset purchase chances
 			m_numChancesToPurchaseEnergy = 3;
-			m_numFreeCommonMorph = ItemSettings.FreeCommonMorphCount;
+			m_numFreeCommonMorph = ItemSettings.MaxFreeCommonMorphs;
 
 			//Resspawn in ManageSettings.cs
 			m_adsFreeCommonGachaCount = 0;
@@ -1153,8 +1171,8 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 	{
 		//Type uses a enum
 		//rewardID(2-Digit)+Quantity(5-Digit) 
-		StringBuilder saveStr = new StringBuilder(7*ItemSettings.LuckyWheelNumTotalRewards);
-		for(int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+		StringBuilder saveStr = new StringBuilder(7*ItemSettings.LuckyWheelNumRewardSlots);
+		for(int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
 		{
 			//Gather the info to be saved
 			int[] reward = ItemSettings.LuckyWheelRewards[i];
@@ -1203,7 +1221,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		// The data is accepted only if both strings have exactly the length their counts require,
 		// so a layout saved with different reward counts is ignored.
 		return !string.IsNullOrEmpty(cSavedPattern) && cSavedPattern != "Invalid" && cSavedPattern.Length == (ItemSettings.LuckyWheelNumRareRewards * 2) && 
-			!string.IsNullOrEmpty(cSavedRewards) && cSavedRewards != "Invalid" && cSavedRewards.Length == (ItemSettings.LuckyWheelNumTotalRewards * 7);
+			!string.IsNullOrEmpty(cSavedRewards) && cSavedRewards != "Invalid" && cSavedRewards.Length == (ItemSettings.LuckyWheelNumRewardSlots * 7);
 	}
 
 	//Checks the saved offered rewards. If empty, it does nothing. This includes the regular rewards
@@ -1216,7 +1234,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		
 		//First load the regular rewards...
 		string savedRewards = SaveGameManager.Instance.LoadString(mLUCKYWHEELREWARDLIST, isFromServer);
-		for(int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+		for(int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
 		{
 			//Each reward info is of fixed-length so measure it accordingly...
 			string rewardID = savedRewards.Substring((7 * i), 7);
@@ -1239,7 +1257,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 			
 			if(ItemSettings.LuckyWheelRewards == null)
 			{
-				ItemSettings.LuckyWheelRewards = new int[ItemSettings.LuckyWheelNumTotalRewards][];
+				ItemSettings.LuckyWheelRewards = new int[ItemSettings.LuckyWheelNumRewardSlots][];
 			}
 			ItemSettings.LuckyWheelRewards[i] = new int[] { rewardTypeInt, rewardQuantityInt };
 		}
@@ -1330,7 +1348,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_vipTierClaimed[tier] = 1;
         // Claiming tier 0 raises max energy to the bonus value. Claiming any other tier sets it to
         // the normal cap.
-        m_maxEnergy = (tier == 0) ? ManagerSettings.MaxEnergyBonus : ManagerSettings.MaxEnergy;
+        m_maxEnergy = (tier == 0) ? Settings.MAX_VIP_ENERGY : Settings.MAX_ENERGY;
         SaveGameManager.Instance.SaveInt(mVIPCLAIMED+tier, m_vipTierClaimed[tier], false);
 		if (!UserDataManager.Instance.IsGuest())
 		{
@@ -2314,7 +2332,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         SaveGameManager.Instance.SaveInt(mNUMRAREMORPH, m_numFreeRareMorph, false);
 
 		//Lucky Wheel
-		for(int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+		for(int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
 		{
 			SaveGameManager.Instance.SaveInt(mLUCKYWHEELCOLLECTEDREWARDLIST + i, m_luckyWheelCollectedRewards[i], false);
 		}
@@ -2464,7 +2482,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         }
         //Energy start
         //Moved in case VIP0 was already claimed
-        m_maxEnergy = (IsVipTierClaimed(0)) ? ManagerSettings.MaxEnergyBonus : ManagerSettings.MaxEnergy;
+        m_maxEnergy = (IsVipTierClaimed(0)) ? Settings.MAX_VIP_ENERGY : Settings.MAX_ENERGY;
 
         // A first launch starts with 100 energy, whatever the cap is.
         m_energyLeft = SaveGameManager.Instance.LoadInt(mENERGYLEFT, 100, false);	//Default is 100, unless already existing in their playthrough
@@ -2498,7 +2516,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		//Energy end
 
 		//Power Boss start
-        m_dailyDungeonAttemptsLeft = SaveGameManager.Instance.LoadInt(mDAILYDUNGEONATTEMPTSLEFT, ManagerSettings.DungeonDailyAttemptsAvail, false);
+        m_dailyDungeonAttemptsLeft = SaveGameManager.Instance.LoadInt(mDAILYDUNGEONATTEMPTSLEFT, DailyDungeonSettings.MaxDailyDungeonAttempts, false);
         // When nothing is stored, the powered-boss element loads as -1. The cleared value below
         // also defaults to -1.
         m_currPowerBossElem = (WorldElements)SaveGameManager.Instance.LoadInt(mPOWEREDBOSS, -1, false);
@@ -2516,8 +2534,8 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		m_poweredBossCleared = SaveGameManager.Instance.LoadInt (mPOWEREDBOSSCLEARED, -1, false);
 		//Power Boss end
 
-		m_numFreeCommonMorph = SaveGameManager.Instance.LoadInt(mNUMCOMMONMORPH, ItemSettings.FreeCommonMorphCount, false); //Count of 3
-        m_numFreeRareMorph = SaveGameManager.Instance.LoadInt(mNUMRAREMORPH, ItemSettings.PaidRareMorphCount, false); //Count of 1
+		m_numFreeCommonMorph = SaveGameManager.Instance.LoadInt(mNUMCOMMONMORPH, ItemSettings.MaxFreeCommonMorphs, false); //Count of 3
+        m_numFreeRareMorph = SaveGameManager.Instance.LoadInt(mNUMRAREMORPH, ItemSettings.MaxFreeRareMorphs, false); //Count of 1
         if(DateTime.TryParse(SaveGameManager.Instance.LoadString(mRAREMORPHSTART, false), out tempTime))
 		{
 			if(IsDateTimeValid(tempTime))
@@ -2581,7 +2599,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_lossCounter = SaveGameManager.Instance.LoadInt(mLOSSCOUNTER, 0, false);
 
         //Lucky Wheel loading should happen here and when on server load
-        for(int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+        for(int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
         {
             m_luckyWheelCollectedRewards[i] = SaveGameManager.Instance.LoadInt(mLUCKYWHEELCOLLECTEDREWARDLIST + i, 0, false);
         }
@@ -2870,7 +2888,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		SaveGameManager.Instance.SaveInt(mRATINGSPROMPTSEEN, m_hasRatingPromptShown, true);
 
 		//Lucky Wheel
-		for(int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+		for(int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
 		{
 			SaveGameManager.Instance.SaveInt(mLUCKYWHEELCOLLECTEDREWARDLIST + i, m_luckyWheelCollectedRewards[i], true);
 		}
@@ -3055,7 +3073,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
             m_vipTierUnlocked[i] = SaveGameManager.Instance.LoadInt(mVIPUNLOCKED+i, 0, true);
         }
         //Energy start
-        m_maxEnergy = (IsVipTierClaimed(0)) ? ManagerSettings.MaxEnergyBonus : ManagerSettings.MaxEnergy;
+        m_maxEnergy = (IsVipTierClaimed(0)) ? Settings.MAX_VIP_ENERGY : Settings.MAX_ENERGY;
 
         m_energyLeft = SaveGameManager.Instance.LoadInt(mENERGYLEFT, 100, true);	//Default is 100, unless already existing in their playthrough
         m_giftedEnergy = SaveGameManager.Instance.LoadInt(mGIFTEDENERGY, 0, true);	//Default is 0
@@ -3070,7 +3088,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		//Energy end
 
 		//Power Boss start
-        m_dailyDungeonAttemptsLeft = SaveGameManager.Instance.LoadInt(mDAILYDUNGEONATTEMPTSLEFT, ManagerSettings.DungeonDailyAttemptsAvail, true);
+        m_dailyDungeonAttemptsLeft = SaveGameManager.Instance.LoadInt(mDAILYDUNGEONATTEMPTSLEFT, DailyDungeonSettings.MaxDailyDungeonAttempts, true);
         m_currPowerBossElem = (WorldElements)SaveGameManager.Instance.LoadInt(mPOWEREDBOSS, -1, true);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
@@ -3083,14 +3101,14 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_powerBossProgress = SaveGameManager.Instance.LoadFloat(mPOWEREDBOSSPROGRESS, 0, true);
 		//Power Boss end
 
-		m_numFreeCommonMorph = SaveGameManager.Instance.LoadInt(mNUMCOMMONMORPH, ItemSettings.FreeCommonMorphCount, true); //Count of 3
-        m_numFreeRareMorph = SaveGameManager.Instance.LoadInt(mNUMRAREMORPH, ItemSettings.PaidRareMorphCount, true); //Count of 1
+		m_numFreeCommonMorph = SaveGameManager.Instance.LoadInt(mNUMCOMMONMORPH, ItemSettings.MaxFreeCommonMorphs, true); //Count of 3
+        m_numFreeRareMorph = SaveGameManager.Instance.LoadInt(mNUMRAREMORPH, ItemSettings.MaxFreeRareMorphs, true); //Count of 1
         if (DateTime.TryParse(SaveGameManager.Instance.LoadString(mRAREMORPHSTART, true), out tempTime) && IsDateTimeValid(tempTime, true))
         {
             m_freeRareMorphStartTime = tempTime;
         }
 
-        for (int i = 0; i < ItemSettings.LuckyWheelNumTotalRewards; i++)
+        for (int i = 0; i < ItemSettings.LuckyWheelNumRewardSlots; i++)
         {
             m_luckyWheelCollectedRewards[i] = SaveGameManager.Instance.LoadInt(mLUCKYWHEELCOLLECTEDREWARDLIST + i, 0, true);
         }

@@ -59,7 +59,7 @@ public class SceneChallenges : SceneMenuHUD
 		
 		InitHUD(true, true);
 		
-		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.SCREEN_VIEW, new Dictionary<string, object>{
+		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<string, object>{
 			{"Screen", "challenges"}
 		});
 		

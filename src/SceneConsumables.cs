@@ -207,7 +207,7 @@ public class SceneConsumables : SceneMenuHUD
 
 		LoadLeaderBoard();
 
-		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.Screen_Load, new Dictionary<String, object>(){
+		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<String, object>(){
 			{ "Screen", "consumables" }
 		});
 

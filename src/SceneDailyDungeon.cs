@@ -120,7 +120,7 @@ public class SceneDailyDungeon : SceneMenuHUD
 			}
 		}
 		
-		AnalyticsManager.Instance.DailyCustomEvent (AnalyticsSettings.Event.Screen_Visit, new Dictionary<string, object> () { { "Screen", "dailydungeon" }
+		AnalyticsManager.Instance.DailyCustomEvent (AnalyticsSettings.Event.screen_view, new Dictionary<string, object> () { { "Screen", "dailydungeon" }
 		});
 		
 		InitHUD (true, true);

@@ -431,7 +431,7 @@ public class SceneEquipment : SceneMenuHUD
         gameObject.AddComponent<InventoryBackground>().Title = SceneText.Localized.Core_Title;
         GetComponent<InventoryBackground>().Content = guiGeneralContainer;
 
-        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.open_screen, new Dictionary<string, object>
+        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<string, object>
             {
                     {"Screen", "equipment"}
             });
@@ -1268,7 +1268,7 @@ public class SceneEquipment : SceneMenuHUD
         var sceneEvt = (MessageSceneEvent)m;
         switch (sceneEvt.Event)
         {
-            case SceneEvent.EXIT:
+            case SceneEvent.READY:
                 {
                     // Equipment_completed also starts the DOT dialogue, so leaving between the two
                     // tutorials resumes at DOT.

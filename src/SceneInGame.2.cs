@@ -1162,7 +1162,7 @@ public partial class SceneInGame : SceneMenuHUD
         //=========================
         // Analytics
         //=========================
-        AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.LEVEL_PLAYED, new Dictionary<string, object> { { "Plays", 1 } });
+        AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.general, new Dictionary<string, object> { { "Plays", 1 } });
 
         // Set last, so the flag is true only after every step above has finished.
         m_IsInit = true;

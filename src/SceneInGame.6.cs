@@ -295,7 +295,7 @@ public partial class SceneInGame : SceneMenuHUD
                 // Ticket mode pays out the whole reward list. Any other mode pays one entry picked
                 // uniformly at random. Random.Range with an int upper bound excludes that bound,
                 // and an empty list would fail on the index.
-                if (LevelManager.Instance.DailyDungeonMode == SceneSettings.DailyDungeonModesType.TICKET)
+                if (LevelManager.Instance.DailyDungeonMode == DailyDungeonMode.CORE)
                 {
                     ItemSettings.ProcessReward(rewards);
                     m_saveGame.RewardsToCollect = rewards;
@@ -311,8 +311,8 @@ public partial class SceneInGame : SceneMenuHUD
         }
         else if (m_saveGame.CurrWorld == WorldElements.Tutorial)
         {
-            AnalyticsManager.Instance.EventString(AnalyticsSettings.Event.tutorial_stage, "Level: " + LevelManager.Instance.CurrentLevel);
-            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.tutorial_stage,
+            AnalyticsManager.Instance.EventString(AnalyticsSettings.Event.tutorial_progress, "Level: " + LevelManager.Instance.CurrentLevel);
+            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.tutorial_progress,
                 new Dictionary<string, object>() { { "level", "level:" + LevelManager.Instance.CurrentLevel } });
 
             // Finishing tutorial level 1, 2 or 3 unlocks the matching menu tutorial for the next

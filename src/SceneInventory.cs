@@ -51,7 +51,7 @@ public class SceneInventory : SceneMenuHUD
 			m_hasWorldDialogue = true;
 		}
 		
-		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.INVENTORY_OPEN, new Dictionary<string, object>() {
+		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<string, object>() {
             { "Screen", "inventory" }
         });
 		

@@ -372,7 +372,7 @@ public class SceneLobby : SceneMenuHUD
 			guiKingBundleButton.NewAmount = -1;
 		}
 
-		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.DAILY1PLAYER, new Dictionary<string, object>{
+		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.player_update, new Dictionary<string, object>{
 			{"Screen", "lobby"}
 		});
 

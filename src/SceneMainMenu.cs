@@ -323,7 +323,7 @@ public class SceneMainMenu : SceneGUI
                                 {"Returning",1}
                             };
 
-                            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.new_players, downloadTime);
+                            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.player_update, downloadTime);
                         }
                         else
                         {
@@ -335,7 +335,7 @@ public class SceneMainMenu : SceneGUI
                                 {"New",1}
                             };
 
-                            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.new_players, downloadTime);
+                            AnalyticsManager.Instance.CustomEvent(AnalyticsSettings.Event.player_update, downloadTime);
                         }
                     }
 

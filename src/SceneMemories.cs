@@ -105,7 +105,7 @@ public class SceneMemories : SceneMenuHUD
             }
         }
 
-        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.SCREEN_VIEW, new Dictionary<string, System.Object> {
+        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<string, System.Object> {
 			{ "Screen", "memories" }
 		});
 

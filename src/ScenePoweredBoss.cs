@@ -69,7 +69,7 @@ public class ScenePoweredBoss : SceneMenuHUD
 
         GetComponent<InventoryBackground>().Content = mainContainer;
 
-        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.MENU_STATS, new Dictionary<string, System.Object>()
+        AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.screen_view, new Dictionary<string, System.Object>()
                                                     {
                                                         {"Screen", "poweredboss"}
                                                     });

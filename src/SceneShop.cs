@@ -227,7 +227,7 @@ public class SceneShop : SceneMenuHUD
 		GetComponent<InventoryBackground>().Content = guiContainer;
 
 		// Send shop open custom analytics event
-		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.streak, new Dictionary<string, object>() { { "Screen", "shop" } });
+		AnalyticsManager.Instance.DailyCustomEvent(AnalyticsSettings.Event.general, new Dictionary<string, object>() { { "Screen", "shop" } });
 
 		m_IsInit = true;
 	} // End of Start()
@@ -510,7 +510,7 @@ public class SceneShop : SceneMenuHUD
 
 				m_availOrbsIcon.LoadTexture("Textures/GUI/IAP/iap_orbs_fire", false);
 
-				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElemOrbsIndex.FIRE].ToString());
+				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElementOrbs.FIRE].ToString());
 
 				m_singleButton.SetCost(80);
 
@@ -599,7 +599,7 @@ public class SceneShop : SceneMenuHUD
 
 				m_availOrbsIcon.LoadTexture("Textures/GUI/IAP/iap_orbs_fire", false);
 
-				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElemOrbsIndex.FIRE].ToString());
+				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElementOrbs.FIRE].ToString());
 
 				m_currElem = ItemSettings.ElementOrbs.FIRE;
 
@@ -620,7 +620,7 @@ public class SceneShop : SceneMenuHUD
 
 				m_availOrbsIcon.LoadTexture("Textures/GUI/IAP/iap_orbs_water", false);
 				
-				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElemOrbsIndex.WATER].ToString());
+				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElementOrbs.WATER].ToString());
 
 				m_currElem = ItemSettings.ElementOrbs.WATER;
 
@@ -641,7 +641,7 @@ public class SceneShop : SceneMenuHUD
 
 				m_availOrbsIcon.LoadTexture("Textures/GUI/IAP/iap_orbs_earth", false);
 				
-				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElemOrbsIndex.EARTH].ToString());
+				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElementOrbs.EARTH].ToString());
 
 				m_currElem = ItemSettings.ElementOrbs.EARTH;
 
@@ -662,7 +662,7 @@ public class SceneShop : SceneMenuHUD
 
 				m_availOrbsIcon.LoadTexture("Textures/GUI/IAP/iap_orbs_air", false);
 				
-				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElemOrbsIndex.AIR].ToString());
+				m_availOrbsText.SetText(m_saveGame.Orbs[(int)ItemSettings.ElementOrbs.AIR].ToString());
 
 				m_currElem = ItemSettings.ElementOrbs.AIR;
 
@@ -1012,14 +1012,6 @@ public class SceneShop : SceneMenuHUD
 					elem = "mud";
 					elemName = SceneText.Localized.Element_Mud;
 					break;
-				case Darklet_Data.Elements.Mud:
-					elem = "mud";
-					elemName = SceneText.Localized.Element_Mud;
-					break;
-				case Darklet_Data.Elements.Water:
-					elem = "water";
-					elemName = SceneText.Localized.Element_Water;
-					break;
 				case Darklet_Data.Elements.Water:
 					elem = "water";
 					elemName = SceneText.Localized.Element_Water;
@@ -1086,14 +1078,6 @@ public class SceneShop : SceneMenuHUD
 					case Darklet_Data.Elements.Mud:
 						elem2 = "mud";
 						elemName2 = SceneText.Localized.Element_Mud;
-						break;
-					case Darklet_Data.Elements.Mud:
-						elem2 = "mud";
-						elemName2 = SceneText.Localized.Element_Mud;
-						break;
-					case Darklet_Data.Elements.Water:
-						elem2 = "water";
-						elemName2 = SceneText.Localized.Element_Water;
 						break;
 					case Darklet_Data.Elements.Water:
 						elem2 = "water";
@@ -2454,12 +2438,6 @@ public class SceneShop : SceneMenuHUD
 			case Darklet_Data.Elements.Mud:
 				elem = "mud";
 			break;
-			case Darklet_Data.Elements.Mud:
-				elem = "mud";
-			break;
-			case Darklet_Data.Elements.Water:
-				elem = "water";
-			break;
 			case Darklet_Data.Elements.Water:
 				elem = "water";
 			break;
@@ -2512,12 +2490,6 @@ public class SceneShop : SceneMenuHUD
 				break;
 				case Darklet_Data.Elements.Mud:
 					elem2 = "mud";
-				break;
-				case Darklet_Data.Elements.Mud:
-					elem2 = "mud";
-				break;
-				case Darklet_Data.Elements.Water:
-					elem2 = "water";
 				break;
 				case Darklet_Data.Elements.Water:
 					elem2 = "water";
@@ -2625,12 +2597,6 @@ public class SceneShop : SceneMenuHUD
 					break;
 					case Darklet_Data.Elements.Mud:
 						colTex = "mud";
-					break;
-					case Darklet_Data.Elements.Mud:
-						colTex = "mud";
-					break;
-					case Darklet_Data.Elements.Water:
-						colTex = "water";
 					break;
 					case Darklet_Data.Elements.Water:
 						colTex = "water";

@@ -497,6 +497,10 @@ public class SceneText {
 	public static SceneText Localized{ get{ return m_localizationInstances[(int)CurrLocale];} }
 	
 	public static string DefaultFont { get{ return m_defaultFont;} }
+	/// <summary>
+	/// Font size of the tooltips of menu buttons.
+	/// </summary>
+	public const int MENU_BUTTON_FONT_SIZE = 26;
 	
 	public static Localizations CurrLocale { get{ return m_localization;} }
 	

@@ -11,6 +11,18 @@ public class Settings
 	public static string BINARIES_DIRECTORY_ALT;
 	public static string ANDROID_INSTALLER_PACKAGE_NAME;
 	/// <summary>
+	/// Installer package names of the Google Play and Amazon app stores.
+	/// </summary>
+	public const string GOOGLE_INSTALLER_PACKAGE_NAME = "com.android.vending";
+	public const string AMAZON_INSTALLER_PACKAGE_NAME = "com.amazon.venezia";
+	/// <summary>
+	/// The game's application identifier in the stores.
+	/// </summary>
+	public static string BUNDLE_ID
+	{
+		get { return Application.identifier; }
+	}
+	/// <summary>
 	/// Sound Settings
 	/// </summary>
 	public const string SOUND_LIBRARY_XML = "SoundLibrary";

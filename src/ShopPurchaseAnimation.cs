@@ -116,7 +116,6 @@ public class ShopPurchaseAnimation : MonoBehaviour
 		switch(bestDarklet.Rank)
 		{
 		case Darklet_Data.Ranks.C:
-		case Darklet_Data.Ranks.C:
 			bonusCurrency = ResourceType.COMMON_GACHA;
 			break;
 		case Darklet_Data.Ranks.B:
