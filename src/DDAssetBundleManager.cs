@@ -131,6 +131,42 @@ public partial class DDAssetBundleManager : MonoBehaviour
         
     }
 
+    /// <summary>
+    /// Loads what the game needs before it starts, counting each bundle for the loading bar: the
+    /// darklets of the rare gacha, which the load screen shows, then the sounds, then every bundle
+    /// that the streaming assets' version list names, into the download cache.
+    /// </summary>
+    IEnumerator CacheAllBundles(bool firstLoad)
+    {
+        yield return LoadVersionNumbers();
+
+        List<DarkletInstance> loadScreenDarklets = GachaManager.Instance.GetDarkletsInGachaType(GachaGroups.RARE) ?? new List<DarkletInstance>();
+        foreach (DarkletInstance darklet in loadScreenDarklets)
+        {
+            yield return LoadDarkletBundle(darklet.DarkletTypeID);
+            m_loadScreenDarklets.Add(darklet.DarkletTypeID);
+            m_numDefaultBundlesLoaded++;
+        }
+        m_hasLoadScreenGachaLoaded = true;
+
+        yield return LoadSounds();
+
+        foreach (KeyValuePair<string, int> bundle in m_versionNumbers)
+        {
+            yield return new WaitUntil(() => Caching.ready);
+            WWW cached = WWW.LoadFromCacheOrDownload(GetStreamingAssetsPath() + "/AssetBundles/" + bundle.Key + ".unity3d", bundle.Value);
+            yield return cached;
+            if (!string.IsNullOrEmpty(cached.error) && Debug.isDebugBuild)
+            {
+                Debug.LogWarning("Bundle " + bundle.Key + " not cached: " + cached.error);
+            }
+            cached.Dispose();
+            m_numDefaultBundlesLoaded++;
+        }
+
+        m_hasLoaded = true;
+    }
+
     AWSAppDataManager.Bundles GetServerBundleData(string bundleName)
     {
         string name = bundleName + ".unity3d";

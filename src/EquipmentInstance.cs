@@ -20,7 +20,7 @@ public class EquipmentInstance
     public int mEquipSlot = -1;
 
     private string mName = string.Empty;
-    private int mDescriptions;
+    private int[] mDescriptions = new int[0];
     private string[] mSpriteNames = new string[0];
 
     public EquipmentInstance(int typeID)
@@ -45,7 +45,7 @@ public class EquipmentInstance
         get { return mName; }
     }
 
-    public int Descriptions
+    public int[] Descriptions
     {
         get { return mDescriptions; }
     }

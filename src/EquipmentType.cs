@@ -14,8 +14,11 @@ public class EquipmentType
     public int TypeID;
     [ProtoMember(2)]
     public int NameID;
+    /// <summary>
+    /// String IDs of the description lines.
+    /// </summary>
     [ProtoMember(3)]
-    public int Descriptions;
+    public int[] Descriptions = new int[0];
     /// <summary>
     /// Resource IDs of the sprites, looked up through ResourcesManager.GetResourcePath.
     /// </summary>

@@ -230,11 +230,12 @@ public class GUILite : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the colour of this widget and of every GUILite below it.
+    /// Sets the colour of this widget and of every GUILite below it; includeInactive reaches the
+    /// hidden ones too.
     /// </summary>
-    public void SetColorOfSelfAndChildren(Color color)
+    public void SetColorOfSelfAndChildren(Color color, bool includeInactive = true)
     {
-        foreach (GUILite lite in GetComponentsInChildren<GUILite>(true))
+        foreach (GUILite lite in GetComponentsInChildren<GUILite>(includeInactive))
         {
             lite.SetColor(color);
         }
@@ -318,7 +319,7 @@ public class GUILite : MonoBehaviour
     /// <summary>
     /// Queues a move from start to end, in reference units from the anchor.
     /// </summary>
-    public void AddAnimation(Vector2 start, Vector2 end, float duration, Easing.TYPE easing)
+    public void AddAnimation(Vector2 start, Vector2 end, float duration, Easing.TYPE easing = Easing.TYPE.LERP)
     {
         m_animations.Add(new GUILiteAnimationData(start, end, duration, easing));
         m_isAnimationPlaying = true;
@@ -327,16 +328,24 @@ public class GUILite : MonoBehaviour
     /// <summary>
     /// Queues a move to end from where the last queued move ends, or from where the widget is.
     /// </summary>
-    public void AddAnimation(Vector2 end, float duration, Easing.TYPE easing)
+    public void AddAnimation(Vector2 end, float duration, Easing.TYPE easing = Easing.TYPE.LERP)
     {
         Vector2 start = m_animations.Count > 0 ? m_animations[m_animations.Count - 1].EndPosition : CurrentPosition();
         AddAnimation(start, end, duration, easing);
     }
 
-    public void AddScaling(Vector3 start, Vector3 end, float duration, Easing.TYPE easing)
+    public void AddScaling(Vector3 start, Vector3 end, float duration, Easing.TYPE easing = Easing.TYPE.LERP)
     {
         m_scalings.Add(new GUILiteScaleData(start, end, duration, easing));
         m_isAnimationPlaying = true;
+    }
+
+    /// <summary>
+    /// Queues an even scaling from start to end.
+    /// </summary>
+    public void AddScaling(float start, float end, float duration, Easing.TYPE easing = Easing.TYPE.LERP)
+    {
+        AddScaling(Vector3.one * start, Vector3.one * end, duration, easing);
     }
 
     public void AddScaling(Vector3 end, float duration, Easing.TYPE easing)
@@ -345,7 +354,7 @@ public class GUILite : MonoBehaviour
         AddScaling(start, end, duration, easing);
     }
 
-    public void AddRotation(float start, float end, float duration, Easing.TYPE easing)
+    public void AddRotation(float start, float end, float duration, Easing.TYPE easing = Easing.TYPE.LERP)
     {
         m_rotations.Add(new GUILiteRotationData(start, end, duration, easing));
         m_isAnimationPlaying = true;

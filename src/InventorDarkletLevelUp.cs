@@ -292,7 +292,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		}
 		
 		//Flavour text
-		GameObject flavourText = SceneManager.Instance.CreateText("GUI-Text-FlavourText", ResourcesManager.Instance.GetString(m_currDarklet.Descriptions[0]), new Rect(0f, -55f, 510f, 85f), SceneText.DefaultFont, GUIPanel.DEPTH_TOP, 21, TextAnchor.MiddleCenter, GUIAnchorPoint.MIDDLE_MIDDLE);
+		GameObject flavourText = SceneManager.Instance.CreateText("GUI-Text-FlavourText", ResourcesManager.Instance.GetString(m_currDarklet.Descriptions), new Rect(0f, -55f, 510f, 85f), SceneText.DefaultFont, GUIPanel.DEPTH_TOP, 21, TextAnchor.MiddleCenter, GUIAnchorPoint.MIDDLE_MIDDLE);
 		statsBox.GetComponent<GUILite>().AddChild(flavourText);
 
 		//Black Overlay
@@ -561,7 +561,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 				}
 				else
 				{
-					GameObject sacrificedDarklet = m_sacrificedDarklets[i].GetProfile(outline: true, hasButton: true);
+					GameObject sacrificedDarklet = m_sacrificedDarklets[i].GetProfile(hasButton: true);
 					sacrificedDarklet.GetComponent<GUILite>().SetAnchor(GUIAnchorPoint.TOP_MIDDLE);
 					sacrificedDarklet.GetComponent<GUILite>().Depth = GUIPanel.DEPTH_MIDDLE + 2;
 					
@@ -591,7 +591,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 			{
 				// The tutorial pointer uses the middle slot, which is an add button at this step
 				// since nothing is chosen yet.
-				m_sacrificeButtons[2].GetComponent<GUILiteImage>().SetTutorialPointer(new Vector2(64f, -80f));
+				m_sacrificeButtons[2].GetComponent<GUILiteImage>().SetTutorialPointer(true);
 			}
 
 			//BUTTONS
@@ -622,7 +622,7 @@ public class InventorDarkletLevelUp : MonoBehaviour
 			if (PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.LevelUp_selected && m_sacrificedDarklets.Count != 0)
 			{
 				levelUpButton.GetComponent<GUILiteCostButton>().Disable();
-				levelUpButton.GetComponent<GUILiteButton>().SetTutorialPointer(new Vector2(-40f,120f), pivot: new Vector2(0f, 1f)); 
+				levelUpButton.GetComponent<GUILiteButton>().SetTutorialPointer(false); 
 				
 				PlayerSettings.GachaTutorialState = PlayerSettings.GUIGachaTutorialState.LevelUp_confirming;
 			}
@@ -897,14 +897,14 @@ public class InventorDarkletLevelUp : MonoBehaviour
 		{
 			if(m_currDarklet.Level > oldLevel)
 			{
-				AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.DAILY, (int) AchievementsManager.DailyAchievements.LEVEL_UP_DARKLETS);
-				AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int) AchievementsManager.AchievementCategories.METAGAME,
-			                                                               (int) AchievementsManager.MetaGameAchievements.INCREASE_DARKLET_LEVEL);
+				AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.DAILY, AchievementSettings.AchieveDaily_LevelUp);
+				AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_LevelUp,
+			                                                               AchievementSettings.Achieve_LevelUpOne, 1);
 				
 				if(m_currDarklet.Level == m_currDarklet.MaxLevel)
 				{
-					AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int) AchievementsManager.AchievementCategories.METAGAME,
-			                                                               (int) AchievementsManager.MetaGameAchievements.FULLY_EVOLVED);
+					AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_LevelUp,
+			                                                               AchievementSettings.Achieve_LevelUpUpUp, 1);
 				}
 			}
 		}

@@ -554,7 +554,7 @@ public class InventorDarkletProfile : MonoBehaviour
 		// == Quote == //
 		GameObject quoteObj = SceneManager.Instance.CreateText(
 			"GUI-Text-FlavourText", 
-			ResourcesManager.Instance.GetString(darklet.Descriptions[0]), 
+			ResourcesManager.Instance.GetString(darklet.Descriptions), 
 			new Rect(0f, -55f, 510, 85f),
 			SceneText.DefaultFont,
 			1,

@@ -828,7 +828,7 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 		// The achievement only counts evolves made outside the gacha tutorial.
 		if(PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Disabled){
 			AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, 
-			                                                          (int)AchievementDetails.ACHIEVEMENTS.DNA_DESIGNER, 
+			                                                          AchievementSettings.Achieve_LevelUp, 
 			                                                          2, 1);
 		}
 		

@@ -62,23 +62,23 @@ public class ItemInstance : ISerializable
         switch(mItemTypeID)
         {
             case 1:
-                mAttribute = (int)Item_Data.Effects.Shield;
+                mAttribute = (int)Item_Data.Effects.shield;
                 break;
 
             case 2:
-                mAttribute = (int)Item_Data.Effects.Darkness;
+                mAttribute = (int)Item_Data.Effects.breaker;
                 break;
 
             case 3:
-                mAttribute = (int)Item_Data.Effects.Skip;
+                mAttribute = (int)Item_Data.Effects.skip;
                 break;
 
             case 4:
-                mAttribute = (int)Item_Data.Effects.Gold;
+                mAttribute = (int)Item_Data.Effects.elemateria;
                 break;
 
             case 5:
-                mAttribute = (int)Item_Data.Effects.Cooldown;
+                mAttribute = (int)Item_Data.Effects.attackspeed;
                 break;
 
             default:
@@ -96,23 +96,23 @@ public class ItemInstance : ISerializable
     {
         switch (mAttribute)
         {
-            case (int)Item_Data.Effects.Shield:
+            case (int)Item_Data.Effects.shield:
                 ConsumablesManager.Instance.mItemBonusStats[mAttribute] = 1f;
                 break;
 
-            case (int)Item_Data.Effects.Darkness:
+            case (int)Item_Data.Effects.breaker:
                 ConsumablesManager.Instance.mItemBonusStats[mAttribute] = 1f;
                 break;
 
-            case (int)Item_Data.Effects.Skip:
+            case (int)Item_Data.Effects.skip:
                 ConsumablesManager.Instance.mItemBonusStats[mAttribute] = 5f;
                 break;
 
-            case (int)Item_Data.Effects.Gold:
+            case (int)Item_Data.Effects.elemateria:
                 ConsumablesManager.Instance.mItemBonusStats[mAttribute] = 2f;
                 break;
 
-            case (int)Item_Data.Effects.Cooldown:
+            case (int)Item_Data.Effects.attackspeed:
                 ConsumablesManager.Instance.mItemBonusStats[mAttribute] = 2f;
                 break;
 

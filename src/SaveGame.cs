@@ -574,8 +574,8 @@ public class SaveGame : SaveGameManager.SaveGameBase {
     {
         get
         {
-            // This only looks at the enum order: any boss at or after Menvahl counts as reached.
-            return (m_lastBossFought >= (int)DarkEars.Menvahl) ? true : false;
+            // This only looks at the enum order: any boss level past the Dark value that marks the prompt handled counts as reached.
+            return (m_lastBossFought >= (int)WorldElements.Wind) ? true : false;
         }
     }
     #endregion
@@ -691,7 +691,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
     public void CorrectAchievementCrownAchievement()
     {
         int totalCrowns = 0;
-        int crownAchievementCount = AchievementsManager.Instance.GetAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)Achievements.Gambler);
+        int crownAchievementCount = AchievementsManager.Instance.GetAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_CrownAchievement);
 
         foreach (int cCrownCount in m_achievements)
         {
@@ -705,7 +705,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         }
         if(totalCrowns > crownAchievementCount)
         {
-            AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)Achievements.Gambler, totalCrowns - crownAchievementCount, false);
+            AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_CrownAchievement, totalCrowns - crownAchievementCount, false);
         }
     }
 

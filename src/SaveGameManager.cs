@@ -40,7 +40,7 @@ public class SaveGameManager : Singleton<SaveGameManager>
         /// Reads the save; isLoadFromServer takes the server copy, initInventory loads the darklet
         /// and equipment inventories too.
         /// </summary>
-        public void Load(bool isLoadFromServer, bool initInventory)
+        public void Load(bool isLoadFromServer, bool initInventory = true)
         {
             DoLoad(isLoadFromServer, initInventory);
         }

@@ -263,7 +263,7 @@ public class SceneConsumables : SceneMenuHUD
 			DarkletInstance leader = new DarkletInstance(podium[i].mDarkletLeader);
 			leader.Init();
 			leader.Level = podium[i].mDarkletLeaderLevel;
-			GameObject profile = leader.GetProfile(attachStats:true);
+			GameObject profile = leader.GetProfile(true);
 			profile.GetComponent<GUILite>().SetAnchor(GUIAnchorPoint.MIDDLE_LEFT);
 			profile.GetComponent<RectTransform>().pivot = new Vector2(0.5f,0.5f);
 			panel.GetComponent<GUILite>().AddChild(profile);
@@ -406,7 +406,7 @@ public class SceneConsumables : SceneMenuHUD
 				DarkletInstance leader = new DarkletInstance(friendList[i].mDarkletLeader);
 				leader.Init();
 				leader.Level = friendList[i].mDarkletLeaderLevel;
-				GameObject profile = leader.GetProfile(attachStats:true);
+				GameObject profile = leader.GetProfile(true);
 				profile.GetComponent<GUILite>().SetAnchor(GUIAnchorPoint.MIDDLE_LEFT);
 				profile.GetComponent<RectTransform>().pivot = new Vector2(0.5f,0.5f);
 				panel.GetComponent<GUILite>().AddChild(profile);

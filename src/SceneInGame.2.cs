@@ -362,7 +362,7 @@ public partial class SceneInGame : SceneMenuHUD
             {
                 // This check uses the saved current world, while other tutorial checks use
                 // ManagerSettings.World_CurrentElement.
-                elementPowerDampening = 0.0f;
+                elementPowerDampening = 0;
             }
 
             // Create Dark Element Button
@@ -1094,7 +1094,7 @@ public partial class SceneInGame : SceneMenuHUD
         //=============================================
         // FINISH HUD BOUND OBJECTS
         //=============================================
-        InitHUD(instantUpdate: true);
+        InitHUD(true, false);
 
         // Any world not listed below, such as Tutorial, keeps the default track 3, the same as
         // Wind.

@@ -65,7 +65,7 @@ public partial class SceneInGame : SceneMenuHUD
         MessageSceneEvent msg = (MessageSceneEvent)m;
         // Only the READY event is handled here. Boss rush is the only start mode that notifies
         // ConsumablesManager of the level load.
-        if (msg.Event == SpecialEventType.READY)
+        if (msg.Event == SceneEvent.READY)
         {
             switch (LevelManager.Instance.StartMode)
             {

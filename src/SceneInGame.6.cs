@@ -150,7 +150,7 @@ public partial class SceneInGame : SceneMenuHUD
                     // unlocked tiers except the dark intro memory. Tier 1 takes the highest tier
                     // of any single memory. Tier 2 counts memories at tier 3. The result replaces
                     // the stored progress rather than adding to it.
-                    var nextMemoryAchievementTier = AchievementsManager.Instance.GetLastUnlockedTier(AchievementTypes.ACHIEVEMENTS, (int)AchievementsManager.AchievementUIDs.MEMORY_PROGRESS);
+                    var nextMemoryAchievementTier = AchievementsManager.Instance.GetLastUnlockedTier(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_Memory);
                     if (nextMemoryAchievementTier == 0)
                     {
                         if (element != WorldElements.Dark || type != DarkMemoryType.INTRO)
@@ -167,7 +167,7 @@ public partial class SceneInGame : SceneMenuHUD
                         ++totalMemoryCount;
                     }
                 }
-                AchievementsManager.Instance.SetAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)AchievementsManager.AchievementUIDs.MEMORY_PROGRESS, totalMemoryCount);
+                AchievementsManager.Instance.SetAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_Memory, totalMemoryCount);
 
                 // Each surviving darklet and each cleared charger adds 1000 to the reported score.
                 // For example, a final score of 5000 with 3 alive and 2 cleared gives 10000. This

@@ -92,7 +92,7 @@ public partial class SceneInGame : SceneMenuHUD
             // Element switching is blocked while the burst runs, and DBURST_STOP enables it again.
             guiElementButtonSelect.Disable();
 
-			AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)AchievementsManager.ACHIEVEMENTS.ULTIMATESKILL, 1, false);
+			AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_Break, 1, false);
 		}
 		break;
 

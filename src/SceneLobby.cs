@@ -1595,11 +1595,11 @@ public class SceneLobby : SceneMenuHUD
 	{
 		base.OnSceneEvent(m);
 		MessageSceneEvent message = (MessageSceneEvent)m;
-		SceneEvents ev = message.Event;
+		SceneEvent ev = message.Event;
 		
 		switch (ev)
 		{
-		case SceneEvents.NEW_WORLD_INSTRUCTIONS_STARTING:
+		case SceneEvent.READY:
 			// Trigger dialogue box if player hasn't collect the DD
 			if(!m_saveGame.DotTutorialCleared && m_saveGame.EquipmentTutorialCleared)
 			{

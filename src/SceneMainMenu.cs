@@ -119,7 +119,7 @@ public class SceneMainMenu : SceneGUI
 
         AudioManager.Instance.FlushLibrary();
 
-        SoundLibrary.Load("SoundLibrary");
+        SoundLibrary.Load("SoundLibrary", false);
         AudioManager.Instance.PlayLoop((int)SoundLayers.BGM, SoundLibrary.GetSoundLayerString(SoundLayers.BGM));
 
         if (SaveGameManager.Instance.LoadInt("CacheToClear", 0) == 1)

@@ -237,12 +237,43 @@ public class SceneManager : SingletonBehavior<SceneManager>
     }
 
     /// <summary>
+    /// A text at a position with its own alignment.
+    /// </summary>
+    public GameObject CreateText(string id, string text, Vector2 pos, string font, int depth, int fontSize, TextAnchor alignment, GUIAnchorPoint anchor, bool isFixedFontHeight = false)
+    {
+        GameObject go = CreateText(id, text, pos, font, depth, fontSize, anchor, isFixedFontHeight);
+        go.GetComponent<Text>().alignment = alignment;
+        return go;
+    }
+
+    public GameObject CreateText(string id, string text, Vector2 pos, string font, int depth, int fontSize, GUIAnchorPoint anchor, Color color, bool isFixedFontHeight = false)
+    {
+        GameObject go = CreateText(id, text, pos, font, depth, fontSize, anchor, isFixedFontHeight);
+        go.GetComponent<GUILiteText>().SetColor(color);
+        return go;
+    }
+
+    public GameObject CreateText(string id, string text, Rect rect, string font, int depth, int fontSize, TextAnchor alignment, GUIAnchorPoint anchor, Color color, bool isFixedFontHeight = false)
+    {
+        GameObject go = CreateText(id, text, rect, font, depth, fontSize, alignment, anchor, isFixedFontHeight);
+        go.GetComponent<GUILiteText>().SetColor(color);
+        return go;
+    }
+
+    /// <summary>
     /// A text with a dark outline.
     /// </summary>
     public GameObject CreateOutlinedText(string id, string text, Vector2 pos, string font, int depth, int fontSize, GUIAnchorPoint anchor = GUIAnchorPoint.MIDDLE_MIDDLE, bool isFixedFontHeight = false, bool isLoadScreen = false)
     {
         GameObject go = CreateText(id, text, pos, font, depth, fontSize, anchor, isFixedFontHeight, isLoadScreen);
         go.GetComponent<GUILiteText>().SetOutline(Color.black, new Vector2(2f, -2f));
+        return go;
+    }
+
+    public GameObject CreateOutlinedText(string id, string text, Vector2 pos, string font, int depth, int fontSize, GUIAnchorPoint anchor, Color color, bool isFixedFontHeight = false)
+    {
+        GameObject go = CreateOutlinedText(id, text, pos, font, depth, fontSize, anchor, isFixedFontHeight);
+        go.GetComponent<GUILiteText>().SetColor(color);
         return go;
     }
 
@@ -335,6 +366,11 @@ public class SceneManager : SingletonBehavior<SceneManager>
         return button.gameObject;
     }
 
+    public GameObject CreateCostButton(string id, Vector2 pos, string text, string iconTexture, int cost, int depth, GUIStretchType stretch = GUIStretchType.SQUARE_RATIO, GUIAnchorPoint anchor = GUIAnchorPoint.MIDDLE_MIDDLE)
+    {
+        return CreateCostButton(id, pos, text, iconTexture, cost.ToString(), depth, stretch, anchor);
+    }
+
     /// <summary>
     /// A panel drawn with the dynamic panel sprite, with a title.
     /// </summary>
@@ -390,6 +426,24 @@ public class SceneManager : SingletonBehavior<SceneManager>
     }
 
     /// <summary>
+    /// The same, placed in a parent at the depth above it.
+    /// </summary>
+    public GameObject CreateItemPanel(string id, Vector2 pos, ResourceType type, GUIAnchorPoint anchor, Transform parent, int quantity, bool isShowingQuantity, bool isButton, bool isLarge, GUIShopState shopState)
+    {
+        GUILite parentLite = parent.GetComponent<GUILite>();
+        GameObject go = CreateItemPanel(id, pos, type, parentLite != null ? parentLite.Depth + 1 : 1, anchor, quantity, isShowingQuantity, isButton, isLarge, shopState);
+        if (parentLite != null)
+        {
+            parentLite.AddChild(go);
+        }
+        else
+        {
+            go.transform.SetParent(parent, true);
+        }
+        return go;
+    }
+
+    /// <summary>
     /// The same with its border tinted by the item's rarity.
     /// </summary>
     public GameObject CreateItemPanel(string id, Vector2 pos, ResourceType type, int depth, GUIAnchorPoint anchor, int quantity, bool isShowingQuantity, bool isButton, bool isLarge, Color rarityColor)
@@ -429,9 +483,9 @@ public class SceneManager : SingletonBehavior<SceneManager>
         get { return m_confirmBoxes.Count > 0 ? m_confirmBoxes[m_confirmBoxes.Count - 1] : null; }
     }
 
-    public bool HasConfirmBoxes()
+    public bool HasConfirmBoxes
     {
-        return m_confirmBoxes.Count > 0;
+        get { return m_confirmBoxes.Count > 0; }
     }
 
     public void AddConfirmationBox(ConfirmationBox box)

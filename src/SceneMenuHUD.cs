@@ -224,7 +224,7 @@ public class SceneMenuHUD : SceneGUI
 					Debug.Log( "Never Show Ratings" );
 				// Setting the last boss fought to Dark, together with the shown flag, marks the
 				// prompt as handled.
-				m_saveGame.LastBossFought = WorldElements.Dark;
+				m_saveGame.LastBossFought = (int)WorldElements.Dark;
 				m_saveGame.HasRatingsPromptShown = true;
 				m_saveGame.Save( true );
 			}
@@ -237,7 +237,7 @@ public class SceneMenuHUD : SceneGUI
 				// clearing it, and unlike the other two choices it leaves HasRatingsPromptShown
 				// unchanged.
 				m_saveGame.LastBossDefeated = m_saveGame.LastBossFought;
-				m_saveGame.LastBossFought = WorldElements.Dark;
+				m_saveGame.LastBossFought = (int)WorldElements.Dark;
 				m_saveGame.Save( true );
 			}
 			else if( e.ID.Contains( SceneText.Localized.RatingsPrompt_RateUs ) )
@@ -265,7 +265,7 @@ public class SceneMenuHUD : SceneGUI
 					}
 				}
 
-				m_saveGame.LastBossFought = WorldElements.Dark;
+				m_saveGame.LastBossFought = (int)WorldElements.Dark;
 				m_saveGame.HasRatingsPromptShown = true;
 				m_saveGame.Save( true );
 			}

@@ -1606,11 +1606,11 @@ public class SceneShop : SceneMenuHUD
 
 					if(m_isBulkPurchase)
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_COMMON_BULK);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_BasicDarkletBulk);
 					} // End of if()
 					else
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_COMMON_SINGLE);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_BasicDarklet);
 					} // End of else
 				} // End of if()
 				
@@ -1689,11 +1689,11 @@ public class SceneShop : SceneMenuHUD
 
 					if(m_isBulkPurchase)
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_UNCOMMON_BULK);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_PowerDarkletBulk);
 					} // End of if()
 					else
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_UNCOMMON_SINGLE);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_PowerDarklet);
 					} // End of else
 				} // End of if()
 
@@ -1764,11 +1764,11 @@ public class SceneShop : SceneMenuHUD
 
 					if(m_isBulkPurchase)
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_RARE_BULK);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_MysteriousDarkletBulk);
 					} // End of if()
 					else
 					{
-						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, (int)SceneSettings.Achievements.GACHA_RARE_SINGLE);
+						AchievementsManager.Instance.IncrementAchievementProgress(AchievementTypes.ACHIEVEMENTS, AchievementSettings.Achieve_MysteriousDarklet);
 					} // End of else
 				} // End of if()
 				
@@ -2664,7 +2664,7 @@ public class SceneShop : SceneMenuHUD
 		} // End of for()
 		
 		GameObject description = SceneManager.Instance.CreateText("GUI-Text-FlavourText", 
-		                                                          ResourcesManager.Instance.GetString(m_newDarklet.Descriptions[0]), 
+		                                                          ResourcesManager.Instance.GetString(m_newDarklet.Descriptions), 
 		                                                          new Rect(0 ,-55, 510, 85), SceneText.DefaultFont, 1, 21, 
 		                                                          TextAnchor.MiddleCenter, GUIAnchorPoint.MIDDLE_MIDDLE, false, false);
 		statsBG.GetComponent<GUILite>().AddChild(description);

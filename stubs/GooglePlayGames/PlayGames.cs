@@ -64,6 +64,12 @@ namespace GooglePlayGames
                 callback(false);
         }
 
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            if (callback != null)
+                callback(false);
+        }
+
         public void ShowAchievementsUI() { }
         public void ShowLeaderboardUI() { }
     }

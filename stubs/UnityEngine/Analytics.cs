@@ -36,11 +36,30 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Advertisements
 {
+    public enum ShowResult
+    {
+        Failed = 0,
+        Skipped = 1,
+        Finished = 2,
+    }
+
+    public class ShowOptions
+    {
+        public System.Action<ShowResult> resultCallback { get; set; }
+    }
+
     public static class Advertisement
     {
         public static bool isSupported { get { return false; } }
         public static bool isInitialized { get { return false; } }
         public static bool IsReady() { return false; }
         public static bool IsReady(string placementId) { return false; }
+
+        /// <summary>No ad is ever ready, so showing one fails.</summary>
+        public static void Show(ShowOptions options)
+        {
+            if (options != null && options.resultCallback != null)
+                options.resultCallback(ShowResult.Failed);
+        }
     }
 }

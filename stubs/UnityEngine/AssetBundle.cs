@@ -34,6 +34,11 @@ namespace UnityEngine
             return new Object[0];
         }
 
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            return new T[0];
+        }
+
         public void Unload(bool unloadAllLoadedObjects)
         {
             m_destroyed = true;

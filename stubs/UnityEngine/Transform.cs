@@ -228,6 +228,11 @@ namespace UnityEngine
             Rotate(eulers.x, eulers.y, eulers.z);
         }
 
+        public void Rotate(Vector3 axis, float angle)
+        {
+            m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+        }
+
         public void Translate(Vector3 translation)
         {
             position += rotation * translation;
