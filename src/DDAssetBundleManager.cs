@@ -134,11 +134,15 @@ public partial class DDAssetBundleManager : MonoBehaviour
     /// <summary>
     /// Loads what the game needs before it starts, counting each bundle for the loading bar: the
     /// darklets of the rare gacha, which the load screen shows, then the sounds, then every bundle
-    /// that the streaming assets' version list names, into the download cache.
+    /// that the streaming assets' version list names, into the download cache: its 24 default
+    /// bundles, and its 17 memories on a first load.
     /// </summary>
     IEnumerator CacheAllBundles(bool firstLoad)
     {
         yield return LoadVersionNumbers();
+
+        // The gacha data loads with the resources, once the server check has passed.
+        yield return new WaitUntil(() => GachaManager.Instance.IsInit);
 
         List<DarkletInstance> loadScreenDarklets = GachaManager.Instance.GetDarkletsInGachaType(GachaGroups.RARE) ?? new List<DarkletInstance>();
         foreach (DarkletInstance darklet in loadScreenDarklets)
@@ -153,6 +157,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
 
         foreach (KeyValuePair<string, int> bundle in m_versionNumbers)
         {
+            // The memories are cached on the first load only; they load when a memory is opened.
+            if (!firstLoad && bundle.Key.StartsWith("memories/"))
+                continue;
             yield return new WaitUntil(() => Caching.ready);
             WWW cached = WWW.LoadFromCacheOrDownload(GetStreamingAssetsPath() + "/AssetBundles/" + bundle.Key + ".unity3d", bundle.Value);
             yield return cached;

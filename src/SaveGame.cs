@@ -2263,7 +2263,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		SaveGameManager.Instance.SaveInt(mDAILYDUNGEONATTEMPTSLEFT, m_dailyDungeonAttemptsLeft, false);
 		SaveGameManager.Instance.SaveInt(mPOWEREDBOSS, (int)m_currPowerBossElem, false);
 		string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-		for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
+		for (int i = (int)WorldElements.Dark; i < (int)WorldElements.Num_Elems - 1; i++)
 		{
 			SaveGameManager.Instance.SaveInt(mPOWEREDBOSSLEVELS + enumPowerBossWorldnames[i], m_powerBossLevels[i], false);
 		}
@@ -2522,9 +2522,9 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_currPowerBossElem = (WorldElements)SaveGameManager.Instance.LoadInt(mPOWEREDBOSS, -1, false);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        // The last WorldElements value before World_Max is not given a power boss level. This
+        // Tutorial, the last WorldElements value before Num_Elems, is not given a power boss level. This
         // range must match DoSave and the server save and load.
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
+        for (int i = (int)WorldElements.Dark; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             m_powerBossLevels[i] = SaveGameManager.Instance.LoadInt (mPOWEREDBOSSLEVELS+enumPowerBossWorldnames[i], 1, false);
 		}
@@ -2863,7 +2863,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         SaveGameManager.Instance.SaveInt(mPOWEREDBOSS, (int)m_currPowerBossElem, true);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
+        for (int i = (int)WorldElements.Dark; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             SaveGameManager.Instance.SaveInt(mPOWEREDBOSSLEVELS + enumPowerBossWorldnames[i], m_powerBossLevels[i], true);
         }
@@ -3092,7 +3092,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         m_currPowerBossElem = (WorldElements)SaveGameManager.Instance.LoadInt(mPOWEREDBOSS, -1, true);
 
         string[] enumPowerBossWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        for (int i = (int)WorldElements.World_Map; i < (int)WorldElements.Num_Elems - 1; i++)
+        for (int i = (int)WorldElements.Dark; i < (int)WorldElements.Num_Elems - 1; i++)
         {
             m_powerBossLevels[i] = SaveGameManager.Instance.LoadInt (mPOWEREDBOSSLEVELS+enumPowerBossWorldnames[i], 1, true);
         }

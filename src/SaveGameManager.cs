@@ -81,14 +81,14 @@ public class SaveGameManager : Singleton<SaveGameManager>
 
     /// <summary>
     /// Makes the named profile current and loads its save from the local copy; a profile never
-    /// saved starts as a new game.
+    /// saved starts as a new game. The inventories wait for the resources: a later Load reads them.
     /// </summary>
     public SaveGameBase LoadProfile(string profileName)
     {
         m_currentProfile = profileName;
         m_serverCopy = new Dictionary<string, string>();
         m_saveGame = new SaveGame(profileName);
-        m_saveGame.Load(false, true);
+        m_saveGame.Load(false, false);
         return m_saveGame;
     }
 

@@ -113,7 +113,7 @@ public class SceneManager : SingletonBehavior<SceneManager>
         m_canvasGob = scene.CanvasGob;
         if (m_canvasGob == null)
         {
-            m_canvasGob = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            m_canvasGob = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GUILite));
             scene.CanvasGob = m_canvasGob;
         }
         m_confirmBoxes.Clear();

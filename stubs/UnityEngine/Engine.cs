@@ -243,7 +243,7 @@ namespace UnityEngine
                     DestroyComponent(c);
                 go.transform.SetParent(null, false);
                 go.m_destroyed = true;
-                s_objects.Remove(go);
+                s_objects.RemoveAll(x => ReferenceEquals(x, go));
                 return;
             }
             Component component = obj as Component;
@@ -254,7 +254,7 @@ namespace UnityEngine
                 else
                 {
                     DestroyComponent(component);
-                    component.gameObject.m_components.Remove(component);
+                    component.gameObject.m_components.RemoveAll(x => ReferenceEquals(x, component));
                 }
                 return;
             }

@@ -12,6 +12,7 @@ namespace UnityEngine
         private Transform m_transform;
 
         public string tag = "Untagged";
+        internal bool m_placeholder;
         public int layer;
 
         public GameObject() : this("New Game Object")
@@ -120,7 +121,7 @@ namespace UnityEngine
             {
                 RequireComponent req = (RequireComponent)a;
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
+                    if (t != null && Find(t) == null)
                         AddComponent(t);
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -136,6 +137,19 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type)
+        {
+            Component found = Find(type);
+            if (found != null)
+                return found;
+            // Not Unity's: a blank placeholder for what a scene file would have held carries
+            // whatever component it is asked for.
+            if (m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                return AddComponent(type);
+            return null;
+        }
+
+        /// <summary>The live component of that type, without growing one on a placeholder.</summary>
+        internal Component Find(Type type)
         {
             foreach (Component c in m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c))

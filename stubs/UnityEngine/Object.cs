@@ -98,7 +98,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.AllObjects())
             {
-                Component c = go.GetComponent(type);
+                Component c = go.Find(type);
                 if (c != null && go.activeInHierarchy)
                     return c;
             }

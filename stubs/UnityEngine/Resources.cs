@@ -36,7 +36,14 @@ namespace UnityEngine
                 if (systemTypeInstance == typeof(TextAsset))
                     return null;
             }
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
+            // Asked for no type, a missing asset is a blank one of the kind its folder holds.
+            if (systemTypeInstance == typeof(Object))
+            {
+                string folder = path.Split('/')[0];
+                systemTypeInstance = folder == "Textures" ? typeof(Texture2D) : folder == "Fonts" ? typeof(Font)
+                    : folder == "Materials" ? typeof(Material) : folder == "Sounds" ? typeof(AudioClip) : typeof(GameObject);
+            }
+            if (systemTypeInstance == typeof(GameObject))
                 return GameObject.Prefab(Path.GetFileName(path));
             return Placeholder(systemTypeInstance, Path.GetFileName(path));
         }

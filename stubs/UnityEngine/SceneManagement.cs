@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's UnityEngine.SceneManagement. No scene file is written: loading a
 // scene destroys the objects of the current one (not those kept by DontDestroyOnLoad) and makes a
-// GameObject named after the scene carrying the game's MonoBehaviour class of that name, plus the
-// root scripts that the start registers for that scene.
+// GameObject named after the scene, beside a main camera, carrying the game's MonoBehaviour class of that name, plus the
+// root scripts that the start registers for that scene; what the scene file would have linked to
+// those scripts comes as blank placeholders.
 using System;
 using System.Collections.Generic;
 
@@ -17,12 +18,22 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         private static readonly Dictionary<string, List<Type>> s_rootScripts = new Dictionary<string, List<Type>>();
+        private static readonly Dictionary<string, int> s_linkedLists = new Dictionary<string, int>();
         private static Scene s_active;
 
         /// <summary>Not Unity's: the assembly whose classes are the scenes' scripts.</summary>
         public static System.Reflection.Assembly ScriptAssembly;
 
         /// <summary>Not Unity's: a root script that the scene file of that scene would hold.</summary>
+        /// <summary>
+        /// Not Unity's: a [SerializeField] list or array of that name that the scene file of that
+        /// scene fills with so many linked objects; each comes as a blank placeholder.
+        /// </summary>
+        public static void RegisterLinkedList(string sceneName, string field, int count)
+        {
+            s_linkedLists[sceneName + ":" + field] = count;
+        }
+
         public static void RegisterRootScript(string sceneName, Type script)
         {
             if (!s_rootScripts.TryGetValue(sceneName, out List<Type> list))
@@ -46,9 +57,68 @@ namespace UnityEngine.SceneManagement
                 types.Add(sceneType);
             if (s_rootScripts.TryGetValue(sceneName, out List<Type> registered))
                 types.AddRange(registered);
+            // Every scene that Unity makes starts with a camera tagged MainCamera.
+            var camera = new GameObject("Main Camera", typeof(Camera));
+            camera.tag = "MainCamera";
             var root = new GameObject(sceneName);
+            root.SetActive(false);
             foreach (Type t in types)
-                root.AddComponent(t);
+                LinkSceneObjects(root.AddComponent(t), root.transform);
+            root.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the scene file would have linked to a root script: each [SerializeField] reference
+        /// to a GameObject or a component that nothing set comes as a blank GUI object named after
+        /// the field, carrying that component and any other it is asked for, under the scene's root;
+        /// a serialized array or list
+        /// that nothing set comes empty, as Unity gives it.
+        /// </summary>
+        private static void LinkSceneObjects(object script, Transform root)
+        {
+            for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    bool linked = Attribute.IsDefined(f, typeof(SerializeField));
+                    if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && !linked))
+                        continue;
+                    object value = f.GetValue(script);
+                    if (value != null)
+                    {
+                        // A plain [Serializable] class is held inline, its links with it.
+                        if (!(value is Object) && f.FieldType.IsClass && Attribute.IsDefined(f.FieldType, typeof(SerializableAttribute))
+                            && !(value is System.Collections.IEnumerable))
+                            LinkSceneObjects(value, root);
+                        continue;
+                    }
+                    s_linkedLists.TryGetValue(root.name + ":" + f.Name, out int count);
+                    if (f.FieldType.IsArray)
+                    {
+                        Array array = Array.CreateInstance(f.FieldType.GetElementType(), count);
+                        for (int i = 0; i < count; i++)
+                            array.SetValue(Placeholder(f.Name + "-" + i, f.FieldType.GetElementType(), root), i);
+                        f.SetValue(script, array);
+                    }
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        var list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                        for (int i = 0; i < count; i++)
+                            list.Add(Placeholder(f.Name + "-" + i, f.FieldType.GetGenericArguments()[0], root));
+                        f.SetValue(script, list);
+                    }
+                    else if (linked && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                        f.SetValue(script, Placeholder(f.Name, f.FieldType, root));
+                }
+            }
+        }
+
+        private static Object Placeholder(string name, Type type, Transform root)
+        {
+            var placeholder = new GameObject(name, typeof(RectTransform)) { m_placeholder = true };
+            placeholder.transform.SetParent(root, false);
+            return type == typeof(GameObject) ? placeholder : placeholder.GetComponent(type);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -28,7 +28,7 @@ namespace UnityEngine
                     Behaviour b = c as Behaviour;
                     if (b != null && !b.enabled)
                         continue;
-                    if (c is UI.Text)
+                    if (c is UI.Text && !string.IsNullOrEmpty(((UI.Text)c).text))
                         line += " text=\"" + ((UI.Text)c).text + "\"";
                     else if (c is UI.Image && ((UI.Image)c).sprite != null)
                         line += " image=" + ((UI.Image)c).sprite.name;

@@ -33,5 +33,11 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, start, m_bytes.Length - start);
             }
         }
+
+        /// <summary>The text, as Unity gives it.</summary>
+        public override string ToString()
+        {
+            return text;
+        }
     }
 }

@@ -68,7 +68,7 @@ namespace UnityEngine
             Quaternion rotation = this.rotation;
             Vector3 scale = lossyScale;
             if (m_parent != null)
-                m_parent.m_children.Remove(this);
+                m_parent.m_children.RemoveAll(x => ReferenceEquals(x, this));
             m_parent = newParent;
             if (newParent != null)
                 newParent.m_children.Add(this);
@@ -122,7 +122,7 @@ namespace UnityEngine
         {
             if (m_parent == null)
                 return;
-            m_parent.m_children.Remove(this);
+            m_parent.m_children.RemoveAll(x => ReferenceEquals(x, this));
             m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this);
         }
 
