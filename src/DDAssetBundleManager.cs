@@ -142,7 +142,7 @@ public partial class DDAssetBundleManager : MonoBehaviour
         yield return LoadVersionNumbers();
 
         // The gacha data loads with the resources, once the server check has passed.
-        yield return new WaitUntil(() => GachaManager.Instance.IsInit);
+        yield return new WaitUntil(() => ResourcesManager.Instance.DataStrings != null);
 
         List<DarkletInstance> loadScreenDarklets = GachaManager.Instance.GetDarkletsInGachaType(GachaGroups.RARE) ?? new List<DarkletInstance>();
         foreach (DarkletInstance darklet in loadScreenDarklets)

@@ -79,9 +79,11 @@ public class ResourcesManager : MonoBehaviour {
 			mLocale = Localizations.English;
 			break;
 		}
-		// A refresh reads the string table for the new language from DataStrings, so that data
-		// must already be loaded.
-		if (needsRefresh) LoadStrings ();
+		// A refresh loads the string table for the new language into DataStrings, then reads it.
+		if (needsRefresh) {
+			DuplicateAssetToDataPath ("StringRes_" + Enum.GetName(typeof(Localizations), mLocale));
+			LoadStrings ();
+		}
 	}
 
 	/// <summary>

@@ -948,6 +948,8 @@ public class SceneMenuHUD : SceneGUI
 		guiSettingsContainer.GetComponent<GUILite>().AddChild( guiFacebookButton );
 		guiSettingsContainer.GetComponent<GUILite>().AddChild( GUIFeedbackButton );
 		guiSettingsContainer.GetComponent<GUILite>().AddChild( GUIGPGSLogButton );
+		guiSettingsContainer.GetComponent<GUILite>().AddChild( SceneManager.Instance.CreateDynamicButton( "GUI-Button-Language", new Vector2( 0, -410 ),
+		                                                          SceneText.Localized.MenuHUD_LanguageSelect, 525, 24, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE ) );
 		
 		guiPopupBG.GetComponent<InventoryBackground>().Title = SceneText.Localized.MenuHUD_Settings;
 		guiPopupBG.GetComponent<InventoryBackground>().Content = guiSettingsContainer;

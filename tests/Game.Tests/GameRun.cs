@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>The program as the start runs it, in a run folder of the test's own.</summary>
+    public static class GameRun
+    {
+        /// <summary>A fresh engine over a new run folder holding these saved preferences.</summary>
+        public static string NewFolder(params (string key, string value)[] prefs)
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+            string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllLines(Path.Combine(folder, "PlayerPrefs.txt"), prefs.Select(p => p.key + "\t" + p.value));
+            Application.SetPersistentDataPath(folder);
+            return folder;
+        }
+
+        /// <summary>Boots the program and plays as a guest until the named scene is running.</summary>
+        public static T StartInto<T>() where T : SceneGUI
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+            Program.Boot();
+            for (int frame = 0; frame < 3000; frame++)
+            {
+                Engine.Frame();
+                TouchScreen.Tap("GUI-Button-Guest");
+                T scene = UnityEngine.Object.FindObjectOfType<T>();
+                if (scene != null && scene.IsInit && SceneManager.Instance.m_currentState == SceneManager.SCENESTATE.SCENE_PLAYING)
+                    return scene;
+            }
+            throw new Exception(typeof(T).Name + " not reached; screen:\n" + string.Join("\n", ScreenContents.Lines()));
+        }
+
+        public static string Screen()
+        {
+            return string.Join("\n", ScreenContents.Lines());
+        }
+    }
+}

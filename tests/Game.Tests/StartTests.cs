@@ -1,0 +1,80 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>From the start through the main menu to the lobby and what it opens.</summary>
+    public class StartTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+        }
+
+        [Fact]
+        public void TheMainMenuReachesTheLobbyWithTheSavedCurrenciesOnTheScreen()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_CurrentGold_", "1234"), ("DarkDotPlayer_CurrentPremium", "56"));
+
+            GameRun.StartInto<SceneLobby>();
+
+            string screen = GameRun.Screen();
+            Assert.Contains("guiTextGold text=\"1234\"", screen);
+            Assert.Contains("guiTextPremium text=\"56\"", screen);
+        }
+
+        [Fact]
+        public void AFirstPlayGoesToTheIntro()
+        {
+            GameRun.NewFolder();
+
+            GameRun.StartInto<SceneIntro>();
+
+            Assert.Contains("GUI-Text-PageDialogue-0 text=\"Long ago, the world was whole.\"", GameRun.Screen());
+        }
+
+        [Fact]
+        public void TheDailyLoginRewardIsGivenOnceADay()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"),
+                ("DarkDotPlayer_LastLogin", DateTime.Now.AddDays(-1).ToString()));
+            GameRun.StartInto<SceneLobby>();
+            int darklets = PlayerInventoryManager.Instance.Count;
+            SkipAnnouncements();
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-DailyLogin"));
+            Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+
+            GameRun.StartInto<SceneLobby>();
+            SkipAnnouncements();
+            Assert.Null(TouchScreen.FindActive("GUI-Container-DailyLogin"));
+            Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+        }
+
+        private static void SkipAnnouncements()
+        {
+            TouchScreen.Tap("GUI-Button-AnnouncementButtons-DownloadPrompt-Skip");
+            Engine.Frames(60);
+        }
+
+        [Fact]
+        public void SwitchingTheLanguageInTheSettingsChangesTheShownText()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
+            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
+            GameObject settings = TouchScreen.FindActive("guiButtonSettings");
+            settings.name = "GUI-Button-Settings"; // its name in the scene file
+            lobby.GUIButtonUpHandler(settings);
+            Assert.Contains("text=\"SETTINGS\"", GameRun.Screen());
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Language"));
+            lobby = GameRun.StartInto<SceneLobby>();
+            settings = TouchScreen.FindActive("guiButtonSettings");
+            settings.name = "GUI-Button-Settings";
+            lobby.GUIButtonUpHandler(settings);
+
+            Assert.Contains("text=\"设置\"", GameRun.Screen());
+        }
+    }
+}
