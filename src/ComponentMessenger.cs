@@ -36,8 +36,16 @@ public class ComponentMessenger : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Calls the listeners of that message at once; NONE, a message field left unset, reaches
+    /// no one.
+    /// </summary>
     public void Publish(ComponentMessages message)
     {
+        if (message == ComponentMessages.NONE)
+        {
+            return;
+        }
         List<ReceiveMessageDelegate> list;
         if (m_listeners.TryGetValue(message, out list))
         {

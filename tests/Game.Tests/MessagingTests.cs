@@ -84,5 +84,40 @@ namespace Game.Tests
             // Not recurring: the second trigger pays nothing.
             Assert.Equal(new[] { 50 }, scores);
         }
+    
+
+        [Fact]
+        public void DamageDealtOnCollisionLowersTheTargetsHPUntilItReachesZero()
+        {
+            new GameObject("SceneInGame", typeof(GameObjectManager));
+            var target = new GameObject("enemy", typeof(ComponentMessenger), typeof(ComponentAttributes));
+            target.SetActive(false);
+            ComponentHP hp = target.AddComponent<ComponentHP>();
+            hp.HP = 50;
+            hp.currentHP = 50;
+            hp.messageOnHPZero = ComponentMessages.HP_ZERO;
+            target.SetActive(true);
+            int zero = 0;
+            target.GetComponent<ComponentMessenger>().Listen(ComponentMessages.HP_ZERO, () => zero++);
+
+            var attacker = new GameObject("bullet", typeof(ComponentMessenger), typeof(ComponentAttributes));
+            attacker.SetActive(false);
+            ComponentDealDamage deal = attacker.AddComponent<ComponentDealDamage>();
+            deal.Damage = 30;
+            deal.MessageToDealDamage = ComponentMessages.COLLISION_DETECTED;
+            deal.MessageOnDealDamage = ComponentMessages.DAMAGE_RECEIVED;
+            attacker.SetActive(true);
+            var attributes = attacker.GetComponent<ComponentAttributes>();
+            attributes.AddAttribute(AttributeKeys.COLLIDED_WITH, target);
+            attributes.AddAttribute(AttributeKeys.OBJECT_TYPE, GameObjectType.AGENT_PLAYER_FIRE);
+
+            attacker.GetComponent<ComponentMessenger>().Publish(ComponentMessages.COLLISION_DETECTED);
+            Assert.Equal(20f, target.GetComponent<ComponentAttributes>().GetAttribute<float>(AttributeKeys.HP).Value);
+            Assert.Equal(0, zero);
+
+            attacker.GetComponent<ComponentMessenger>().Publish(ComponentMessages.COLLISION_DETECTED);
+            Assert.Equal(0f, target.GetComponent<ComponentAttributes>().GetAttribute<float>(AttributeKeys.HP).Value);
+            Assert.Equal(1, zero);
+        }
     }
 }
