@@ -1,7 +1,8 @@
 using System;
 
 /// <summary>
-/// One shared instance of a plain class, made on first use.
+/// One shared instance of a plain class, made on first use, or the class's own Instance where it
+/// keeps one.
 /// </summary>
 public class Singleton<T> where T : class
 {
@@ -13,7 +14,9 @@ public class Singleton<T> where T : class
         {
             if (m_instance == null)
             {
-                m_instance = (T)Activator.CreateInstance(typeof(T), true);
+                // A class that keeps its own Instance is the same one under both names.
+                System.Reflection.PropertyInfo own = typeof(T).GetProperty("Instance", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly);
+                m_instance = own != null && own.PropertyType == typeof(T) ? (T)own.GetValue(null) : (T)Activator.CreateInstance(typeof(T), true);
             }
             return m_instance;
         }
