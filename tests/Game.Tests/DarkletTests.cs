@@ -7,20 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Darklets, their types and attributes, the gacha and the team, on the shipped data.</summary>
-    public class DarkletTests : IDisposable
+    public class DarkletTests : InLobby
     {
-        public DarkletTests()
-        {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
-            GameRun.StartInto<SceneLobby>();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void AGachaDrawGivesADarkletOfTheDrawnGroup()
         {

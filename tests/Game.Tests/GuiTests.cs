@@ -6,20 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The screens' widgets, the scene manager and the shown text.</summary>
-    public class GuiTests : IDisposable
+    public class GuiTests : InLobby
     {
-        public GuiTests()
-        {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
-            GameRun.StartInto<SceneLobby>();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void ATappedConfirmBoxButtonReachesTheScenesHandlerAndAnswersItsListener()
         {

@@ -5,20 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The game's server, billing and sound, as the running game reaches them.</summary>
-    public class OutsideServicesTests : IDisposable
+    public class OutsideServicesTests : InLobby
     {
-        public OutsideServicesTests()
-        {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
-            GameRun.StartInto<SceneLobby>();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void TheServersAnnouncementsClientInfoAndTimeAreParsed()
         {

@@ -6,20 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The player's save: written, read back, kept apart by profile, and started anew.</summary>
-    public class SaveTests : IDisposable
+    public class SaveTests : InLobby
     {
-        public SaveTests()
-        {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
-            GameRun.StartInto<SceneLobby>();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void ASaveWrittenAndLoadedBackHoldsTheSameProgress()
         {
