@@ -21,6 +21,7 @@ namespace Game.Tests
         {
             var first = new RecordingMode("first");
             var second = new RecordingMode("second");
+            GameModeManager.Instance.GameMode = null;
             GameModeManager.Instance.GameMode = first;
             GameModeManager.Instance.GameMode = second;
 

@@ -37,6 +37,31 @@ namespace Game.Tests
             throw new Exception(typeof(T).Name + " not reached; screen:\n" + string.Join("\n", ScreenContents.Lines()));
         }
 
+        /// <summary>
+        /// Presses and releases a button that the scene file linked to the scene, under the name
+        /// the scene file gave it, as a finger on it would.
+        /// </summary>
+        public static void TapSceneLink(SceneGUI scene, string placeholder, string sceneFileName)
+        {
+            GameObject button = TouchScreen.FindActive(placeholder);
+            button.name = sceneFileName;
+            scene.GUIButtonDownHandler(button);
+            scene.GUIButtonUpHandler(button);
+        }
+
+        /// <summary>Runs frames until a scene of that type is playing.</summary>
+        public static T RunInto<T>() where T : SceneGUI
+        {
+            for (int frame = 0; frame < 600; frame++)
+            {
+                Engine.Frame();
+                T scene = UnityEngine.Object.FindObjectOfType<T>();
+                if (scene != null && SceneManager.Instance.m_currentState == SceneManager.SCENESTATE.SCENE_PLAYING)
+                    return scene;
+            }
+            throw new Exception(typeof(T).Name + " not reached; screen:\n" + Screen());
+        }
+
         public static string Screen()
         {
             return string.Join("\n", ScreenContents.Lines());

@@ -63,16 +63,12 @@ namespace Game.Tests
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameObject settings = TouchScreen.FindActive("guiButtonSettings");
-            settings.name = "GUI-Button-Settings"; // its name in the scene file
-            lobby.GUIButtonUpHandler(settings);
+            GameRun.TapSceneLink(lobby, "guiButtonSettings", "GUI-Button-Settings");
             Assert.Contains("text=\"SETTINGS\"", GameRun.Screen());
 
             Assert.True(TouchScreen.Tap("GUI-Button-Language"));
             lobby = GameRun.StartInto<SceneLobby>();
-            settings = TouchScreen.FindActive("guiButtonSettings");
-            settings.name = "GUI-Button-Settings";
-            lobby.GUIButtonUpHandler(settings);
+            GameRun.TapSceneLink(lobby, "guiButtonSettings", "GUI-Button-Settings");
 
             Assert.Contains("text=\"设置\"", GameRun.Screen());
         }

@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The world map's stages, open and locked, for a player who has cleared two.</summary>
+    public class WorldMapTests : IDisposable
+    {
+        private readonly SceneWorldMap m_map;
+
+        public WorldMapTests()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
+            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
+            GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
+            m_map = GameRun.RunInto<SceneWorldMap>();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+        }
+
+        [Fact]
+        public void AStagePastTheSavedProgressIsLockedAndCantBeEntered()
+        {
+            LevelManager.Instance.CurrentLevel = 0;
+
+            TouchScreen.Tap("GUI-WorldButton-Lightning-4-Small");
+            Engine.Frames(10);
+
+            Assert.Null(TouchScreen.FindActive("GUI-Container-StageRewards"));
+            Assert.Equal(0, LevelManager.Instance.CurrentLevel);
+        }
+
+        [Fact]
+        public void EnteringAnOpenStageSetsTheLevelAndLoadsSceneInGame()
+        {
+            Assert.True(TouchScreen.Tap("GUI-WorldButton-Wind-3-Boss"));
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-StageRewards"));
+            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
+            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
+            GameRun.RunInto<SceneInGame>();
+
+            Assert.Equal(3, LevelManager.Instance.CurrentLevel);
+            Assert.Equal(WorldElements.Wind, SaveGameManager.Instance.SaveGame.CurrWorld);
+            Assert.Equal(StageTypes.Boss, ManagerSettings.World_CurrentStageType);
+        }
+    }
+}
