@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class GameModeLevelDrawStart : GameModeBase
 {
+    private bool m_isLevelDrawn;
+
     public GameModeLevelDrawStart() : base("LevelDrawStart")
     {
     }
@@ -35,6 +37,7 @@ public class GameModeLevelDrawStart : GameModeBase
     public void InitLevelDraw()
     {
         DrawingManager.Instance.Init();
+        m_isLevelDrawn = true;
     }
 
     private void OnDragStart(Message m)
@@ -64,9 +67,16 @@ public class GameModeLevelDrawStart : GameModeBase
         DrawingManager.Instance.ClearPoints();
     }
 
+    /// <summary>
+    /// Nothing of the level runs until it has loaded and InitLevelDraw has been called.
+    /// </summary>
     public override void Update(float deltaTime)
     {
         base.Update(deltaTime);
+        if (!m_isLevelDrawn)
+        {
+            return;
+        }
 
         UpdateManager.Instance.DoUpdate(deltaTime);
         EnemyManager.Instance.DoUpdate(deltaTime);

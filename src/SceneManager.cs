@@ -144,13 +144,44 @@ public class SceneManager : SingletonBehavior<SceneManager>
                 break;
             case SCENESTATE.SCENE_EXITING:
                 m_exitTimer -= Time.deltaTime;
-                if (m_exitTimer <= 0f)
+                // The next scene loads once the fade is over and its bundles are in.
+                if (m_exitTimer <= 0f && DDAssetBundleManager.Instance.HasLoaded)
                 {
                     m_currentState = SCENESTATE.SCENE_UNLOADED;
+                    UnloadBundles(m_sceneName, m_nextScene);
                     UnityEngine.SceneManagement.SceneManager.LoadScene(m_nextScene);
                 }
                 break;
         }
+    }
+
+    /// <summary>
+    /// The asset bundles that a scene plays from go when it is left for another scene.
+    /// </summary>
+    private static void UnloadBundles(string leaving, string entering)
+    {
+        if (leaving == entering)
+            return;
+        if (leaving == "SceneInGame")
+            DDAssetBundleManager.Instance.UnloadIngameBundles();
+        else if (leaving == "SceneIntro" || leaving == "SceneEnding" || leaving == "SceneMemories")
+            DDAssetBundleManager.Instance.UnloadMemoryBundles();
+    }
+
+    /// <summary>
+    /// The asset bundles that a scene plays from start loading as the scene is asked for; the
+    /// scene loads once DDAssetBundleManager.HasLoaded.
+    /// </summary>
+    private static void LoadBundles(string entering)
+    {
+        if (entering == "SceneInGame")
+            DDAssetBundleManager.Instance.LoadIngameBundles();
+        else if (entering == "SceneIntro")
+            DDAssetBundleManager.Instance.LoadIntroMemoryBundles();
+        else if (entering == "SceneEnding")
+            DDAssetBundleManager.Instance.LoadEndingMemoryBundles();
+        else if (entering == "SceneMemories")
+            DDAssetBundleManager.Instance.LoadMemoryBundles();
     }
 
     /// <summary>
@@ -165,6 +196,7 @@ public class SceneManager : SingletonBehavior<SceneManager>
             return;
         }
         m_nextScene = sceneName;
+        LoadBundles(sceneName);
         m_exitTimer = isFading ? FADE_DURATION : 0f;
         m_currentState = SCENESTATE.SCENE_EXITING;
         if (isShowingLoadScreen)

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's asset bundles, WWW and download cache. There is no network: a
 // file:// address is read from this machine, and any other address fails with an error text, as
 // on an offline phone. A bundle read this way holds no engine assets, so what is loaded from it is
-// a blank placeholder, as with Resources.
+// a blank placeholder, as with Resources, but for the text assets kept in a folder beside it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,8 +18,20 @@ namespace UnityEngine
             return (T)LoadAsset(name, typeof(T));
         }
 
+        /// <summary>
+        /// A text asset is a file of that name in the folder beside the bundle's file that is named
+        /// after it (leveldata-global.unity3d holds leveldata-global/*.xml); anything else is a blank
+        /// placeholder.
+        /// </summary>
         public Object LoadAsset(string name, Type type)
         {
+            if ((type == typeof(Object) || type == typeof(TextAsset)) && m_path != null)
+            {
+                string folder = Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, null);
+                foreach (string ext in new[] { ".xml", ".txt", ".json", ".bytes" })
+                    if (File.Exists(Path.Combine(folder, name + ext)))
+                        return new TextAsset(File.ReadAllBytes(Path.Combine(folder, name + ext))) { name = name };
+            }
             return Resources.Load(name, type);
         }
 

@@ -42,10 +42,13 @@ namespace UnityEngine
                         AddComponent(t);
         }
 
-        /// <summary>A prefab: an object outside the scene, which only Instantiate's copies bring in.</summary>
+        /// <summary>
+        /// A blank prefab: an object outside the scene, which only Instantiate's copies bring in, and
+        /// which, like its copies, carries whatever component it is asked for.
+        /// </summary>
         internal static GameObject Prefab(string name)
         {
-            return new GameObject(name, false, null);
+            return new GameObject(name, false, null) { m_placeholder = true };
         }
 
         public Transform transform

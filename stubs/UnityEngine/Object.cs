@@ -179,6 +179,7 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name, source.transform is RectTransform ? typeof(RectTransform) : null);
             copy.m_activeSelf = source.m_activeSelf;
+            copy.m_placeholder = source.m_placeholder;
             copy.tag = source.tag;
             copy.layer = source.layer;
             map[source] = copy;
