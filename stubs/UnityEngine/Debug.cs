@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static bool isDebugBuild
         {
-            get { return System.Environment.GetEnvironmentVariable("DBG") == "1"; }
+            get { return false; }
         }
 
         public static void Log(object message)

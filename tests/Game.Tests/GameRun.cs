@@ -50,9 +50,9 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames until a scene of that type is playing.</summary>
-        public static T RunInto<T>() where T : SceneGUI
+        public static T RunInto<T>(int frames = 600) where T : SceneGUI
         {
-            for (int frame = 0; frame < 600; frame++)
+            for (int frame = 0; frame < frames; frame++)
             {
                 Engine.Frame();
                 T scene = UnityEngine.Object.FindObjectOfType<T>();
