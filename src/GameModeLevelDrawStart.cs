@@ -3,11 +3,17 @@ using UnityEngine;
 /// <summary>
 /// The game mode of a level being played: each frame it runs the updating components, the enemy
 /// spawners, the flock and the drawing; a drag on the game draws a shape, and letting go morphs
-/// the flock into it.
+/// the flock into it. It keeps the level's score, gold and cleared chargers, and ends the level:
+/// won when the game state says so or a boss is removed, lost when the flock dies.
 /// </summary>
 public class GameModeLevelDrawStart : GameModeBase
 {
     private bool m_isLevelDrawn;
+    private bool m_isOver;
+    private ulong m_score;
+    private int m_multiplier = 1;
+    private int m_gold;
+    private int m_chargersCleared;
 
     public GameModeLevelDrawStart() : base("LevelDrawStart")
     {
@@ -21,6 +27,12 @@ public class GameModeLevelDrawStart : GameModeBase
 
         Messenger.Listen(typeof(MessageGameDragStart), OnDragStart);
         Messenger.Listen(typeof(MessageGameDragStop), OnDragStop);
+        Messenger.Listen(typeof(MessageGameScore), OnScore);
+        Messenger.Listen(typeof(MessageGameGold), OnGold);
+        Messenger.Listen(typeof(MessageChargerFullClear), OnChargerCleared);
+        Messenger.Listen(typeof(MessageGameState), OnGameState);
+        Messenger.Listen(typeof(MessageObjectMessageReceived), OnObjectMessage);
+        Messenger.Listen(typeof(MessageFlockDead), OnFlockDead);
     }
 
     public override void Deinit()
@@ -29,6 +41,80 @@ public class GameModeLevelDrawStart : GameModeBase
 
         Messenger.Remove(typeof(MessageGameDragStart), OnDragStart);
         Messenger.Remove(typeof(MessageGameDragStop), OnDragStop);
+        Messenger.Remove(typeof(MessageGameScore), OnScore);
+        Messenger.Remove(typeof(MessageGameGold), OnGold);
+        Messenger.Remove(typeof(MessageChargerFullClear), OnChargerCleared);
+        Messenger.Remove(typeof(MessageGameState), OnGameState);
+        Messenger.Remove(typeof(MessageObjectMessageReceived), OnObjectMessage);
+        Messenger.Remove(typeof(MessageFlockDead), OnFlockDead);
+    }
+
+    /// <summary>
+    /// A score's multiplier adds to the level's, and its points count that many times.
+    /// </summary>
+    private void OnScore(Message m)
+    {
+        MessageGameScore score = (MessageGameScore)m;
+        m_multiplier += score.ScoreMultiplier;
+        m_score += (ulong)(score.ScorePoints * m_multiplier);
+        new MessageScoreUpdate(m_multiplier, m_score);
+    }
+
+    private void OnGold(Message m)
+    {
+        m_gold += ((MessageGameGold)m).Value;
+    }
+
+    private void OnChargerCleared(Message m)
+    {
+        m_chargersCleared++;
+    }
+
+    private void OnGameState(Message m)
+    {
+        GameState state = ((MessageGameState)m).State;
+        if (state != GameState.PLAY)
+        {
+            End(state == GameState.WIN);
+        }
+    }
+
+    /// <summary>
+    /// A boss (object types 701 to 743, but for the crystals) removed from the game wins the level.
+    /// </summary>
+    private void OnObjectMessage(Message m)
+    {
+        MessageObjectMessageReceived message = (MessageObjectMessageReceived)m;
+        int type = (int)message.ObjectType;
+        if (message.ComponentMessage == ComponentMessages.REMOVE_SELF && type >= 701 && type <= 743
+            && !message.ObjectType.ToString().Contains("AGENT_ENEMY_CRYSTAL"))
+        {
+            End(true);
+        }
+    }
+
+    private void OnFlockDead(Message m)
+    {
+        End(false);
+    }
+
+    /// <summary>
+    /// Ends the level once: a win hands the final tally on before the victory.
+    /// </summary>
+    private void End(bool isWon)
+    {
+        if (m_isOver)
+        {
+            return;
+        }
+        m_isOver = true;
+        if (isWon)
+        {
+            GameObject flock = FlockManager.Instance.GetFlock();
+            int dotsAlive = flock != null ? flock.GetComponent<ComponentFlockController>().NumOfActiveAgents : 0;
+            new MessageGameCompleteScore(dotsAlive, m_chargersCleared, m_score, m_gold);
+        }
+        new MessageGameGUI(isWon ? GameGUIEvents.GAME_VICTORY : GameGUIEvents.GAME_DEFEAT);
     }
 
     /// <summary>

@@ -20,8 +20,8 @@ namespace Game.Tests
                 Engine.Frame();
         }
 
-        [Fact]
-        public void AShippedLevelLoadsWithItsSpawnsObstaclesAndChargers()
+        /// <summary>A player who has cleared two stages enters the third, Wind's boss stage.</summary>
+        private static SaveGame EnterWindStage3()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
@@ -32,6 +32,13 @@ namespace Game.Tests
             TouchScreen.Tap("GUI-Button-IntelConfirm");
             GameRun.RunInto<SceneInGame>();
             RunUntilLoaded();
+            return SaveGameManager.Instance.SaveGame;
+        }
+
+        [Fact]
+        public void AShippedLevelLoadsWithItsSpawnsObstaclesAndChargers()
+        {
+            EnterWindStage3();
 
             AgentStruct player = Assert.Single(LevelManager.Instance.Agents, a => a.player);
             Assert.Equal(GameObjectType.AGENT_PLAYER_WIND, player.type);
@@ -58,6 +65,42 @@ namespace Game.Tests
             Assert.Equal(1, LevelManager.Instance.CurrentLevel);
             Assert.Equal(WorldElements.Tutorial, SaveGameManager.Instance.SaveGame.CurrWorld);
             Assert.Equal(2, LevelManager.Instance.Obstacles.Count);
+        }
+    
+        [Fact]
+        public void ALevelWonGivesItsGoldCrownsAndRewardsToTheSave()
+        {
+            SaveGame save = EnterWindStage3();
+            int gold = save.Gold, rewards = save.Orbs.Sum() + save.Premium;
+
+            new MessageGameGold(25);
+            new MessageGameState(GameState.WIN);
+            Engine.Frames(300);
+            Assert.True(TouchScreen.Tap("GUI-Button-RouletteClose"));
+            Engine.Frames(600);
+
+            Assert.Equal(3, save.LastClearedLevel);
+            Assert.Equal(gold + 25, save.Gold);
+            Assert.Contains(true, save.GetAchievementCrowns(3));
+            Assert.True(save.Orbs.Sum() + save.Premium > rewards);
+            Assert.NotNull(TouchScreen.FindActive("GUI-Button-VictoryContinue"));
+        }
+
+        [Fact]
+        public void ALevelLostGivesNothing()
+        {
+            SaveGame save = EnterWindStage3();
+            int gold = save.Gold, rewards = save.Orbs.Sum() + save.Premium;
+
+            new MessageGameGold(25);
+            new MessageFlockDead();
+            Engine.Frames(300);
+
+            Assert.Equal(2, save.LastClearedLevel);
+            Assert.Equal(gold, save.Gold);
+            Assert.DoesNotContain(true, save.GetAchievementCrowns(3));
+            Assert.Equal(rewards, save.Orbs.Sum() + save.Premium);
+            Assert.Null(TouchScreen.FindActive("GUI-Button-VictoryContinue"));
         }
     }
 }
