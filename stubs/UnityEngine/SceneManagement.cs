@@ -70,9 +70,9 @@ namespace UnityEngine.SceneManagement
         /// <summary>
         /// What the scene file would have linked to a root script: each [SerializeField] reference
         /// to a GameObject or a component that nothing set comes as a blank GUI object named after
-        /// the field, carrying that component and any other it is asked for, under the scene's root;
-        /// a serialized array or list
-        /// that nothing set comes empty, as Unity gives it.
+        /// the field, carrying that component and any other it is asked for, under the scene's root,
+        /// and a script it carries is linked the same way, its objects under it; a serialized array or
+        /// list that nothing set holds as many placeholders as the start registered, else none.
         /// </summary>
         private static void LinkSceneObjects(object script, Transform root)
         {
@@ -114,11 +114,22 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        private static int s_linkDepth;
+
         private static Object Placeholder(string name, Type type, Transform root)
         {
             var placeholder = new GameObject(name, typeof(RectTransform)) { m_placeholder = true };
             placeholder.transform.SetParent(root, false);
-            return type == typeof(GameObject) ? placeholder : placeholder.GetComponent(type);
+            if (type == typeof(GameObject))
+                return placeholder;
+            Component script = placeholder.GetComponent(type);
+            if (script is MonoBehaviour && type.Namespace == null && s_linkDepth < 3)
+            {
+                s_linkDepth++;
+                LinkSceneObjects(script, placeholder.transform);
+                s_linkDepth--;
+            }
+            return script;
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The shop: summoning darklets with the game's currency, and the cash packs.</summary>
+    public class ShopTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+        }
+
+        /// <summary>A player with that much gold and no free morph left opens the shop.</summary>
+        private static SceneShop OpenShop(int gold)
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_CurrentGold_", gold.ToString()),
+                ("DarkDotPlayer_CommonDailyMorph", "0"));
+            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
+            GameRun.TapSceneLink(lobby, "guiButtonShop", "GUI-Button-Shop");
+            return GameRun.RunInto<SceneShop>();
+        }
+
+        [Fact]
+        public void ASummonPaidWithGoldAddsOneDarkletAndTakesItsCost()
+        {
+            SceneShop shop = OpenShop(500);
+            int darklets = PlayerInventoryManager.Instance.Count;
+
+            GameRun.TapSceneLink(shop, "m_singleButton", "GUI-Button-Single");
+            Engine.Frames(300);
+
+            Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+            Assert.Equal(300, SaveGameManager.Instance.SaveGame.Gold);
+        }
+
+        [Fact]
+        public void ASummonWithTooLittleGoldAddsNoneAndSaysSo()
+        {
+            SceneShop shop = OpenShop(150);
+            int darklets = PlayerInventoryManager.Instance.Count;
+
+            GameRun.TapSceneLink(shop, "m_singleButton", "GUI-Button-Single");
+            Engine.Frames(60);
+
+            Assert.Equal(darklets, PlayerInventoryManager.Instance.Count);
+            Assert.Equal(150, SaveGameManager.Instance.SaveGame.Gold);
+            Assert.NotNull(TouchScreen.FindActive("GUI-Button-Cancel-Insufficient Currency"));
+            Assert.Contains("Insufficien Currency", GameRun.Screen());
+        }
+
+        [Fact]
+        public void ACashPackChosenInTheShopStaysUnpaid()
+        {
+            SceneShop shop = OpenShop(0);
+            int premium = SaveGameManager.Instance.SaveGame.Premium;
+
+            GameRun.TapSceneLink(shop, "guiButtonPremium", "GUI-Button-Premium");
+            Assert.True(TouchScreen.Tap("GUI-Button-BuyPremium-1"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Confirm-BuyPremium-1"));
+            Engine.Frames(60);
+
+            Assert.Equal(premium, SaveGameManager.Instance.SaveGame.Premium);
+        }
+    }
+}
