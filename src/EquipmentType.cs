@@ -32,6 +32,6 @@ public class EquipmentType
     /// <summary>
     /// What leaving this level costs: gold, the four element orbs, then premium currency.
     /// </summary>
-    [ProtoMember(6)]
+    [ProtoMember(6, OverwriteList = true)]
     public int[] Cost = new int[6];
 }

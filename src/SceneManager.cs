@@ -245,11 +245,11 @@ public class SceneManager : SingletonBehavior<SceneManager>
     }
 
     /// <summary>
-    /// An empty panel that only groups other widgets.
+    /// A panel with no image that only groups other widgets.
     /// </summary>
     public GameObject CreatePanelContainer(string id, Vector2 pos, int depth, GUIStretchType stretch = GUIStretchType.SQUARE_RATIO, GUIAnchorPoint anchor = GUIAnchorPoint.MIDDLE_MIDDLE, bool isLoadScreen = false)
     {
-        GUILite container = Make<GUILite>(id);
+        GUILite container = Make<GUILitePanel>(id);
         container.Init(id, pos, depth, stretch, anchor, isLoadScreen);
         return container.gameObject;
     }

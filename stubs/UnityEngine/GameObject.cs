@@ -147,7 +147,7 @@ namespace UnityEngine
             // Not Unity's: a blank placeholder for what a scene file would have held carries
             // whatever component it is asked for.
             if (m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                return AddComponent(type);
+                return SceneManagement.SceneManager.LinkGrown(AddComponent(type));
             return null;
         }
 

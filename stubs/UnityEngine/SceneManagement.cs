@@ -122,11 +122,19 @@ namespace UnityEngine.SceneManagement
             placeholder.transform.SetParent(root, false);
             if (type == typeof(GameObject))
                 return placeholder;
-            Component script = placeholder.GetComponent(type);
-            if (script is MonoBehaviour && type.Namespace == null && s_linkDepth < 3)
+            return placeholder.GetComponent(type);
+        }
+
+        /// <summary>
+        /// A game script that a placeholder grows is linked as the scene file would have linked
+        /// it, its objects under it.
+        /// </summary>
+        internal static Component LinkGrown(Component script)
+        {
+            if (script is MonoBehaviour && script.GetType().Namespace == null && s_linkDepth < 3)
             {
                 s_linkDepth++;
-                LinkSceneObjects(script, placeholder.transform);
+                LinkSceneObjects(script, script.transform);
                 s_linkDepth--;
             }
             return script;
