@@ -39,12 +39,14 @@ namespace Game.Tests
 
         /// <summary>
         /// Presses and releases a button that the scene file linked to the scene, under the name
-        /// the scene file gave it, as a finger on it would.
+        /// the scene file gave it, as a finger on it would: a disabled one takes no press.
         /// </summary>
         public static void TapSceneLink(SceneGUI scene, string placeholder, string sceneFileName)
         {
             GameObject button = TouchScreen.FindActive(placeholder);
             button.name = sceneFileName;
+            if (!button.GetComponent<UnityEngine.UI.Button>().interactable)
+                return;
             scene.GUIButtonDownHandler(button);
             scene.GUIButtonUpHandler(button);
         }

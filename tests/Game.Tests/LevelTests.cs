@@ -23,7 +23,7 @@ namespace Game.Tests
         /// <summary>A player who has cleared two stages enters the third, Wind's boss stage.</summary>
         private static SaveGame EnterWindStage3()
         {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
             GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
             GameRun.RunInto<SceneWorldMap>();

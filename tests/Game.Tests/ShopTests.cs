@@ -16,7 +16,7 @@ namespace Game.Tests
         /// <summary>A player with that much gold and no free morph left opens the shop.</summary>
         private static SceneShop OpenShop(int gold)
         {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_CurrentGold_", gold.ToString()),
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_CurrentGold_", gold.ToString()),
                 ("DarkDotPlayer_CommonDailyMorph", "0"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
             GameRun.TapSceneLink(lobby, "guiButtonShop", "GUI-Button-Shop");

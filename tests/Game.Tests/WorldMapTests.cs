@@ -11,7 +11,7 @@ namespace Game.Tests
 
         public WorldMapTests()
         {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
             GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
             m_map = GameRun.RunInto<SceneWorldMap>();

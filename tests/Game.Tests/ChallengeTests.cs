@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The challenges: the daily dungeon, the boss rush and its consumables.</summary>
+    public class ChallengeTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Engine.Reset();
+            Messenger.CleanUp();
+        }
+
+        [Fact]
+        public void TheDailyDungeonRefusesAnAttemptOnceTheDaysAreSpent()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"),
+                ("DarkDotPlayer_DailyDungeonAttemptsLeft", "0"));
+            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
+            GameRun.TapSceneLink(lobby, "guiButtonChallenges", "GUI-Button-Challenges");
+            SceneChallenges challenges = GameRun.RunInto<SceneChallenges>();
+            GameRun.TapSceneLink(challenges, "guiDailyDungeonButton", "GUI-Button-DailyDungeon");
+            SceneDailyDungeon dungeon = GameRun.RunInto<SceneDailyDungeon>();
+
+            GameRun.TapSceneLink(dungeon, "xpTab", "GUI-Button-XP");
+            Engine.Frames(30);
+
+            Assert.DoesNotContain(SceneText.Localized.DailyDungeon_XPRun.ToUpper(), GameRun.Screen());
+            Assert.Equal(0, SaveGameManager.Instance.SaveGame.NumDailyDungeonAttemptsLeft);
+            Assert.Equal("SceneDailyDungeon", SceneManager.Instance.SceneName);
+        }
+    }
+}
