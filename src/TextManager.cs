@@ -289,10 +289,10 @@ public class TextManager
 								{
 									currWriter.WriteEndElement();
 									currWriter.WriteEndDocument();
-									// The string is read after ending the document; a repeated
-									// heading name overwrites the earlier document.
-									m_dialogueXMLs[i][currdialogueXML] = currSW.ToString();
 									currWriter.Flush();
+									// The string is read after ending and flushing the document; a
+									// repeated heading name overwrites the earlier document.
+									m_dialogueXMLs[i][currdialogueXML] = currSW.ToString();
 									currSW.Flush();
 									currSW.Close();
 								}
@@ -395,8 +395,8 @@ public class TextManager
 			{
 				currWriter.WriteEndElement();
 				currWriter.WriteEndDocument();
-				m_dialogueXMLs[i][currdialogueXML] = currSW.ToString();
 				currWriter.Flush();
+				m_dialogueXMLs[i][currdialogueXML] = currSW.ToString();
 				currSW.Flush();
 				currWriter.Close();
 				currSW.Close();

@@ -32,10 +32,12 @@ namespace UnityEngine
                     if (File.Exists(Path.Combine(folder, name + ext)))
                         return new TextAsset(File.ReadAllBytes(Path.Combine(folder, name + ext))) { name = name };
                 // Asked for no type, a blank asset is of the kind the bundle holds: the memories'
-                // comic pages are textures, the sound bundles clips, the others prefabs.
+                // comic pages and the endless run's strips are textures, the sound bundles clips,
+                // the others prefabs.
                 string kind = m_path.Replace('\\', '/');
                 if (type == typeof(Object))
-                    type = kind.Contains("/memories/") ? typeof(Texture2D) : kind.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
+                    type = kind.Contains("/memories/") || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
+                        : kind.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
             }
             return Resources.Load(name, type);
         }

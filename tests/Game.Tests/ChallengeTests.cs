@@ -31,5 +31,26 @@ namespace Game.Tests
             Assert.Equal(0, SaveGameManager.Instance.SaveGame.NumDailyDungeonAttemptsLeft);
             Assert.Equal("SceneDailyDungeon", SceneManager.Instance.SceneName);
         }
+    
+        [Fact]
+        public void ABossRushLoadsItsFirstBossAndUsesUpTheConsumablesTakenIn()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
+            GameRun.StartInto<SceneLobby>();
+            // What the challenges' boss rush button does for a save loaded from the server.
+            FriendsList.Instance.SortLeaderBoard();
+            SceneManager.Instance.GoToScene("SceneConsumables");
+            SceneConsumables consumables = GameRun.RunInto<SceneConsumables>();
+            ConsumablesManager.Instance.AddItem(1);
+            EnemyManager.Instance.BossHeight = 0;
+
+            GameRun.TapSceneLink(consumables, "m_guiButtonStart", "GUI-Button-Start");
+            GameRun.RunInto<SceneInGame>();
+            Engine.Frames(60);
+
+            Assert.Equal(StartModeType.BOSSRUSH, LevelManager.Instance.StartMode);
+            Assert.True(EnemyManager.Instance.BossHeight > 0);
+            Assert.Empty(ConsumablesManager.Instance.List);
+        }
     }
 }
