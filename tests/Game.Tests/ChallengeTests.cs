@@ -36,6 +36,7 @@ namespace Game.Tests
         public void ABossRushLoadsItsFirstBossAndUsesUpTheConsumablesTakenIn()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
+            ManagerSettings.World_CurrentStageType = StageTypes.None; // as a fresh start has it, no stage played yet
             GameRun.StartInto<SceneLobby>();
             // What the challenges' boss rush button does for a save loaded from the server.
             FriendsList.Instance.SortLeaderBoard();
