@@ -5,14 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The challenges: the daily dungeon, the boss rush and its consumables.</summary>
-    public class ChallengeTests : IDisposable
+    public class ChallengeTests : GameTest
     {
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void TheDailyDungeonRefusesAnAttemptOnceTheDaysAreSpent()
         {

@@ -6,17 +6,16 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The level editor and the memories.</summary>
-    public class EditorTests : IDisposable
+    public class EditorTests : GameTest
     {
-        public void Dispose()
+        public override void Dispose()
         {
             // The editor writes the level files of the program's asset folder: the shipped ones go back.
             string levels = System.IO.Path.Combine(Application.streamingAssetsPath, "AssetBundles", "leveldata-global");
             foreach (string file in System.IO.Directory.GetFiles(levels, "*.xml"))
                 System.IO.File.Copy(file, System.IO.Path.Combine(Application.dataPath, "AssetBundleAssets", "LevelData", System.IO.Path.GetFileName(file)), true);
             LevelManager.Instance.Mode = EditMode.NONE;
-            Engine.Reset();
-            Messenger.CleanUp();
+            base.Dispose();
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The inventory's level-up, evolution and team, and the equipment's upgrades.</summary>
-    public class InventoryTests : IDisposable
+    public class InventoryTests : GameTest
     {
         private readonly SceneLobby m_lobby;
         private readonly DarkletInstance m_leader;
@@ -33,12 +33,6 @@ namespace Game.Tests
         private static string Profile(DarkletInstance darklet)
         {
             return "GUI-Button-DarkletProfile-" + darklet.UID;
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
         }
 
         private void OpenInventory(bool withSecondType3 = true)

@@ -6,14 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Levels as SceneInGame loads them from the shipped level files.</summary>
-    public class LevelTests : IDisposable
+    public class LevelTests : GameTest
     {
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         private static void RunUntilLoaded()
         {
             for (int frame = 0; frame < 300 && LevelManager.Instance.Agents.Count == 0; frame++)

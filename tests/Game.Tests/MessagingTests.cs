@@ -6,18 +6,12 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The game's message bus and the per-object component messenger.</summary>
-    public class MessagingTests : IDisposable
+    public class MessagingTests : GameTest
     {
         public MessagingTests()
         {
             Engine.Reset();
             Messenger.CleanUp();
-        }
-
-        public void Dispose()
-        {
-            Messenger.CleanUp();
-            Engine.Reset();
         }
 
         [Fact]

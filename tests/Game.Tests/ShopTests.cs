@@ -5,14 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The shop: summoning darklets with the game's currency, and the cash packs.</summary>
-    public class ShopTests : IDisposable
+    public class ShopTests : GameTest
     {
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         /// <summary>A player with that much gold and no free morph left opens the shop.</summary>
         private static SceneShop OpenShop(int gold)
         {

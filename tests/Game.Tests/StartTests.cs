@@ -5,14 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>From the start through the main menu to the lobby and what it opens.</summary>
-    public class StartTests : IDisposable
+    public class StartTests : GameTest
     {
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
-        }
-
         [Fact]
         public void TheMainMenuReachesTheLobbyWithTheSavedCurrenciesOnTheScreen()
         {

@@ -5,22 +5,14 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The world map's stages, open and locked, for a player who has cleared two.</summary>
-    public class WorldMapTests : IDisposable
+    public class WorldMapTests : GameTest
     {
-        private readonly SceneWorldMap m_map;
-
         public WorldMapTests()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
             SceneLobby lobby = GameRun.StartInto<SceneLobby>();
             GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
-            m_map = GameRun.RunInto<SceneWorldMap>();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Messenger.CleanUp();
+            GameRun.RunInto<SceneWorldMap>();
         }
 
         [Fact]
