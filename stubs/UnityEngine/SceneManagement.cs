@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's UnityEngine.SceneManagement. No scene file is written: loading a
 // scene destroys the objects of the current one (not those kept by DontDestroyOnLoad) and makes a
-// GameObject named after the scene, beside a main camera, carrying the game's MonoBehaviour class of that name, plus the
-// root scripts that the start registers for that scene; what the scene file would have linked to
-// those scripts comes as blank placeholders.
+// GameObject named after the scene, beside a main camera, carrying the game's MonoBehaviour class
+// of that name, plus the root scripts that the start registers for that scene; what the scene file
+// would have linked to those scripts comes as blank placeholders.
 using System;
 using System.Collections.Generic;
 
@@ -19,12 +19,12 @@ namespace UnityEngine.SceneManagement
     {
         private static readonly Dictionary<string, List<Type>> s_rootScripts = new Dictionary<string, List<Type>>();
         private static readonly Dictionary<string, int> s_linkedLists = new Dictionary<string, int>();
+        private static int s_linkDepth;
         private static Scene s_active;
 
         /// <summary>Not Unity's: the assembly whose classes are the scenes' scripts.</summary>
         public static System.Reflection.Assembly ScriptAssembly;
 
-        /// <summary>Not Unity's: a root script that the scene file of that scene would hold.</summary>
         /// <summary>
         /// Not Unity's: a [SerializeField] list or array of that name that the scene file of that
         /// scene fills with so many linked objects; each comes as a blank placeholder.
@@ -34,6 +34,7 @@ namespace UnityEngine.SceneManagement
             s_linkedLists[sceneName + ":" + field] = count;
         }
 
+        /// <summary>Not Unity's: a root script that the scene file of that scene would hold.</summary>
         public static void RegisterRootScript(string sceneName, Type script)
         {
             if (!s_rootScripts.TryGetValue(sceneName, out List<Type> list))
@@ -113,8 +114,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
         }
-
-        private static int s_linkDepth;
 
         private static Object Placeholder(string name, Type type, Transform root)
         {
