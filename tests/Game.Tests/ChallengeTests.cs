@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,13 +13,13 @@ namespace Game.Tests
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"),
                 ("DarkDotPlayer_DailyDungeonAttemptsLeft", "0"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonChallenges", "GUI-Button-Challenges");
-            SceneChallenges challenges = GameRun.RunInto<SceneChallenges>();
-            GameRun.TapSceneLink(challenges, "guiDailyDungeonButton", "GUI-Button-DailyDungeon");
-            SceneDailyDungeon dungeon = GameRun.RunInto<SceneDailyDungeon>();
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Challenges"));
+            GameRun.RunInto<SceneChallenges>();
+            Assert.True(TouchScreen.Tap("GUI-Button-DailyDungeon"));
+            GameRun.RunInto<SceneDailyDungeon>();
 
-            GameRun.TapSceneLink(dungeon, "xpTab", "GUI-Button-XP");
+            Assert.True(TouchScreen.Tap("GUI-Button-XP"));
             Engine.Frames(30);
 
             Assert.DoesNotContain(SceneText.Localized.DailyDungeon_XPRun.ToUpper(), GameRun.Screen());
@@ -27,19 +28,46 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void ABossRushLoadsItsFirstBossAndUsesUpTheConsumablesTakenIn()
+        public void ADailyDungeonRunStartsFromATierOfAnElementOpenToday()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Challenges"));
+            GameRun.RunInto<SceneChallenges>();
+            Assert.True(TouchScreen.Tap("GUI-Button-DailyDungeon"));
+            GameRun.RunInto<SceneDailyDungeon>();
+            int attempts = SaveGameManager.Instance.SaveGame.NumDailyDungeonAttemptsLeft;
+
+            Assert.True(TouchScreen.Tap("GUI-Button-XP"));
+            Assert.Null(TouchScreen.FindActive("GUI-Button-Start"));
+            GameObject open = Engine.AllObjects().First(o => o.name.StartsWith("GUI-Button-PickElem-") && o.activeInHierarchy);
+            TouchScreen.Tap(open);
+            Assert.True(TouchScreen.Tap("GUI-Button-Tier-0"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Start"));
+            GameRun.RunInto<SceneInGame>();
+
+            Assert.Equal(attempts - 1, SaveGameManager.Instance.SaveGame.NumDailyDungeonAttemptsLeft);
+            Assert.Equal(StartModeType.DAILY_DUNGEON, LevelManager.Instance.StartMode);
+        }
+
+        [Fact]
+        public void ABossRushLoadsItsFirstBossAndUsesUpTheConsumablesTakenIn()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"),
+                ("DarkDotPlayer_CurrentGold_", "500"));
             ManagerSettings.World_CurrentStageType = StageTypes.None; // as a fresh start has it, no stage played yet
             GameRun.StartInto<SceneLobby>();
             // What the challenges' boss rush button does for a save loaded from the server.
             FriendsList.Instance.SortLeaderBoard();
             SceneManager.Instance.GoToScene("SceneConsumables");
-            SceneConsumables consumables = GameRun.RunInto<SceneConsumables>();
-            ConsumablesManager.Instance.AddItem(1);
+            GameRun.RunInto<SceneConsumables>();
             EnemyManager.Instance.BossHeight = 0;
 
-            GameRun.TapSceneLink(consumables, "m_guiButtonStart", "GUI-Button-Start");
+            Assert.True(TouchScreen.Tap("GUI-Button-LeaderboardStart"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Consumables_0"));
+            Assert.Equal(0, SaveGameManager.Instance.SaveGame.Gold);
+            Assert.Single(ConsumablesManager.Instance.List);
+            Assert.True(TouchScreen.Tap("GUI-Button-Start"));
             GameRun.RunInto<SceneInGame>();
             Engine.Frames(60);
 

@@ -54,17 +54,17 @@ namespace Game.Tests
         public void AMemoryOpensOnlyOnceTheSaveHasUnlockedIt()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
+            GameRun.StartInto<SceneLobby>();
             SaveGameManager.Instance.SaveGame.UnlockMemory(WorldElements.Wind, 1);
-            GameRun.TapSceneLink(lobby, "guiButtonMemories", "GUI-Button-Memories");
-            SceneMemories memories = GameRun.RunInto<SceneMemories>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Memories"));
+            GameRun.RunInto<SceneMemories>();
 
-            GameRun.TapSceneLink(memories, "m_buttons-" + (int)WorldElements.Ice, "GUI-Button-Memory-Ice");
+            Assert.True(TouchScreen.Tap("GUI-Button-Memory-Ice"));
             Engine.Frames(30);
             Assert.Null(TouchScreen.FindActive("GUI-Button-Confirm-DownloadRewards"));
 
             // An unlocked memory of a save kept on this phone only asks for the game's download.
-            GameRun.TapSceneLink(memories, "m_buttons-" + (int)WorldElements.Wind, "GUI-Button-Memory-Wind");
+            Assert.True(TouchScreen.Tap("GUI-Button-Memory-Wind"));
             Engine.Frames(30);
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-Confirm-DownloadRewards"));
         }

@@ -13,6 +13,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             Messenger.CleanUp();
+            ItemSettings.LuckyWheelRewards = null; // as a new process has it, before a save is loaded
             string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllLines(Path.Combine(folder, "PlayerPrefs.txt"), prefs.Select(p => p.key + "\t" + p.value));
@@ -35,20 +36,6 @@ namespace Game.Tests
                     return scene;
             }
             throw new Exception(typeof(T).Name + " not reached; screen:\n" + string.Join("\n", ScreenContents.Lines()));
-        }
-
-        /// <summary>
-        /// Presses and releases a button that the scene file linked to the scene, under the name
-        /// the scene file gave it, as a finger on it would: a disabled one takes no press.
-        /// </summary>
-        public static void TapSceneLink(SceneGUI scene, string placeholder, string sceneFileName)
-        {
-            GameObject button = TouchScreen.FindActive(placeholder);
-            button.name = sceneFileName;
-            if (!button.GetComponent<UnityEngine.UI.Button>().interactable)
-                return;
-            scene.GUIButtonDownHandler(button);
-            scene.GUIButtonUpHandler(button);
         }
 
         /// <summary>Runs frames until a scene of that type is playing.</summary>

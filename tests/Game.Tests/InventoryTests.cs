@@ -8,7 +8,6 @@ namespace Game.Tests
     /// <summary>The inventory's level-up, evolution and team, and the equipment's upgrades.</summary>
     public class InventoryTests : GameTest
     {
-        private readonly SceneLobby m_lobby;
         private readonly DarkletInstance m_leader;
         private readonly DarkletInstance m_xp = new DarkletInstance(201);
         private readonly DarkletInstance m_type7 = new DarkletInstance(7);
@@ -24,7 +23,7 @@ namespace Game.Tests
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_CurrentGold_", "500"),
                 ("DarkDotPlayer_DotTutorialCleared", "1"));
-            m_lobby = GameRun.StartInto<SceneLobby>();
+            GameRun.StartInto<SceneLobby>();
             m_leader = DarkletTeamManager.Instance.DarkletLeader;
             foreach (DarkletInstance darklet in new[] { m_xp, m_type7, m_type3 })
                 PlayerInventoryManager.Instance.AddDarklet(darklet);
@@ -39,7 +38,7 @@ namespace Game.Tests
         {
             if (withSecondType3)
                 PlayerInventoryManager.Instance.AddDarklet(m_spare3);
-            GameRun.TapSceneLink(m_lobby, "guiButtonTeam", "GUI-Button-Team");
+            Assert.True(TouchScreen.Tap("GUI-Button-Team"));
             GameRun.RunInto<SceneInventory>();
         }
 
@@ -112,12 +111,12 @@ namespace Game.Tests
         {
             EquipmentInstance part = EquipmentManager.Instance.Equipments[0];
             part.AddTokens(7);
-            GameRun.TapSceneLink(m_lobby, "guiButtonEquip", "GUI-Button-Equipment");
-            SceneEquipment equipment = GameRun.RunInto<SceneEquipment>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Equipment"));
+            GameRun.RunInto<SceneEquipment>();
 
-            GameRun.TapSceneLink(equipment, "m_equipColButton", "GUI-Button-EquipCol");
-            GameRun.TapSceneLink(equipment, "m_equipCollection-0", "GUI-Button-EquipCol-0");
-            GameRun.TapSceneLink(equipment, "m_colUpgradeButton", "GUI-Button-Upgrade");
+            Assert.True(TouchScreen.Tap("GUI-Button-EquipCol"));
+            Assert.True(TouchScreen.Tap("GUI-Button-EquipCol-0"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Upgrade"));
             Assert.True(TouchScreen.Tap("GUI-Button-Confirm-Upgrade"));
             Engine.Frames(30);
 

@@ -18,8 +18,8 @@ namespace Game.Tests
         private static SaveGame EnterWindStage3()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
             TouchScreen.Tap("GUI-WorldButton-Wind-3-Boss");
             TouchScreen.Tap("GUI-Button-RewardsPlay");

@@ -12,18 +12,18 @@ namespace Game.Tests
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_CurrentGold_", gold.ToString()),
                 ("DarkDotPlayer_CommonDailyMorph", "0"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonShop", "GUI-Button-Shop");
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Shop"));
             return GameRun.RunInto<SceneShop>();
         }
 
         [Fact]
         public void ASummonPaidWithGoldAddsOneDarkletAndTakesItsCost()
         {
-            SceneShop shop = OpenShop(500);
+            OpenShop(500);
             int darklets = PlayerInventoryManager.Instance.Count;
 
-            GameRun.TapSceneLink(shop, "m_singleButton", "GUI-Button-Single");
+            Assert.True(TouchScreen.Tap("GUI-Button-Single"));
             Engine.Frames(300);
 
             Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
@@ -33,10 +33,10 @@ namespace Game.Tests
         [Fact]
         public void ASummonWithTooLittleGoldAddsNoneAndSaysSo()
         {
-            SceneShop shop = OpenShop(150);
+            OpenShop(150);
             int darklets = PlayerInventoryManager.Instance.Count;
 
-            GameRun.TapSceneLink(shop, "m_singleButton", "GUI-Button-Single");
+            Assert.True(TouchScreen.Tap("GUI-Button-Single"));
             Engine.Frames(60);
 
             Assert.Equal(darklets, PlayerInventoryManager.Instance.Count);
@@ -48,10 +48,10 @@ namespace Game.Tests
         [Fact]
         public void ACashPackChosenInTheShopStaysUnpaid()
         {
-            SceneShop shop = OpenShop(0);
+            OpenShop(0);
             int premium = SaveGameManager.Instance.SaveGame.Premium;
 
-            GameRun.TapSceneLink(shop, "guiButtonPremium", "GUI-Button-Premium");
+            Assert.True(TouchScreen.Tap("GUI-Button-Premium"));
             Assert.True(TouchScreen.Tap("GUI-Button-BuyPremium-1"));
             Assert.True(TouchScreen.Tap("GUI-Button-Confirm-BuyPremium-1"));
             Engine.Frames(60);

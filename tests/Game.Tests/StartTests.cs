@@ -52,17 +52,37 @@ namespace Game.Tests
             Engine.Frames(60);
         }
 
+        [Theory]
+        [InlineData("GUI-Button-LuckyWheel", "GUI-Button-LuckyWheelRoll")]
+        [InlineData("GUI-Button-KingBundle", "GUI-Panel-Announcement-King Bundle")]
+        [InlineData("GUI-Button-Mail", "GUI-Container-Messages")]
+        [InlineData("GUI-Button-Rewards", "GUI-Container-Rewards")]
+        [InlineData("GUI-Button-VIP", "GUI-Container-VIP")]
+        [InlineData("GUI-Button-Gold", "GUI-Container-ShopNonPremium")]
+        [InlineData("GUI-Button-Energy", "GUI-Button-BuyEnergyConfirm")]
+        public void ALobbyButtonOpensItsPanel(string button, string panel)
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
+            GameRun.StartInto<SceneLobby>();
+            SkipAnnouncements();
+
+            Assert.True(TouchScreen.Tap(button));
+            Engine.Frames(30);
+
+            Assert.NotNull(TouchScreen.FindActive(panel));
+        }
+
         [Fact]
         public void SwitchingTheLanguageInTheSettingsChangesTheShownText()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonSettings", "GUI-Button-Settings");
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Settings"));
             Assert.Contains("text=\"SETTINGS\"", GameRun.Screen());
 
             Assert.True(TouchScreen.Tap("GUI-Button-Language"));
-            lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonSettings", "GUI-Button-Settings");
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Settings"));
 
             Assert.Contains("text=\"设置\"", GameRun.Screen());
         }

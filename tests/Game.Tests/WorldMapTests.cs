@@ -10,8 +10,8 @@ namespace Game.Tests
         public WorldMapTests()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
-            SceneLobby lobby = GameRun.StartInto<SceneLobby>();
-            GameRun.TapSceneLink(lobby, "guiButtonStoryMode", "GUI-Button-Story");
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
         }
 
