@@ -1,18 +1,17 @@
-// Stand-in for the AppsFlyer analytics plugin: it keeps the events that the game tracks; nothing
-// is sent.
+// Stand-in for the AppsFlyer analytics plugin: it writes a line for each event that the game
+// tracks, as a debug build's log would; nothing is sent.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public static class AppsFlyer
 {
-    /// <summary>Not AppsFlyer's: the events kept, one line each.</summary>
-    public static readonly List<string> Tracked = new List<string>();
-
     private static string s_customerUserId = "";
 
     public static void init(string devKey) { }
     public static void setAppID(string appId) { }
     public static void setIsDebug(bool debug) { }
-    public static void trackAppLaunch() { Tracked.Add("launch"); }
+    public static void trackAppLaunch() { Console.WriteLine("AppsFlyer: launch"); }
     public static void createValidateInAppListener(string objectName, string success, string failure) { }
     public static void loadConversionData(string objectName, string success, string failure) { }
     public static string getAppsFlyerId() { return s_customerUserId; }
@@ -21,6 +20,6 @@ public static class AppsFlyer
 
     public static void trackRichEvent(string eventName, Dictionary<string, string> values)
     {
-        Tracked.Add(eventName);
+        Console.WriteLine("AppsFlyer: " + eventName + string.Concat(values.Select(v => " " + v.Key + "=" + v.Value)));
     }
 }

@@ -1,6 +1,9 @@
 // Stand-ins for Unity Analytics and Unity Ads (UnityEngine.Analytics, UnityEngine.Advertisements):
-// analytics keeps what it is sent, and an ad-less device has no ad ready.
+// analytics writes a line for each event that it is sent, as a debug build's log would, and an
+// ad-less device has no ad ready.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Analytics
 {
@@ -12,12 +15,10 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        /// <summary>Not Unity's: the events kept, one line each.</summary>
-        public static readonly List<string> Sent = new List<string>();
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            Sent.Add(customEventName);
+            Console.WriteLine("Unity Analytics: " + customEventName
+                + (eventData == null ? "" : string.Concat(eventData.Select(v => " " + v.Key + "=" + v.Value))));
             return AnalyticsResult.Ok;
         }
 
@@ -28,7 +29,7 @@ namespace UnityEngine.Analytics
 
         public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
         {
-            Sent.Add("transaction " + productId);
+            Console.WriteLine("Unity Analytics: transaction " + productId + " " + amount + " " + currency);
             return AnalyticsResult.Ok;
         }
     }

@@ -1,5 +1,6 @@
 // Not a Unity class: what the screen stand-in shows, read instead of pixels. It lists the active
-// GUI objects (those with a RectTransform), each with the text and the image it shows.
+// GUI objects (those with a RectTransform), each with the text and the image it shows, then what
+// each audio source is playing, as the speaker would let it be heard.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -12,6 +13,10 @@ namespace UnityEngine
             var lines = new List<string>();
             foreach (GameObject root in Engine.Roots())
                 Collect(root.transform, 0, lines);
+            foreach (GameObject go in Engine.AllObjects())
+                foreach (AudioSource source in go.GetComponents<AudioSource>())
+                    if (source.isPlaying && source.enabled && go.activeInHierarchy)
+                        lines.Add("audio " + go.name + " clip=" + source.clip.name + " loop=" + source.loop + " volume=" + source.volume);
             return lines;
         }
 

@@ -73,6 +73,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSettingsMusicSwitchSilencesTheMusicLayer()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.Contains("audio BGM clip=bgm_menu loop=True volume=1", GameRun.Screen());
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Settings"));
+            Assert.True(TouchScreen.Tap("GUI-Button-BGM"));
+
+            Assert.Contains("audio BGM clip=bgm_menu loop=True volume=0", GameRun.Screen());
+            Assert.False(SaveGameManager.Instance.SaveGame.AudioBGM);
+        }
+
+        [Fact]
         public void SwitchingTheLanguageInTheSettingsChangesTheShownText()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"));
