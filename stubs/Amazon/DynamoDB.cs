@@ -1,6 +1,6 @@
-// Stand-in for the AWS SDK's DynamoDB client: a table is Data/DynamoDB/<table>.json, a JSON array
-// of items whose attributes are strings (S), numbers (N) or lists of strings (SS). Scan and Query
-// filter them by EQ and BEGINS_WITH conditions as DynamoDB does.
+// Stand-in for the AWS SDK's DynamoDB client: a table is Data/DynamoDB/<table>.json (read from its
+// run copy), a JSON array of items whose attributes are strings (S), numbers (N) or lists of
+// strings (SS). Scan and Query filter them by EQ and BEGINS_WITH conditions as DynamoDB does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,7 +67,7 @@ namespace Amazon.DynamoDBv2
 
         private static List<Dictionary<string, AttributeValue>> Load(string table)
         {
-            string file = Path.Combine(ServerStandIn.DataFolder, "DynamoDB", table + ".json");
+            string file = ServerStandIn.RunCopy(Path.Combine("DynamoDB", table + ".json"));
             if (!File.Exists(file))
                 throw new AmazonServiceException("Requested resource not found: Table: " + table + " not found");
             var items = new List<Dictionary<string, AttributeValue>>();

@@ -1,7 +1,7 @@
 // Stand-in for the AWS SDK for Unity (Amazon.*), the client of the game's server. The server is a
 // plain stand-in that answers from the data files under Data/ beside this code, copied next to the
-// program: DynamoDB tables as JSON files, S3 buckets as folders, and the few Lambda functions that
-// the game calls. No address outside this machine is called. Replies come back at once, on the
+// program: DynamoDB tables as JSON files (read from the run folder's copy of them, Server/), S3
+// buckets as folders, and the few Lambda functions that the game calls. No address outside this machine is called. Replies come back at once, on the
 // caller's thread.
 using System;
 using System.IO;
@@ -34,6 +34,22 @@ namespace Amazon
     public static class ServerStandIn
     {
         public static string DataFolder = Path.Combine(AppContext.BaseDirectory, "Amazon", "Data");
+
+        /// <summary>
+        /// The run folder's copy of a data file (Server/ under it), made from the shipped one the
+        /// first time it is asked for, so that the shipped files stay as they are.
+        /// </summary>
+        public static string RunCopy(string relativePath)
+        {
+            string copy = Path.Combine(UnityEngine.Application.persistentDataPath, "Server", relativePath);
+            string shipped = Path.Combine(DataFolder, relativePath);
+            if (!File.Exists(copy) && File.Exists(shipped))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(shipped, copy);
+            }
+            return copy;
+        }
     }
 }
 

@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.Equal(darklets, PlayerInventoryManager.Instance.Count);
             Assert.Equal(150, SaveGameManager.Instance.SaveGame.Gold);
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-Cancel-Insufficient Currency"));
-            Assert.Contains("Insufficien Currency", GameRun.Screen());
+            Assert.Contains("text=\"Not enough " + SceneText.Localized.General_Elemateria + ".\"", GameRun.Screen());
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Amazon;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +29,21 @@ namespace Game.Tests
             GameRun.StartInto<SceneIntro>();
 
             Assert.Contains("GUI-Text-PageDialogue-0 text=\"Long ago, the world was whole.\"", GameRun.Screen());
+        }
+
+        [Fact]
+        public void AServerMaintenanceShowsItsHoursOnTheMainMenu()
+        {
+            string folder = GameRun.NewFolder();
+            string table = Path.Combine(folder, "Server", "DynamoDB", "DarkDot_App.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(table));
+            File.WriteAllText(table, File.ReadAllText(Path.Combine(ServerStandIn.DataFolder, "DynamoDB", "DarkDot_App.json"))
+                .Replace("\"ServerMaintenenceDowntime\": \"0\"", "\"ServerMaintenenceDowntime\": \"3\""));
+
+            Program.Boot();
+            Engine.Frames(300);
+
+            Assert.Contains("GUI-Text-Notif text=\"The server is under maintenance for 3 hours.\"", GameRun.Screen());
         }
 
         [Fact]
