@@ -1326,7 +1326,6 @@ public class SceneShop : SceneMenuHUD
 
 	private void GenerateGachaList()
 	{
-		m_isInPurchaseMode = true;
 		
 		//set up variables
 		int orbCost = 0;
@@ -1549,8 +1548,10 @@ public class SceneShop : SceneMenuHUD
 			} // EndOf case
 		} // End of switch()
 		
-		// This also runs when the currency check failed. The lists are then empty, so the
-		// coroutine exits at once and nothing is spent, added or revealed.
+		// This also runs when the currency check failed. The lists are then empty, so the shop
+		// stays out of purchase mode, and the coroutine exits at once: nothing is spent, added or
+		// revealed.
+		m_isInPurchaseMode = PlayerSettings.mPurchasedNewDarklets.Count > 0;
 		StartCoroutine(StallWhileNewGachaLoad());
 	} // End of GenerateGachaList()
 	

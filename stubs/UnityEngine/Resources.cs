@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's Resources. Text and bytes for a TextAsset are read from the
 // Resources/ folder copied next to the program; the art, sound and prefabs that the engine would
-// hold come back as blank placeholders named after their path.
+// hold come back as blank placeholders named after their path, but for the prefabs that the
+// start's table builds.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -12,6 +14,17 @@ namespace UnityEngine
 
         /// <summary>The folder that Load reads; the program's Resources/ unless a test names another.</summary>
         public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        private static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+
+        /// <summary>
+        /// Not Unity's: a prefab that the project's assets hold at that path, which the start's table
+        /// builds, with its components and their settings, on the blank prefab that Load makes.
+        /// </summary>
+        public static void RegisterPrefab(string path, Action<GameObject> build)
+        {
+            s_prefabs[path] = build;
+        }
 
         public static Object Load(string path)
         {
@@ -44,7 +57,12 @@ namespace UnityEngine
                     : folder == "Materials" ? typeof(Material) : folder == "Sounds" ? typeof(AudioClip) : typeof(GameObject);
             }
             if (systemTypeInstance == typeof(GameObject))
-                return GameObject.Prefab(Path.GetFileName(path));
+            {
+                GameObject prefab = GameObject.Prefab(Path.GetFileName(path));
+                if (s_prefabs.TryGetValue(path, out Action<GameObject> build))
+                    build(prefab);
+                return prefab;
+            }
             return Placeholder(systemTypeInstance, Path.GetFileName(path));
         }
 

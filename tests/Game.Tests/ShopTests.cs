@@ -28,6 +28,31 @@ namespace Game.Tests
 
             Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
             Assert.Equal(300, SaveGameManager.Instance.SaveGame.Gold);
+            // The reveal ends in the new darklet's card, which closes; Back then leaves the shop.
+            Assert.Contains("GUI-Text-DarkletName text=\"" + PlayerSettings.mPurchasedNewDarklets[0].Name.ToUpper() + "\"", GameRun.Screen());
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseProfile"));
+            Engine.Frames(60);
+            Assert.Null(TouchScreen.FindActive("GUI-Panel-CardBlackout"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Back"));
+            GameRun.RunInto<SceneLobby>();
+        }
+
+        [Fact]
+        public void ABulkSummonRevealsEachDarkletInTurn()
+        {
+            OpenShop(2000);
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Bulk"));
+            Engine.Frames(300);
+            int cards = 0;
+            while (TouchScreen.Tap("GUI-Button-CloseProfile"))
+            {
+                cards++;
+                Engine.Frames(200);
+            }
+
+            Assert.Equal(PlayerSettings.mPurchasedNewDarklets.Count, cards);
+            Assert.True(cards >= 10);
         }
 
         [Fact]
@@ -43,6 +68,9 @@ namespace Game.Tests
             Assert.Equal(150, SaveGameManager.Instance.SaveGame.Gold);
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-Cancel-Insufficient Currency"));
             Assert.Contains("text=\"Not enough " + SceneText.Localized.General_Elemateria + ".\"", GameRun.Screen());
+            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Insufficient Currency"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Back"));
+            GameRun.RunInto<SceneLobby>();
         }
 
         [Fact]
