@@ -4,12 +4,14 @@ using UnityEngine;
 /// The game mode of a level being played: each frame it runs the updating components, the enemy
 /// spawners, the flock and the drawing; a drag on the game draws a shape, and letting go morphs
 /// the flock into it. It keeps the level's score, gold and cleared chargers, and ends the level:
-/// won when the game state says so or a boss is removed, lost when the flock dies.
+/// won when the game state says so or a boss is removed, lost when the flock dies. A pause stops
+/// the level and the camera's scrolling until the game resumes.
 /// </summary>
 public class GameModeLevelDrawStart : GameModeBase
 {
     private bool m_isLevelDrawn;
     private bool m_isOver;
+    private bool m_isPaused;
     private ulong m_score;
     private int m_multiplier = 1;
     private int m_gold;
@@ -33,6 +35,7 @@ public class GameModeLevelDrawStart : GameModeBase
         Messenger.Listen(typeof(MessageGameState), OnGameState);
         Messenger.Listen(typeof(MessageObjectMessageReceived), OnObjectMessage);
         Messenger.Listen(typeof(MessageFlockDead), OnFlockDead);
+        Messenger.Listen(typeof(MessageGameGUI), OnGameGUI);
     }
 
     public override void Deinit()
@@ -47,6 +50,7 @@ public class GameModeLevelDrawStart : GameModeBase
         Messenger.Remove(typeof(MessageGameState), OnGameState);
         Messenger.Remove(typeof(MessageObjectMessageReceived), OnObjectMessage);
         Messenger.Remove(typeof(MessageFlockDead), OnFlockDead);
+        Messenger.Remove(typeof(MessageGameGUI), OnGameGUI);
     }
 
     /// <summary>
@@ -90,6 +94,20 @@ public class GameModeLevelDrawStart : GameModeBase
             && !message.ObjectType.ToString().Contains("AGENT_ENEMY_CRYSTAL"))
         {
             End(true);
+        }
+    }
+
+    /// <summary>
+    /// The game paused or resumed: the level stops or goes on, and the camera, whose pause message
+    /// toggles its scrolling, is told once for each change.
+    /// </summary>
+    private void OnGameGUI(Message m)
+    {
+        GameGUIEvents e = ((MessageGameGUI)m).GameEvent;
+        if ((e == GameGUIEvents.GAME_PAUSE && !m_isPaused) || (e == GameGUIEvents.GAME_UNPAUSE && m_isPaused))
+        {
+            m_isPaused = !m_isPaused;
+            new MessagePauseGame();
         }
     }
 
@@ -154,12 +172,13 @@ public class GameModeLevelDrawStart : GameModeBase
     }
 
     /// <summary>
-    /// Nothing of the level runs until it has loaded and InitLevelDraw has been called.
+    /// Nothing of the level runs until it has loaded and InitLevelDraw has been called, nor while
+    /// the game is paused.
     /// </summary>
     public override void Update(float deltaTime)
     {
         base.Update(deltaTime);
-        if (!m_isLevelDrawn)
+        if (!m_isLevelDrawn || m_isPaused)
         {
             return;
         }
@@ -167,7 +186,12 @@ public class GameModeLevelDrawStart : GameModeBase
         UpdateManager.Instance.DoUpdate(deltaTime);
         EnemyManager.Instance.DoUpdate(deltaTime);
         FlockEngine.Instance.Update(deltaTime);
-        DrawingManager.Instance.DoUpdate();
+        // The stroke is sampled while its finger is on the screen; the drag's stop reaches this
+        // mode a frame after the finger lifts.
+        if (InputManager.Instance.GetDragTouch(DrawingManager.Instance.TouchID) != null)
+        {
+            DrawingManager.Instance.DoUpdate();
+        }
         if (DrawingManager.Instance.isSampling)
         {
             DrawingManager.Instance.Draw();

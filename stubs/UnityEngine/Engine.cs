@@ -92,6 +92,7 @@ namespace UnityEngine
             s_objects.Clear();
             s_destroyQueue.Clear();
             Coroutine.StopAll();
+            Input.SetTouches();
             s_fixedAccumulator = 0f;
             Time.s_time = 0f;
             Time.s_frameCount = 0;

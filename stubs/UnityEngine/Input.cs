@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Input: the touch screen and the keys of a phone that nobody is
-// touching. Taps come through TouchScreen instead.
+// Stand-in for the Unity engine's Input: the touches that TouchScreen's finger makes while it drags
+// (none otherwise: a tap on a GUI object goes through the event system alone), the mouse that Unity
+// makes of the first touch, and the keys of a phone, which nobody presses.
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -26,24 +27,35 @@ namespace UnityEngine
 
     public static class Input
     {
+        internal static Touch[] s_touches = new Touch[0];
+        private static Vector3 s_mousePosition;
+
+        /// <summary>Not Unity's: TouchScreen sets the touches of this frame.</summary>
+        internal static void SetTouches(params Touch[] touches)
+        {
+            s_touches = touches;
+            if (touches.Length > 0)
+                s_mousePosition = touches[0].position;
+        }
+
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return s_mousePosition; }
         }
 
         public static Touch[] touches
         {
-            get { return new Touch[0]; }
+            get { return (Touch[])s_touches.Clone(); }
         }
 
         public static int touchCount
         {
-            get { return 0; }
+            get { return s_touches.Length; }
         }
 
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase != TouchPhase.Ended; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Ended; }
         public static bool GetKeyDown(KeyCode key) { return false; }
     }
 }

@@ -48,6 +48,62 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADragDrawsAShapeThatTheFlockTakes()
+        {
+            EnterWindStage3();
+            ComponentFlockController flock = FlockManager.Instance.GetFlock().GetComponent<ComponentFlockController>();
+
+            // A square of 400 screen pixels a side, drawn by a finger.
+            TouchScreen.Drag(new[] { new Vector2(340, 800), new Vector2(740, 800), new Vector2(740, 1200), new Vector2(340, 1200), new Vector2(340, 800) });
+            Engine.Frames(5);
+
+            float width = flock.PointsList.Max(p => p.x) - flock.PointsList.Min(p => p.x);
+            float height = flock.PointsList.Max(p => p.y) - flock.PointsList.Min(p => p.y);
+            Assert.True(flock.PointsList.Count > 8);
+            Assert.InRange(width, 40f, 60f);
+            Assert.InRange(height, 40f, 60f);
+            Assert.False(DrawingManager.Instance.isSampling);
+        }
+
+        [Fact]
+        public void HoldingFastForwardSpeedsTheLevelUpUntilLetGo()
+        {
+            EnterWindStage3();
+            float start = Camera.main.transform.position.y;
+            Engine.Frames(30);
+            float normal = Camera.main.transform.position.y - start;
+
+            start = Camera.main.transform.position.y;
+            Assert.True(TouchScreen.Hold("GUI-Button-FastForward", 30));
+            float held = Camera.main.transform.position.y - start;
+            Engine.Frames(30);
+            start = Camera.main.transform.position.y;
+            Engine.Frames(30);
+
+            Assert.True(held > 3 * normal, held + " against " + normal);
+            Assert.InRange(Camera.main.transform.position.y - start, 0.9f * normal, 1.1f * normal);
+        }
+
+        [Fact]
+        public void PauseStopsTheLevelUntilResumed()
+        {
+            EnterWindStage3();
+            ComponentFlockController flock = FlockManager.Instance.GetFlock().GetComponent<ComponentFlockController>();
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Pause"));
+            Engine.Frames(5);
+            float camera = Camera.main.transform.position.y;
+            Vector3 dots = flock.PointsList[0];
+            Engine.Frames(60);
+            Assert.InRange(Camera.main.transform.position.y - camera, -0.5f, 0.5f);
+            Assert.Equal(dots, flock.PointsList[0]);
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Resume"));
+            Engine.Frames(60);
+            Assert.True(Camera.main.transform.position.y - camera > 10f);
+        }
+
+        [Fact]
         public void TheTutorialsFirstLevelStartsFromTheIntrosEnd()
         {
             GameRun.NewFolder();

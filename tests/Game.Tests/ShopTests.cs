@@ -41,18 +41,28 @@ namespace Game.Tests
         public void ABulkSummonRevealsEachDarkletInTurn()
         {
             OpenShop(2000);
+            int darklets = PlayerInventoryManager.Instance.Count;
 
             Assert.True(TouchScreen.Tap("GUI-Button-Bulk"));
-            Engine.Frames(300);
+            // The portraits are revealed in turn; a kind new to the inventory, and the bonus, stop
+            // at their card until it is closed.
             int cards = 0;
-            while (TouchScreen.Tap("GUI-Button-CloseProfile"))
+            for (int idle = 0; idle < 600; idle++)
             {
-                cards++;
-                Engine.Frames(200);
+                Engine.Frame();
+                if (TouchScreen.Tap("GUI-Button-CloseProfile"))
+                {
+                    cards++;
+                    idle = 0;
+                }
             }
 
-            Assert.Equal(PlayerSettings.mPurchasedNewDarklets.Count, cards);
-            Assert.True(cards >= 10);
+            int bought = PlayerSettings.mPurchasedNewDarklets.Count;
+            Assert.Equal(bought, UnityEngine.Object.FindObjectOfType<ShopPurchaseAnimation>().RevealedDarkletCount);
+            Assert.Equal(darklets + bought, PlayerInventoryManager.Instance.Count);
+            Assert.InRange(cards, 1, bought);
+            Assert.True(TouchScreen.Tap("GUI-Button-Back"));
+            GameRun.RunInto<SceneLobby>();
         }
 
         [Fact]
