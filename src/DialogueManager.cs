@@ -421,9 +421,11 @@ public class DialogueManager
         string dialogueString = string.Empty;
         if (!TextManager.Instance.DialogueXMLs.TryGetValue(m_filenamePath, out dialogueString))
         {
-            // With no XML for the level, the intro still reports ended so the level can start.
+            // With no XML for the level, the intro still reports ended so the level can start, and
+            // the next parameterless call picks the file name again.
             new MessageGameGUI(GameGUIEvents.DIALOGUE_LEVELSTART_ENDED);
 			m_buttonCover.SetActive(false);
+            m_filenamePath = string.Empty;
             return;
         }
 

@@ -5,13 +5,15 @@ using UnityEngine;
 /// spawners, the flock and the drawing; a drag on the game draws a shape, and letting go morphs
 /// the flock into it. It keeps the level's score, gold and cleared chargers, and ends the level:
 /// won when the game state says so or a boss is removed, lost when the flock dies. A pause stops
-/// the level and the camera's scrolling until the game resumes.
+/// the level and the camera's scrolling until the game resumes. Once the level has loaded, its
+/// dialogue is loaded, and a tutorial level gets its TutorialHelper, updated every frame.
 /// </summary>
 public class GameModeLevelDrawStart : GameModeBase
 {
     private bool m_isLevelDrawn;
     private bool m_isOver;
     private bool m_isPaused;
+    private TutorialHelper m_tutorial;
     private ulong m_score;
     private int m_multiplier = 1;
     private int m_gold;
@@ -36,6 +38,7 @@ public class GameModeLevelDrawStart : GameModeBase
         Messenger.Listen(typeof(MessageObjectMessageReceived), OnObjectMessage);
         Messenger.Listen(typeof(MessageFlockDead), OnFlockDead);
         Messenger.Listen(typeof(MessageGameGUI), OnGameGUI);
+        Messenger.Listen(typeof(MessageDarkPowerUpdate), OnDarkPower);
     }
 
     public override void Deinit()
@@ -51,6 +54,7 @@ public class GameModeLevelDrawStart : GameModeBase
         Messenger.Remove(typeof(MessageObjectMessageReceived), OnObjectMessage);
         Messenger.Remove(typeof(MessageFlockDead), OnFlockDead);
         Messenger.Remove(typeof(MessageGameGUI), OnGameGUI);
+        Messenger.Remove(typeof(MessageDarkPowerUpdate), OnDarkPower);
     }
 
     /// <summary>
@@ -108,6 +112,19 @@ public class GameModeLevelDrawStart : GameModeBase
         {
             m_isPaused = !m_isPaused;
             new MessagePauseGame();
+            if (m_tutorial != null)
+            {
+                m_tutorial.SetPause(m_isPaused);
+            }
+        }
+    }
+
+    /// <summary>The tutorial's darkness break step waits for the power to fill.</summary>
+    private void OnDarkPower(Message m)
+    {
+        if (m_tutorial != null)
+        {
+            m_tutorial.SetPower(((MessageDarkPowerUpdate)m).DarkPower);
         }
     }
 
@@ -126,6 +143,7 @@ public class GameModeLevelDrawStart : GameModeBase
             return;
         }
         m_isOver = true;
+        CleanUpTutorial();
         if (isWon)
         {
             GameObject flock = FlockManager.Instance.GetFlock();
@@ -136,18 +154,34 @@ public class GameModeLevelDrawStart : GameModeBase
     }
 
     /// <summary>
-    /// Called once the level has loaded: the drawing line is made, ready for the first stroke.
+    /// Called once the level has loaded: the drawing line is made, ready for the first stroke, the
+    /// level's dialogue is loaded, and a tutorial level's helper starts.
     /// </summary>
     public void InitLevelDraw()
     {
         DrawingManager.Instance.Init();
+        DialogueManager.Instance.LoadDialogue();
+        if (ManagerSettings.World_CurrentElement == WorldElements.Tutorial)
+        {
+            m_tutorial = new TutorialHelper();
+        }
         m_isLevelDrawn = true;
+    }
+
+    private void CleanUpTutorial()
+    {
+        if (m_tutorial != null)
+        {
+            m_tutorial.CleanUp();
+            m_tutorial = null;
+        }
     }
 
     private void OnDragStart(Message m)
     {
         MessageGameDragStart drag = (MessageGameDragStart)m;
-        if (DrawingManager.Instance.isSampling)
+        // A tutorial level takes no stroke until its helper says drawing is ready.
+        if (DrawingManager.Instance.isSampling || (m_tutorial != null && !m_tutorial.IsDrawReady))
         {
             return;
         }
@@ -178,6 +212,11 @@ public class GameModeLevelDrawStart : GameModeBase
     public override void Update(float deltaTime)
     {
         base.Update(deltaTime);
+        // The tutorial's own steps go on while the game is paused for its dialogue.
+        if (m_tutorial != null)
+        {
+            m_tutorial.Update();
+        }
         if (!m_isLevelDrawn || m_isPaused)
         {
             return;
@@ -202,6 +241,7 @@ public class GameModeLevelDrawStart : GameModeBase
     {
         base.CleanUp();
 
+        CleanUpTutorial();
         DrawingManager.Instance.CleanUp();
         EnemyManager.Instance.CleanUp();
         UpdateManager.Instance.CleanUp();

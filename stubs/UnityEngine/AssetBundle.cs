@@ -39,6 +39,9 @@ namespace UnityEngine
                     type = kind.Contains("/memories/") || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
                         : kind.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
             }
+            // A prefab that the start's table builds is found under the bundle's name.
+            if (type == typeof(GameObject) && Resources.IsBuiltPrefab(this.name + "/" + name))
+                return Resources.Load(this.name + "/" + name, type);
             return Resources.Load(name, type);
         }
 

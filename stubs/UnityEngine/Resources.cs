@@ -15,7 +15,7 @@ namespace UnityEngine
         /// <summary>The folder that Load reads; the program's Resources/ unless a test names another.</summary>
         public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        private static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+        private static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Not Unity's: a prefab that the project's assets hold at that path, which the start's table
@@ -24,6 +24,12 @@ namespace UnityEngine
         public static void RegisterPrefab(string path, Action<GameObject> build)
         {
             s_prefabs[path] = build;
+        }
+
+        /// <summary>Not Unity's: whether the start's table builds the prefab at that path.</summary>
+        internal static bool IsBuiltPrefab(string path)
+        {
+            return s_prefabs.ContainsKey(path);
         }
 
         public static Object Load(string path)

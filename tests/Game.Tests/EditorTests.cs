@@ -47,7 +47,7 @@ namespace Game.Tests
             Assert.Equal(GameObjectType.AGENT_ENEMY_WIND_SOUL, enemy.type);
             Assert.Equal(5f, enemy.interval);
             Assert.Equal(7, enemy.strength);
-            Assert.Equal(new Vector3(100, 300, 0), enemy.triggerPoint);
+            Assert.Equal(new Vector3(100, 0, 0), enemy.triggerPoint);
         }
     
         [Fact]

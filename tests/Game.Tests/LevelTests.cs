@@ -117,6 +117,40 @@ namespace Game.Tests
             Assert.Equal(2, LevelManager.Instance.Obstacles.Count);
         }
     
+        /// <summary>Runs frames, touching the screen to move each dialogue on, until the condition holds.</summary>
+        private static void PlayThroughDialoguesUntil(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 3000 && !condition(); frame++)
+            {
+                if (DialogueManager.Instance.IsActive)
+                    TouchScreen.Drag(new[] { new Vector2(540, 900) });
+                else
+                    Engine.Frame();
+            }
+            Assert.True(condition(), GameRun.Screen());
+        }
+
+        [Fact]
+        public void TheFirstTutorialLevelsHelperLeadsThroughItsDialoguesAndTheMoveHint()
+        {
+            GameRun.NewFolder();
+            GameRun.StartInto<SceneIntro>();
+            GameRun.RunInto<SceneInGame>(3000);
+
+            PlayThroughDialoguesUntil(() => DialogueManager.Instance.IsActive);
+            Assert.Contains("AMBUSHSPAWNED_text text=\"Look out! A wind soul is coming.", GameRun.Screen());
+
+            PlayThroughDialoguesUntil(() => !DialogueManager.Instance.IsActive && TouchScreen.FindActive("GUI-Panel-Tut1Drag") != null);
+            Assert.Contains("GUI-Text.Tut1Text text=\"" + SceneText.Localized.DrawStart_MoveHere + "\"", GameRun.Screen());
+            Assert.Equal(0f, CameraManager.Instance.AutoSpeed);
+
+            // The dots are moved up by drawing their shape higher up the screen.
+            TouchScreen.Drag(new[] { new Vector2(440, 1450), new Vector2(640, 1450), new Vector2(640, 1700), new Vector2(440, 1700), new Vector2(440, 1450) });
+            PlayThroughDialoguesUntil(() => TouchScreen.FindActive("GUI-Panel-Tut1Drag") == null);
+
+            Assert.Equal(8f, CameraManager.Instance.AutoSpeed);
+        }
+
         [Fact]
         public void ALevelWonGivesItsGoldCrownsAndRewardsToTheSave()
         {
