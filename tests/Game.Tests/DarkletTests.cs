@@ -17,7 +17,7 @@ namespace Game.Tests
 
             for (int draw = 0; draw < 30; draw++)
                 Assert.Contains(GachaManager.Instance.GachaNewDarklet(GachaGroups.RARE).DarkletTypeID, rare);
-            Assert.Null(GachaManager.Instance.GachaNewDarklet(GachaGroups.FIRE));
+            Assert.Null(GachaManager.Instance.GachaNewDarklet(GachaGroups.SMALL_XP));
         }
 
         [Fact]

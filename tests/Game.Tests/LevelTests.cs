@@ -17,13 +17,19 @@ namespace Game.Tests
         /// <summary>A player who has cleared two stages enters the third, Wind's boss stage.</summary>
         private static SaveGame EnterWindStage3()
         {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
+            return EnterStage(2, "GUI-WorldButton-Wind-3-Boss");
+        }
+
+        /// <summary>A player who has cleared so many stages enters a stage from the world map.</summary>
+        private static SaveGame EnterStage(int cleared, string worldButton)
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", cleared.ToString()));
             GameRun.StartInto<SceneLobby>();
             Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
-            TouchScreen.Tap("GUI-WorldButton-Wind-3-Boss");
-            TouchScreen.Tap("GUI-Button-RewardsPlay");
-            TouchScreen.Tap("GUI-Button-IntelConfirm");
+            Assert.True(TouchScreen.Tap(worldButton));
+            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
+            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
             GameRun.RunInto<SceneInGame>();
             RunUntilLoaded();
             return SaveGameManager.Instance.SaveGame;
@@ -37,8 +43,8 @@ namespace Game.Tests
             AgentStruct player = Assert.Single(LevelManager.Instance.Agents, a => a.player);
             Assert.Equal(GameObjectType.AGENT_PLAYER_WIND, player.type);
             Assert.Equal(4, player.path.Count);
-            AgentStruct enemy = Assert.Single(LevelManager.Instance.Agents, a => !a.player);
-            Assert.Equal(GameObjectType.AGENT_ENEMY_WIND_SOUL, enemy.type);
+            AgentStruct enemy = Assert.Single(LevelManager.Instance.Agents, a => a.type == GameObjectType.AGENT_ENEMY_WIND_SOUL);
+            Assert.Contains(LevelManager.Instance.Agents, a => a.type == GameObjectType.AGENT_ENEMY_WIND_BOSS);
             Assert.Equal(2f, enemy.interval);
             Assert.Equal(new Vector3(100, 300, 0), enemy.triggerPoint);
             Assert.Equal(new[] { GameObjectType.OBSTACLE_TREE, GameObjectType.OBSTACLE_TORNADO, GameObjectType.OBSTACLE_BUSH },

@@ -66,6 +66,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUncommonSummonPaidWithFireOrbsAddsADarkletAndTakesItsCost()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_CurrentOrb_FIRE", "100"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Shop"));
+            GameRun.RunInto<SceneShop>();
+            int darklets = PlayerInventoryManager.Instance.Count;
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Uncommon"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Fire"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Single"));
+            Engine.Frames(300);
+
+            Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+            Assert.Equal(20, SaveGameManager.Instance.SaveGame.Orbs[(int)ItemSettings.ElementOrbs.FIRE]);
+            Assert.NotNull(TouchScreen.FindActive("GUI-Button-CloseProfile"));
+        }
+
+        [Fact]
         public void ASummonWithTooLittleGoldAddsNoneAndSaysSo()
         {
             OpenShop(150);
