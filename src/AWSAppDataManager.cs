@@ -494,6 +494,9 @@ public class AWSAppDataManager
     public void DownloadPatches()
     {
         mState = StateProgress.DownloadingPatches;
+        // The progress counts this download's bytes only, so a second patch in one session starts
+        // at zero.
+        mTotalBytesDownloaded = 0;
         SceneManager.Instance.CurrentScene.StartCoroutine(DownloadPatchCoroutine());
     }
 

@@ -590,7 +590,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
         {
             Debug.Log("Loaded Level Data");
         }
-        AddAssetBundle(m_currentDownloadingWWW.assetBundle, "leveldata-global");
+        // Nothing new was loaded when a patch download already loaded it.
+        if (m_currentDownloadingWWW != null)
+            AddAssetBundle(m_currentDownloadingWWW.assetBundle, "leveldata-global");
         CloseCurrentDownloadingWWW();
 
         yield return LoadLevelAssets(false);
@@ -601,7 +603,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
         {
             Debug.Log("Loaded Prefabs");
         }
-        AddAssetBundle(m_currentDownloadingWWW.assetBundle, "prefabs");
+        // Nothing new was loaded when a patch download already loaded it.
+        if (m_currentDownloadingWWW != null)
+            AddAssetBundle(m_currentDownloadingWWW.assetBundle, "prefabs");
         CloseCurrentDownloadingWWW();
 
         // Order of loading: level data, enemy and boss bundles, prefabs, then team darklets.
@@ -724,7 +728,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
             {
                 Debug.Log("Loaded Endless Tiles");
             }
-            AddAssetBundle(m_currentDownloadingWWW.assetBundle, "endless");
+            // Nothing new was loaded when a patch download already loaded it.
+            if (m_currentDownloadingWWW != null)
+                AddAssetBundle(m_currentDownloadingWWW.assetBundle, "endless");
             CloseCurrentDownloadingWWW();
         }
 

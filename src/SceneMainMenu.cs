@@ -830,10 +830,12 @@ public class SceneMainMenu : SceneGUI
                 Application.Quit();
                 break;
             case "PatchConfirm":
+            case "DownloadRewards":
                 NetworkUserApprovedUpdates();
                 break;
             // Declining the patch proceeds to login without the download.
             case "Close-PatchConfirm":
+            case "Close-DownloadRewards":
                 mState = NetworkProgressState.CheckLogin;
                 break;
             case "Close-LoginErrorConfirm":

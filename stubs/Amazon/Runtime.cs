@@ -36,6 +36,27 @@ namespace Amazon
         public static string DataFolder = Path.Combine(AppContext.BaseDirectory, "Amazon", "Data");
 
         /// <summary>
+        /// The setting that points the game's bucket addresses at this machine: an address whose
+        /// host is a bucket's name, a dot and one of these hosts is answered from that bucket's
+        /// folder here (https://BUCKET.s3.amazonaws.com/KEY is Data/S3/BUCKET/KEY).
+        /// </summary>
+        public static string[] BucketHosts = { "s3.amazonaws.com", "s3-ap-southeast-1.amazonaws.com", "s3-eu-central-1.amazonaws.com" };
+
+        /// <summary>The file of this machine's bucket folder that an address names; null for any other address.</summary>
+        public static string BucketFile(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || uri.Scheme == Uri.UriSchemeFile)
+                return null;
+            foreach (string host in BucketHosts)
+                if (uri.Host.EndsWith("." + host, StringComparison.OrdinalIgnoreCase))
+                {
+                    string bucket = uri.Host.Substring(0, uri.Host.Length - host.Length - 1);
+                    return Path.Combine(DataFolder, "S3", bucket, Uri.UnescapeDataString(uri.AbsolutePath.TrimStart('/')));
+                }
+            return null;
+        }
+
+        /// <summary>
         /// The run folder's copy of a data file (Server/ under it), made from the shipped one the
         /// first time it is asked for, so that the shipped files stay as they are.
         /// </summary>

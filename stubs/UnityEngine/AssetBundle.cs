@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's asset bundles, WWW and download cache. There is no network: a
-// file:// address is read from this machine, and any other address fails with an error text, as
-// on an offline phone. A bundle read this way holds no engine assets, so what is loaded from it is
+// file:// address is read from this machine, the game's bucket addresses are answered from the
+// server stand-in's bucket folders (Amazon.ServerStandIn.BucketHosts), and any other address fails
+// with an error text, as on an offline phone. The cache's list is kept in the run folder. A bundle read this way holds no engine assets, so what is loaded from it is
 // a blank placeholder, as with Resources, but for the text assets kept in a folder beside it.
 using System;
 using System.Collections;
@@ -27,16 +28,16 @@ namespace UnityEngine
         {
             if ((type == typeof(Object) || type == typeof(TextAsset)) && m_path != null)
             {
-                string folder = Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, null);
+                string folder = Path.ChangeExtension(m_path, null);
                 foreach (string ext in new[] { ".xml", ".txt", ".json", ".bytes" })
                     if (File.Exists(Path.Combine(folder, name + ext)))
                         return new TextAsset(File.ReadAllBytes(Path.Combine(folder, name + ext))) { name = name };
                 // Asked for no type, a blank asset is of the kind the bundle holds: the memories'
-                // comic pages and the endless run's strips are textures, the sound bundles clips,
-                // the others prefabs.
+                // comic pages, the darklets' art and the endless run's strips are textures, the
+                // sound bundles clips, the others prefabs.
                 string kind = m_path.Replace('\\', '/');
                 if (type == typeof(Object))
-                    type = kind.Contains("/memories/") || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
+                    type = kind.Contains("/memories/") || kind.Contains("/gacha/") || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
                         : kind.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
             }
             // A prefab that the start's table builds is found under the bundle's name.
@@ -70,25 +71,42 @@ namespace UnityEngine
     public static class Caching
     {
         private static readonly HashSet<string> s_cached = new HashSet<string>();
+        private static string s_file;
 
         public static bool ready
         {
             get { return true; }
         }
 
+        /// <summary>The cached bundles of this run folder, read from its Caching.txt.</summary>
+        private static HashSet<string> Cached()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "Caching.txt");
+            if (file != s_file)
+            {
+                s_file = file;
+                s_cached.Clear();
+                if (File.Exists(file))
+                    s_cached.UnionWith(File.ReadAllLines(file));
+            }
+            return s_cached;
+        }
+
         public static bool IsVersionCached(string url, int version)
         {
-            return s_cached.Contains(url + "#" + version);
+            return Cached().Contains(url + "#" + version);
         }
 
         internal static void Add(string url, int version)
         {
-            s_cached.Add(url + "#" + version);
+            if (Cached().Add(url + "#" + version))
+                File.AppendAllLines(s_file, new[] { url + "#" + version });
         }
 
         public static bool CleanCache()
         {
-            s_cached.Clear();
+            Cached().Clear();
+            File.Delete(s_file);
             return true;
         }
     }
@@ -96,6 +114,7 @@ namespace UnityEngine
     public class WWW : IEnumerator, IDisposable
     {
         private readonly string m_url;
+        private string m_file;
         private byte[] m_bytes;
         private string m_error;
         private AssetBundle m_assetBundle;
@@ -108,22 +127,18 @@ namespace UnityEngine
 
         private void Read()
         {
-            if (m_url == null || !m_url.StartsWith("file://"))
-            {
-                // The stand-in reads plain paths too, as the player does for streaming assets on a desktop.
-                if (m_url != null && !m_url.Contains("://") && File.Exists(m_url))
-                {
-                    m_bytes = File.ReadAllBytes(m_url);
-                    return;
-                }
+            m_file = Amazon.ServerStandIn.BucketFile(m_url);
+            if (m_file == null && m_url != null && m_url.StartsWith("file://"))
+                m_file = new Uri(m_url).LocalPath;
+            // The stand-in reads plain paths too, as the player does for streaming assets on a desktop.
+            else if (m_file == null && m_url != null && !m_url.Contains("://") && File.Exists(m_url))
+                m_file = m_url;
+            if (m_file == null)
                 m_error = "Cannot resolve destination host";
-                return;
-            }
-            string path = new Uri(m_url).LocalPath;
-            if (File.Exists(path))
-                m_bytes = File.ReadAllBytes(path);
+            else if (File.Exists(m_file))
+                m_bytes = File.ReadAllBytes(m_file);
             else
-                m_error = "Couldn't open file " + path;
+                m_error = "Couldn't open file " + m_file;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -131,7 +146,7 @@ namespace UnityEngine
             WWW www = new WWW(url);
             if (www.m_error == null)
             {
-                www.m_assetBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url), m_path = url };
+                www.m_assetBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url), m_path = www.m_file };
                 Caching.Add(url, version);
             }
             return www;

@@ -56,11 +56,17 @@ namespace Game.Tests
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"),
                 ("DarkDotPlayer_CurrentGold_", "500"));
             ManagerSettings.World_CurrentStageType = StageTypes.None; // as a fresh start has it, no stage played yet
-            GameRun.StartInto<SceneLobby>();
-            // What the challenges' boss rush button does for a save loaded from the server.
-            FriendsList.Instance.SortLeaderBoard();
-            SceneManager.Instance.GoToScene("SceneConsumables");
+            // The boss rush opens for a save whose content came from the game's server.
+            GameRun.StartInto<SceneLobby>(download: true);
+            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
+            Engine.Frames(60);
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Challenges"));
+            GameRun.RunInto<SceneChallenges>();
+            Assert.True(TouchScreen.Tap("GUI-Button-BossRush"));
             GameRun.RunInto<SceneConsumables>();
+            Engine.Frames(30);
+            Assert.Contains("GUI-Text-LeaderboardName-0 text=\"Night Owl\"", GameRun.Screen());
             EnemyManager.Instance.BossHeight = 0;
 
             Assert.True(TouchScreen.Tap("GUI-Button-LeaderboardStart"));

@@ -21,15 +21,19 @@ namespace Game.Tests
             return folder;
         }
 
-        /// <summary>Boots the program and plays as a guest until the named scene is running.</summary>
-        public static T StartInto<T>() where T : SceneGUI
+        /// <summary>
+        /// Boots the program and plays as a guest until the named scene is running; the content
+        /// download that a first launch offers is taken, or declined.
+        /// </summary>
+        public static T StartInto<T>(bool download = false) where T : SceneGUI
         {
             Engine.Reset();
             Messenger.CleanUp();
             Program.Boot();
-            for (int frame = 0; frame < 3000; frame++)
+            for (int frame = 0; frame < 6000; frame++)
             {
                 Engine.Frame();
+                TouchScreen.Tap(download ? "GUI-Button-Confirm-DownloadRewards" : "GUI-Button-Cancel-DownloadRewards");
                 TouchScreen.Tap("GUI-Button-Guest");
                 T scene = UnityEngine.Object.FindObjectOfType<T>();
                 if (scene != null && scene.IsInit && SceneManager.Instance.m_currentState == SceneManager.SCENESTATE.SCENE_PLAYING)

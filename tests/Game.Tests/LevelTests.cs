@@ -21,10 +21,17 @@ namespace Game.Tests
         }
 
         /// <summary>A player who has cleared so many stages enters a stage from the world map.</summary>
-        private static SaveGame EnterStage(int cleared, string worldButton)
+        private static SaveGame EnterStage(int cleared, string worldButton, bool download = false)
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", cleared.ToString()));
-            GameRun.StartInto<SceneLobby>();
+            GameRun.StartInto<SceneLobby>(download);
+            if (download)
+            {
+                // The worlds past Wind open once the game's content is downloaded.
+                Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
+                Engine.Frames(60);
+                Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+            }
             Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
             Assert.True(TouchScreen.Tap(worldButton));
@@ -174,6 +181,22 @@ namespace Game.Tests
             Assert.Contains(true, save.GetAchievementCrowns(3));
             Assert.True(save.Orbs.Sum() + save.Premium > rewards);
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-VictoryContinue"));
+        }
+
+        [Fact]
+        public void WinningTheMapsLastStageReachesTheEnding()
+        {
+            SaveGame save = EnterStage(5, "GUI-WorldButton-Lightning-6-Boss", download: true);
+            Assert.Contains(LevelManager.Instance.Agents, a => a.type == GameObjectType.AGENT_ENEMY_LIGHTNING_BOSS);
+
+            new MessageGameState(GameState.WIN);
+            Engine.Frames(300);
+            Assert.True(TouchScreen.Tap("GUI-Button-RouletteClose"));
+            Engine.Frames(600);
+            Assert.True(TouchScreen.Tap("GUI-Button-VictoryContinue"));
+
+            GameRun.RunInto<SceneEnding>();
+            Assert.Equal(6, save.LastClearedLevel);
         }
 
         [Fact]

@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The full game's content, downloaded from the game's server, and what it opens.</summary>
+    public class ContentDownloadTests : GameTest
+    {
+        /// <summary>A player whose tutorial is done, who took the download on the first launch.</summary>
+        private static void StartWithContent(params (string key, string value)[] prefs)
+        {
+            GameRun.NewFolder(prefs);
+            GameRun.StartInto<SceneLobby>(download: true);
+            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
+            Engine.Frames(60);
+        }
+
+        [Fact]
+        public void TheLobbysUpdateDownloadsTheContentAndTheServersAnnouncementFollows()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.False(SaveGameManager.Instance.SaveGame.IsLoadFromServer);
+
+            Assert.True(TouchScreen.Tap("GUI-Button-AnnouncementButtons-DownloadPrompt-Update"));
+            GameRun.RunInto<SceneMainMenu>();
+            for (int frame = 0; frame < 600 && !TouchScreen.Tap("GUI-Button-Confirm-PatchConfirm"); frame++)
+                Engine.Frame();
+            GameRun.RunInto<SceneLobby>(3000);
+
+            Assert.True(SaveGameManager.Instance.SaveGame.IsLoadFromServer);
+            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
+            Engine.Frames(60);
+            Assert.Contains("GUI-Text-AnnouncementContent text=\"Welcome to the darkness!\"", GameRun.Screen());
+        }
+
+        [Fact]
+        public void AnElementMemoryOpensItsComic()
+        {
+            StartWithContent(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
+            SaveGameManager.Instance.SaveGame.UnlockMemory(WorldElements.Wind, 1);
+            Assert.True(TouchScreen.Tap("GUI-Button-Memories"));
+            GameRun.RunInto<SceneMemories>();
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Memory-Wind"));
+            Engine.Frames(60);
+
+            Assert.Null(TouchScreen.FindActive("GUI-Button-Confirm-DownloadRewards"));
+            Assert.NotNull(TouchScreen.FindActive("GUI-Button-ComicContainer"));
+        }
+
+        [Fact]
+        public void LeavingALostLevelReturnsToTheWorldMap()
+        {
+            StartWithContent(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
+            GameRun.RunInto<SceneWorldMap>();
+            Assert.True(TouchScreen.Tap("GUI-WorldButton-Lightning-4-Small"));
+            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
+            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
+            GameRun.RunInto<SceneInGame>();
+            Engine.Frames(60);
+
+            new MessageFlockDead();
+            Engine.Frames(300);
+            Assert.True(TouchScreen.Tap("GUI-Button-DefeatExit"));
+
+            GameRun.RunInto<SceneWorldMap>();
+        }
+    }
+}
