@@ -4,8 +4,9 @@ using Amazon.DynamoDBv2.Model;
 using UnityEngine;
 
 /// <summary>
-/// The boss rush leaderboards: the player's friends (none for a guest) and the global board, read
-/// from the game server's leaderboard table, both kept highest score first.
+/// The boss rush leaderboards: the player's friends (none for a guest), read from their records on
+/// the game's server, and the global board, read from its leaderboard table, both kept highest
+/// score first.
 /// </summary>
 public class FriendsList : Singleton<FriendsList>
 {
@@ -58,7 +59,8 @@ public class FriendsList : Singleton<FriendsList>
     }
 
     /// <summary>
-    /// Fetches the global board from the server when connected, then sorts both boards.
+    /// Fetches the boards from the server when connected: the global board from the leaderboard
+    /// table, the friends' board from the friends' records; then sorts both boards.
     /// </summary>
     public void SortLeaderBoard()
     {
@@ -76,19 +78,43 @@ public class FriendsList : Singleton<FriendsList>
                 mGlobalLeaderboard = new List<FriendUser>();
                 foreach (var item in result.Response.Items)
                 {
-                    AWSNetworkManager.RequestObjectHelper row = new AWSNetworkManager.RequestObjectHelper(item);
-                    int leader, leaderLevel;
-                    ulong score;
-                    int.TryParse(row.GetString("DarkletLeader"), out leader);
-                    int.TryParse(row.GetString("DarkletLeaderLevel"), out leaderLevel);
-                    ulong.TryParse(row.GetString("Score"), out score);
-                    mGlobalLeaderboard.Add(new FriendUser(row.GetString("Name"), row.GetString("SocialID"), leader, leaderLevel, score));
+                    mGlobalLeaderboard.Add(ToUser(item));
                 }
                 m_isGlobalLeaderboardReady = true;
             });
+            mFriendList = new List<FriendUser>();
+            foreach (string friend in UserDataManager.Instance.FriendSocialIDs)
+            {
+                ScanRequest friendRequest = new ScanRequest { TableName = "DarkDot_Users", ScanFilter = new Dictionary<string, Condition>
+                {
+                    { "SocialID", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = friend } } } }
+                } };
+                server.DynamoDatabase.ScanAsync(friendRequest, (result) =>
+                {
+                    if (result.Exception == null)
+                    {
+                        foreach (var item in result.Response.Items)
+                        {
+                            mFriendList.Add(ToUser(item));
+                        }
+                    }
+                });
+            }
         }
         Sort(mGlobalLeaderboard);
         Sort(mFriendList);
+    }
+
+    /// <summary>A player as a row of the server's tables holds one.</summary>
+    private static FriendUser ToUser(Dictionary<string, AttributeValue> item)
+    {
+        AWSNetworkManager.RequestObjectHelper row = new AWSNetworkManager.RequestObjectHelper(item);
+        int leader, leaderLevel;
+        ulong score;
+        int.TryParse(row.GetString("DarkletLeader"), out leader);
+        int.TryParse(row.GetString("DarkletLeaderLevel"), out leaderLevel);
+        ulong.TryParse(row.GetString("Score"), out score);
+        return new FriendUser(row.GetString("Name"), row.GetString("SocialID"), leader, leaderLevel, score);
     }
 
     private static void Sort(List<FriendUser> board)

@@ -1,14 +1,16 @@
 using System;
 using System.Collections.Generic;
+using Amazon.DynamoDBv2.Model;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
 /// The player's account on the game's server: how the player signs in, the login steps, the
 /// record kept there (the save's server copy, the inventories' binary files, the inbox). A guest
-/// has no account: nothing is fetched from or sent to the server for a guest. Signing in goes
-/// through Facebook, which on this device stays signed out, so a player here plays as a guest and
-/// the account's server calls are never made.
+/// has no account: nothing is fetched from or sent to the server for a guest. A player signs in
+/// through Facebook; the record is the item of the player's social ID in the server's users table,
+/// and the inbox the messages addressed to it in its messages table.
 /// </summary>
 public class UserDataManager : Singleton<UserDataManager>
 {
@@ -50,16 +52,42 @@ public class UserDataManager : Singleton<UserDataManager>
     }
 
     private const string LOGIN_PLATFORM_KEY = "LoginPlatform";
+    private const string USERS_TABLE = "DarkDot_Users";
+    private const string MESSAGES_TABLE = "DarkDot_Messages";
+    /// <summary>
+    /// A value of the save's server copy is an attribute of the record, its key after this prefix.
+    /// </summary>
+    private const string SAVE_PREFIX = "Save.";
 
     private StateProgress m_state = StateProgress.NotInit;
     private NetworkData.SocialPlatform m_platform = NetworkData.SocialPlatform.Guest;
     private bool m_isSignedIn;
     private InventoryEntry m_binaryFiles = new InventoryEntry();
     private List<Message> m_messages = new List<Message>();
+    private string m_facebookID = string.Empty;
+    private string m_name = string.Empty;
+    private List<string> m_friendIDs = new List<string>();
 
+    /// <summary>
+    /// The social IDs of the signed-in player's friends; none for a guest.
+    /// </summary>
+    public List<string> FriendSocialIDs
+    {
+        get { return IsGuest() ? new List<string>() : m_friendIDs; }
+    }
+
+    /// <summary>
+    /// A login error is reported once: while the player reads it the login is being checked, and
+    /// NotifyErrorAcknowledged asks for the sign-in again.
+    /// </summary>
     public StateProgress State()
     {
-        return m_state;
+        StateProgress state = m_state;
+        if (state == StateProgress.LoginError)
+        {
+            m_state = StateProgress.CheckingLogin;
+        }
+        return state;
     }
 
     /// <summary>
@@ -104,17 +132,40 @@ public class UserDataManager : Singleton<UserDataManager>
     }
 
     /// <summary>
-    /// Signs in through Facebook; a signed-out device fails the login.
+    /// Signs in through Facebook, with the player's name and friends; a failed sign-in is a login
+    /// error.
     /// </summary>
     public void CheckFacebookLogin()
     {
         m_state = StateProgress.LoggingIn;
-        m_isSignedIn = Facebook.Unity.FB.IsLoggedIn;
-        m_state = m_isSignedIn ? StateProgress.LoggedIn : StateProgress.LoginError;
+        FB.LogInWithReadPermissions(new[] { "public_profile", "user_friends" }, (login) =>
+        {
+            if (!string.IsNullOrEmpty(login.Error) || login.AccessToken == null)
+            {
+                m_isSignedIn = false;
+                m_state = StateProgress.LoginError;
+                return;
+            }
+            m_facebookID = login.AccessToken.UserId;
+            FB.API("me", HttpMethod.GET, (me) => { m_name = me.ResultDictionary["name"] as string; });
+            m_friendIDs = new List<string>();
+            FB.API("me/friends", HttpMethod.GET, (friends) =>
+            {
+                foreach (object friend in (List<object>)friends.ResultDictionary["data"])
+                {
+                    m_friendIDs.Add(NetworkData.SocialPlatform.Facebook + "-" + ((IDictionary<string, object>)friend)["id"]);
+                }
+            });
+            m_isSignedIn = true;
+            PlayerPrefs.SetString(LOGIN_PLATFORM_KEY, m_platform.ToString());
+            m_state = StateProgress.LoggedIn;
+        });
     }
 
     /// <summary>
-    /// Fetches the player's record; a guest has none and is ready at once.
+    /// Fetches the player's record: the save's server copy and the inventories' binary files,
+    /// then the friends' records and the inbox. A new player has no record and starts a new game; a guest has none and is
+    /// ready at once.
     /// </summary>
     public void FetchUserData()
     {
@@ -122,7 +173,43 @@ public class UserDataManager : Singleton<UserDataManager>
         if (IsGuest())
         {
             m_state = StateProgress.Ready;
+            return;
         }
+        AWSAppDataManager.Instance.DynamoDatabase.QueryAsync(new QueryRequest { TableName = USERS_TABLE, KeyConditions = SocialIDIs(GetUserSocialID()) }, (result) =>
+        {
+            if (result.Exception != null)
+            {
+                m_state = StateProgress.NetworkError;
+                return;
+            }
+            SaveGameManager.Instance.ServerCopy.Clear();
+            m_binaryFiles = new InventoryEntry();
+            if (result.Response.Items.Count > 0)
+            {
+                AWSNetworkManager.RequestObjectHelper record = new AWSNetworkManager.RequestObjectHelper(result.Response.Items[0]);
+                foreach (KeyValuePair<string, AttributeValue> attribute in result.Response.Items[0])
+                {
+                    if (attribute.Key.StartsWith(SAVE_PREFIX))
+                    {
+                        SaveGameManager.Instance.ServerCopy[attribute.Key.Substring(SAVE_PREFIX.Length)] = attribute.Value.S;
+                    }
+                }
+                m_binaryFiles.Darklets = Convert.FromBase64String(record.GetString("Darklets"));
+                m_binaryFiles.Equipments = Convert.FromBase64String(record.GetString("Equipments"));
+            }
+            m_state = StateProgress.FetchingFriendData;
+            FriendsList.Instance.SortLeaderBoard();
+            GetMessages();
+            m_state = StateProgress.Ready;
+        });
+    }
+
+    private static Dictionary<string, Condition> SocialIDIs(string socialID)
+    {
+        return new Dictionary<string, Condition>
+        {
+            { "SocialID", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = socialID } } } }
+        };
     }
 
     /// <summary>
@@ -136,6 +223,7 @@ public class UserDataManager : Singleton<UserDataManager>
     public void LogOut()
     {
         m_isSignedIn = false;
+        FB.LogOut();
         PlayerPrefs.DeleteKey(LOGIN_PLATFORM_KEY);
         m_state = StateProgress.RequiresLogin;
     }
@@ -155,12 +243,12 @@ public class UserDataManager : Singleton<UserDataManager>
 
     public string GetUserSocialID()
     {
-        return IsGuest() ? string.Empty : m_platform + "-" + SaveGameManager.Instance.CurrentProfile;
+        return IsGuest() ? string.Empty : m_platform + "-" + m_facebookID;
     }
 
     public string GetDisplayName()
     {
-        return IsGuest() ? "Guest" : SaveGameManager.Instance.CurrentProfile;
+        return IsGuest() ? "Guest" : m_name;
     }
 
     public InventoryEntry GetBinaryFilesContainer()
@@ -174,21 +262,47 @@ public class UserDataManager : Singleton<UserDataManager>
     }
 
     /// <summary>
-    /// Fetches the inbox; a guest has none.
+    /// Fetches the inbox: the messages that the server holds for the player; a guest has none.
     /// </summary>
     public void GetMessages()
     {
+        m_messages = new List<Message>();
         if (IsGuest())
         {
-            m_messages = new List<Message>();
+            return;
         }
+        ScanRequest request = new ScanRequest { TableName = MESSAGES_TABLE, ScanFilter = new Dictionary<string, Condition>
+        {
+            { "Recipient", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = GetUserSocialID() } } } }
+        } };
+        AWSAppDataManager.Instance.DynamoDatabase.ScanAsync(request, (result) =>
+        {
+            if (result.Exception != null)
+            {
+                return;
+            }
+            foreach (Dictionary<string, AttributeValue> item in result.Response.Items)
+            {
+                AWSNetworkManager.RequestObjectHelper row = new AWSNetworkManager.RequestObjectHelper(item);
+                m_messages.Add(new Message { MsgID = row.GetString("MsgID"), Sender = row.GetString("Sender"), TextBody = row.GetString("TextBody"),
+                    Item = row.GetString("Item"), Time = row.GetString("Time") });
+            }
+        });
     }
 
     /// <summary>
-    /// Removes the messages of that sender from the inbox.
+    /// Removes the messages of that sender from the inbox, on the server too.
     /// </summary>
     public void RemoveMessage(string sender)
     {
+        foreach (Message message in m_messages.FindAll(m => m.Sender == sender))
+        {
+            if (!IsGuest())
+            {
+                AWSAppDataManager.Instance.DynamoDatabase.DeleteItemAsync(new DeleteItemRequest { TableName = MESSAGES_TABLE,
+                    Key = new Dictionary<string, AttributeValue> { { "MsgID", new AttributeValue { S = message.MsgID } } } }, null);
+            }
+        }
         m_messages.RemoveAll(m => m.Sender == sender);
     }
 
@@ -208,13 +322,25 @@ public class UserDataManager : Singleton<UserDataManager>
         return SaveGameManager.Instance.LoadString("GiftTimeStamp_" + socialID, new DateTime().ToString());
     }
 
+    /// <summary>
+    /// Leaves a gift of energy in that friend's inbox.
+    /// </summary>
     public void SendEnergy(string socialID)
     {
         if (IsGuest())
         {
             return;
         }
-        SaveGameManager.Instance.SaveString("GiftTimeStamp_" + socialID, AWSAppDataManager.Instance.ServerTime().ToString());
+        string time = AWSAppDataManager.Instance.ServerTime().ToString();
+        SaveGameManager.Instance.SaveString("GiftTimeStamp_" + socialID, time);
+        PutItemRequest gift = new PutItemRequest { TableName = MESSAGES_TABLE };
+        gift.Item["MsgID"] = new AttributeValue { S = Guid.NewGuid().ToString("N") };
+        gift.Item["Recipient"] = new AttributeValue { S = socialID };
+        gift.Item["Sender"] = new AttributeValue { S = GetUserSocialID() };
+        gift.Item["TextBody"] = new AttributeValue { S = string.Empty };
+        gift.Item["Item"] = new AttributeValue { S = "energy" };
+        gift.Item["Time"] = new AttributeValue { S = time };
+        AWSAppDataManager.Instance.DynamoDatabase.PutItemAsync(gift, null);
     }
 
     /// <summary>
@@ -226,6 +352,7 @@ public class UserDataManager : Singleton<UserDataManager>
         {
             return;
         }
+        PutRecord();
     }
 
     /// <summary>
@@ -237,6 +364,31 @@ public class UserDataManager : Singleton<UserDataManager>
         {
             return;
         }
+        PutRecord();
+    }
+
+    /// <summary>
+    /// The player's record as the users table keeps it: the save's server copy, the binary
+    /// files, and what the friends' leaderboard shows.
+    /// </summary>
+    private void PutRecord()
+    {
+        // Before the inventories have loaded, the team has no leader yet.
+        List<DarkletInstance> team = DarkletTeamManager.Instance.List;
+        DarkletInstance leader = team != null && team.Count > 0 ? team[0] : null;
+        PutItemRequest record = new PutItemRequest { TableName = USERS_TABLE };
+        record.Item["SocialID"] = new AttributeValue { S = GetUserSocialID() };
+        record.Item["Name"] = new AttributeValue { S = GetDisplayName() };
+        record.Item["DarkletLeader"] = new AttributeValue { S = leader != null ? leader.DarkletTypeID.ToString() : "0" };
+        record.Item["DarkletLeaderLevel"] = new AttributeValue { S = leader != null ? leader.Level.ToString() : "0" };
+        record.Item["Score"] = new AttributeValue { S = GetLeaderboardScore().ToString() };
+        foreach (KeyValuePair<string, string> entry in SaveGameManager.Instance.ServerCopy)
+        {
+            record.Item[SAVE_PREFIX + entry.Key] = new AttributeValue { S = entry.Value };
+        }
+        record.Item["Darklets"] = new AttributeValue { S = Convert.ToBase64String(m_binaryFiles.Darklets) };
+        record.Item["Equipments"] = new AttributeValue { S = Convert.ToBase64String(m_binaryFiles.Equipments) };
+        AWSAppDataManager.Instance.DynamoDatabase.PutItemAsync(record, null);
     }
 
     /// <summary>
@@ -249,13 +401,16 @@ public class UserDataManager : Singleton<UserDataManager>
 
     public void FacebookShare(string link, string title, string subtitle, string pictureURL)
     {
+        FB.ShareLink(new Uri(link), title, subtitle, new Uri(pictureURL));
     }
 
     public void FacebookInvite()
     {
+        FB.AppRequest(SceneText.Localized.AddFriend_Invite, SceneText.Localized.AddFriend_Title);
     }
 
     public void FacebookPageLike()
     {
+        FB.API("me/og.likes", HttpMethod.POST, null, new Dictionary<string, string> { { "object", "https://www.facebook.com/YOUR_FACEBOOK_PAGE_ID" } });
     }
 }

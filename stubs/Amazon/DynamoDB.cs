@@ -1,6 +1,8 @@
-// Stand-in for the AWS SDK's DynamoDB client: a table is Data/DynamoDB/<table>.json (read from its
-// run copy), a JSON array of items whose attributes are strings (S), numbers (N) or lists of
-// strings (SS). Scan and Query filter them by EQ and BEGINS_WITH conditions as DynamoDB does.
+// Stand-in for the AWS SDK's DynamoDB client: a table is Data/DynamoDB/<table>.json (read from and
+// written to its run copy), a JSON array of items whose attributes are strings (S), numbers (N) or
+// lists of strings (SS), the first of them the item's key. Scan and Query filter them by EQ and
+// BEGINS_WITH conditions as DynamoDB does; PutItem adds an item or replaces the one of its key, and
+// DeleteItem removes the item of a key.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,6 +40,43 @@ namespace Amazon.DynamoDBv2
         public void QueryAsync(QueryRequest request, AmazonServiceCallback<QueryRequest, QueryResponse> callback, AsyncOptions options = null)
         {
             Reply.Send(request, () => new QueryResponse { Items = Select(request.TableName, request.KeyConditions) }, callback);
+        }
+
+        public void PutItemAsync(PutItemRequest request, AmazonServiceCallback<PutItemRequest, PutItemResponse> callback, AsyncOptions options = null)
+        {
+            Reply.Send(request, () =>
+            {
+                var items = Load(request.TableName);
+                var key = new Dictionary<string, AttributeValue>();
+                foreach (var first in request.Item)
+                {
+                    key[first.Key] = first.Value;
+                    break;
+                }
+                items.RemoveAll(item => Same(item, key));
+                items.Add(request.Item);
+                Save(request.TableName, items);
+                return new PutItemResponse();
+            }, callback);
+        }
+
+        public void DeleteItemAsync(DeleteItemRequest request, AmazonServiceCallback<DeleteItemRequest, DeleteItemResponse> callback, AsyncOptions options = null)
+        {
+            Reply.Send(request, () =>
+            {
+                var items = Load(request.TableName);
+                items.RemoveAll(item => Same(item, request.Key));
+                Save(request.TableName, items);
+                return new DeleteItemResponse();
+            }, callback);
+        }
+
+        private static bool Same(Dictionary<string, AttributeValue> item, Dictionary<string, AttributeValue> key)
+        {
+            foreach (var pair in key)
+                if (!item.TryGetValue(pair.Key, out AttributeValue value) || value.S != pair.Value.S || value.N != pair.Value.N)
+                    return false;
+            return true;
         }
 
         private static List<Dictionary<string, AttributeValue>> Select(string table, Dictionary<string, Condition> conditions)
@@ -80,6 +119,41 @@ namespace Amazon.DynamoDBv2
                     items.Add(item);
                 }
             return items;
+        }
+
+        private static void Save(string table, List<Dictionary<string, AttributeValue>> items)
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var json = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
+                {
+                    json.WriteStartArray();
+                    foreach (var item in items)
+                    {
+                        json.WriteStartObject();
+                        foreach (var pair in item)
+                        {
+                            json.WritePropertyName(pair.Key);
+                            if (pair.Value.S != null)
+                                json.WriteStringValue(pair.Value.S);
+                            else if (pair.Value.N != null)
+                                json.WriteRawValue(pair.Value.N);
+                            else if (pair.Value.SS.Count > 0)
+                            {
+                                json.WriteStartArray();
+                                foreach (string entry in pair.Value.SS)
+                                    json.WriteStringValue(entry);
+                                json.WriteEndArray();
+                            }
+                            else
+                                json.WriteBooleanValue(pair.Value.BOOL);
+                        }
+                        json.WriteEndObject();
+                    }
+                    json.WriteEndArray();
+                }
+                File.WriteAllBytes(ServerStandIn.RunCopy(Path.Combine("DynamoDB", table + ".json")), stream.ToArray());
+            }
         }
 
         private static AttributeValue ToValue(JsonElement e)
@@ -131,6 +205,26 @@ namespace Amazon.DynamoDBv2.Model
         public string TableName { get; set; }
         public string ReturnConsumedCapacity { get; set; }
         public Dictionary<string, Condition> KeyConditions { get; set; }
+    }
+
+    public class PutItemRequest
+    {
+        public string TableName { get; set; }
+        public Dictionary<string, AttributeValue> Item { get; set; } = new Dictionary<string, AttributeValue>();
+    }
+
+    public class PutItemResponse
+    {
+    }
+
+    public class DeleteItemRequest
+    {
+        public string TableName { get; set; }
+        public Dictionary<string, AttributeValue> Key { get; set; } = new Dictionary<string, AttributeValue>();
+    }
+
+    public class DeleteItemResponse
+    {
     }
 
     public class ScanResponse

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Game.Tests
@@ -21,20 +22,29 @@ namespace Game.Tests
             return folder;
         }
 
-        /// <summary>
-        /// Boots the program and plays as a guest until the named scene is running; the content
-        /// download that a first launch offers is taken, or declined.
-        /// </summary>
-        public static T StartInto<T>(bool download = false) where T : SceneGUI
+        /// <summary>Boots the program as a new process of it does: nobody signed in yet.</summary>
+        public static void Boot()
         {
             Engine.Reset();
             Messenger.CleanUp();
+            typeof(Singleton<UserDataManager>).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Facebook.Unity.FB.LogOut();
             Program.Boot();
+        }
+
+        /// <summary>
+        /// Boots the program and signs in (as a guest unless another login button is named) until
+        /// the named scene is running; the content download that a first launch offers is taken,
+        /// or declined.
+        /// </summary>
+        public static T StartInto<T>(bool download = false, string login = "GUI-Button-Guest") where T : SceneGUI
+        {
+            Boot();
             for (int frame = 0; frame < 6000; frame++)
             {
                 Engine.Frame();
                 TouchScreen.Tap(download ? "GUI-Button-Confirm-DownloadRewards" : "GUI-Button-Cancel-DownloadRewards");
-                TouchScreen.Tap("GUI-Button-Guest");
+                TouchScreen.Tap(login);
                 T scene = UnityEngine.Object.FindObjectOfType<T>();
                 if (scene != null && scene.IsInit && SceneManager.Instance.m_currentState == SceneManager.SCENESTATE.SCENE_PLAYING)
                     return scene;

@@ -40,7 +40,7 @@ namespace Game.Tests
             File.WriteAllText(table, File.ReadAllText(Path.Combine(ServerStandIn.DataFolder, "DynamoDB", "DarkDot_App.json"))
                 .Replace("\"ServerMaintenenceDowntime\": \"0\"", "\"ServerMaintenenceDowntime\": \"3\""));
 
-            Program.Boot();
+            GameRun.Boot();
             Engine.Frames(300);
 
             Assert.Contains("GUI-Text-Notif text=\"The server is under maintenance for 3 hours.\"", GameRun.Screen());
