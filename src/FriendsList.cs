@@ -85,11 +85,8 @@ public class FriendsList : Singleton<FriendsList>
             mFriendList = new List<FriendUser>();
             foreach (string friend in UserDataManager.Instance.FriendSocialIDs)
             {
-                ScanRequest friendRequest = new ScanRequest { TableName = "DarkDot_Users", ScanFilter = new Dictionary<string, Condition>
-                {
-                    { "SocialID", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = friend } } } }
-                } };
-                server.DynamoDatabase.ScanAsync(friendRequest, (result) =>
+                QueryRequest friendRequest = new QueryRequest { TableName = UserDataManager.USERS_TABLE, KeyConditions = UserDataManager.AttributeIs("SocialID", friend) };
+                server.DynamoDatabase.QueryAsync(friendRequest, (result) =>
                 {
                     if (result.Exception == null)
                     {

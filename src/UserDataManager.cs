@@ -52,7 +52,10 @@ public class UserDataManager : Singleton<UserDataManager>
     }
 
     private const string LOGIN_PLATFORM_KEY = "LoginPlatform";
-    private const string USERS_TABLE = "DarkDot_Users";
+    /// <summary>
+    /// The server's table of the signed-in players' records, by social ID.
+    /// </summary>
+    public const string USERS_TABLE = "DarkDot_Users";
     private const string MESSAGES_TABLE = "DarkDot_Messages";
     /// <summary>
     /// A value of the save's server copy is an attribute of the record, its key after this prefix.
@@ -175,7 +178,7 @@ public class UserDataManager : Singleton<UserDataManager>
             m_state = StateProgress.Ready;
             return;
         }
-        AWSAppDataManager.Instance.DynamoDatabase.QueryAsync(new QueryRequest { TableName = USERS_TABLE, KeyConditions = SocialIDIs(GetUserSocialID()) }, (result) =>
+        AWSAppDataManager.Instance.DynamoDatabase.QueryAsync(new QueryRequest { TableName = USERS_TABLE, KeyConditions = AttributeIs("SocialID", GetUserSocialID()) }, (result) =>
         {
             if (result.Exception != null)
             {
@@ -204,11 +207,14 @@ public class UserDataManager : Singleton<UserDataManager>
         });
     }
 
-    private static Dictionary<string, Condition> SocialIDIs(string socialID)
+    /// <summary>
+    /// The condition of a query or scan that keeps the items whose attribute holds that value.
+    /// </summary>
+    public static Dictionary<string, Condition> AttributeIs(string attribute, string value)
     {
         return new Dictionary<string, Condition>
         {
-            { "SocialID", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = socialID } } } }
+            { attribute, new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = value } } } }
         };
     }
 
@@ -271,10 +277,7 @@ public class UserDataManager : Singleton<UserDataManager>
         {
             return;
         }
-        ScanRequest request = new ScanRequest { TableName = MESSAGES_TABLE, ScanFilter = new Dictionary<string, Condition>
-        {
-            { "Recipient", new Condition { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue { S = GetUserSocialID() } } } }
-        } };
+        ScanRequest request = new ScanRequest { TableName = MESSAGES_TABLE, ScanFilter = AttributeIs("Recipient", GetUserSocialID()) };
         AWSAppDataManager.Instance.DynamoDatabase.ScanAsync(request, (result) =>
         {
             if (result.Exception != null)
