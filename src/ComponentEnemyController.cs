@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ComponentEnemyController : ComponentBase
 {
-    public float MovementSpeed = 5f;
+    public float MovementSpeed = ComponentSettings.EnemyController_DefaultMovementSpeed;
 
     private Spawner m_spawner;
     private List<EnemyScript> m_script;

@@ -592,7 +592,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
         }
         // Nothing new was loaded when a patch download already loaded it.
         if (m_currentDownloadingWWW != null)
+        {
             AddAssetBundle(m_currentDownloadingWWW.assetBundle, "leveldata-global");
+        }
         CloseCurrentDownloadingWWW();
 
         yield return LoadLevelAssets(false);
@@ -603,9 +605,10 @@ public partial class DDAssetBundleManager : MonoBehaviour
         {
             Debug.Log("Loaded Prefabs");
         }
-        // Nothing new was loaded when a patch download already loaded it.
         if (m_currentDownloadingWWW != null)
+        {
             AddAssetBundle(m_currentDownloadingWWW.assetBundle, "prefabs");
+        }
         CloseCurrentDownloadingWWW();
 
         // Order of loading: level data, enemy and boss bundles, prefabs, then team darklets.
@@ -728,9 +731,10 @@ public partial class DDAssetBundleManager : MonoBehaviour
             {
                 Debug.Log("Loaded Endless Tiles");
             }
-            // Nothing new was loaded when a patch download already loaded it.
             if (m_currentDownloadingWWW != null)
+            {
                 AddAssetBundle(m_currentDownloadingWWW.assetBundle, "endless");
+            }
             CloseCurrentDownloadingWWW();
         }
 

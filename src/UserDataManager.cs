@@ -167,8 +167,8 @@ public class UserDataManager : Singleton<UserDataManager>
 
     /// <summary>
     /// Fetches the player's record: the save's server copy and the inventories' binary files,
-    /// then the friends' records and the inbox. A new player has no record and starts a new game; a guest has none and is
-    /// ready at once.
+    /// then the friends' records and the inbox. A new player has no record and starts a new game;
+    /// a guest has none and is ready at once.
     /// </summary>
     public void FetchUserData()
     {

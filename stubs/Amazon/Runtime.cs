@@ -1,8 +1,8 @@
 // Stand-in for the AWS SDK for Unity (Amazon.*), the client of the game's server. The server is a
 // plain stand-in that answers from the data files under Data/ beside this code, copied next to the
 // program: DynamoDB tables as JSON files (read from the run folder's copy of them, Server/), S3
-// buckets as folders, and the few Lambda functions that the game calls. No address outside this machine is called. Replies come back at once, on the
-// caller's thread.
+// buckets as folders, and the few Lambda functions that the game calls. No address outside this
+// machine is called. Replies come back at once, on the caller's thread.
 using System;
 using System.IO;
 

@@ -39,11 +39,6 @@ namespace Facebook.Unity
     {
         private static JsonElement s_player;
 
-        public static bool IsInitialized
-        {
-            get { return true; }
-        }
-
         public static bool IsLoggedIn
         {
             get { return AccessToken.CurrentAccessToken != null; }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's asset bundles, WWW and download cache. There is no network: a
 // file:// address is read from this machine, the game's bucket addresses are answered from the
 // server stand-in's bucket folders (Amazon.ServerStandIn.BucketHosts), and any other address fails
-// with an error text, as on an offline phone. The cache's list is kept in the run folder. A bundle read this way holds no engine assets, so what is loaded from it is
-// a blank placeholder, as with Resources, but for the text assets kept in a folder beside it.
+// with an error text, as on an offline phone. The cache's list is kept in the run folder. A bundle
+// read this way holds no engine assets, so what is loaded from it is a blank placeholder, as with
+// Resources, but for the text assets kept in a folder beside it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

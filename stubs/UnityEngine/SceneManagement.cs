@@ -18,8 +18,9 @@ namespace UnityEngine.SceneManagement
 
     /// <summary>
     /// Not Unity's: an object that a scene file held for a script: the name it gave it (element i
-    /// of a linked list gets Names[i], and is left empty where that is null), the components it carries, its children, the object of
-    /// another field of the same script that holds it, and whether it starts hidden.
+    /// of a linked list gets Names[i], and is left empty where that is null), the components it
+    /// carries, its children, the object of another field of the same script that holds it, and
+    /// whether it starts hidden.
     /// </summary>
     public sealed class SceneLink
     {

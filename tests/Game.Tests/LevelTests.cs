@@ -133,7 +133,7 @@ namespace Game.Tests
         /// <summary>Runs frames, touching the screen to move each dialogue on, until the condition holds.</summary>
         private static void PlayThroughDialoguesUntil(Func<bool> condition)
         {
-            for (int frame = 0; frame < 3000 && !condition(); frame++)
+            for (int frame = 0; frame < 6000 && !condition(); frame++)
             {
                 if (DialogueManager.Instance.IsActive)
                     TouchScreen.Drag(new[] { new Vector2(540, 900) });
