@@ -44,7 +44,8 @@ public static class Messenger
 
     /// <summary>
     /// Delivers the messages queued before this call whose delay is over; the rest count down by
-    /// deltaTime. Messages published while delivering wait for the next update.
+    /// deltaTime. Messages published while delivering wait for the next update. A handler that
+    /// throws is logged, and the other handlers and messages are still delivered.
     /// </summary>
     public static void Update(float deltaTime)
     {
@@ -64,7 +65,14 @@ public static class Messenger
             {
                 foreach (ReceiveMessageDelegate handler in list.ToArray())
                 {
-                    handler(message);
+                    try
+                    {
+                        handler(message);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
             }
         }

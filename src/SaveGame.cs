@@ -574,7 +574,8 @@ public class SaveGame : SaveGameManager.SaveGameBase {
     {
         get
         {
-            // This only looks at the enum order: any boss level past the Dark value that marks the prompt handled counts as reached.
+            // This only looks at the enum order: any boss level past the Dark value that marks the
+            // prompt handled counts as reached.
             return (m_lastBossFought >= (int)WorldElements.Wind) ? true : false;
         }
     }
@@ -1474,10 +1475,10 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 	/// <param name="world">World.</param>
 	public int GetMemoryUnlocked(WorldElements world, DarkMemoryType darkMemType = DarkMemoryType.NONE)
 	{
-		// Map memories use a slot per dark-memory type, at the world value plus the type. Other
+		// Dark memories use a slot per dark-memory type, at the world value plus the type. Other
 		// worlds sit 2 past their enum value. All four memory methods and the save and load loops
 		// must share this mapping.
-		int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+		int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 		return m_memUnlock[result];
 	}
 	
@@ -1488,13 +1489,13 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 	/// <param name="world">World.</param>
 	public int GetMemoryRevealState(WorldElements world, DarkMemoryType darkMemType = DarkMemoryType.NONE)
 	{
-		int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+		int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 		return m_memRevealed[result];
 	}
 	
 	public void UnlockMemory(WorldElements world, int panel, DarkMemoryType darkMemType = DarkMemoryType.NONE)
 	{
-		int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+		int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 		// Unlock and reveal counts only ever go up. A lower panel number is ignored.
 		if (m_memUnlock[result] < panel)
 		{
@@ -1504,7 +1505,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 	
 	public void RevealMemory(WorldElements world, int panel, DarkMemoryType darkMemType = DarkMemoryType.NONE)
 	{
-		int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+		int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 		if (m_memRevealed[result] < panel)
 		{
 			m_memRevealed[result] = panel;
@@ -1536,7 +1537,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		// last unlocked panel ends.
 		int lastLevelCleared = 0;
 		int level = 0;
-		int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+		int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 		//Count number of levels from 0 to unlocked panel count
 		for(; level < GetMemoryUnlocked(world, darkMemType); level++)
 		{
@@ -1551,7 +1552,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 		// Returns 0 when every unlocked panel is already revealed.
 		if(GetMemoryRevealState(world, darkMemType) != GetMemoryUnlocked(world, darkMemType))
 		{
-			int result = (world == WorldElements.World_Map) ? (int)world + (int)darkMemType : (int)world + 2;
+			int result = (world == WorldElements.Dark) ? (int)world + (int)darkMemType : (int)world + 2;
 			//Count number of levels from 0 to unlocked panel count
 			for(int level = 0; level < GetMemoryUnlocked(world, darkMemType); level++)
 			{
@@ -2236,16 +2237,16 @@ public class SaveGame : SaveGameManager.SaveGameBase {
 
         //Limit 10 Panels
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
-        // Memory keys combine the world name and, for the map, the dark-memory type name. Renaming
+        // Memory keys combine the world name and, for Dark, the dark-memory type name. Renaming
         // either enum would orphan existing saves.
         for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
-            if (i == (int)WorldElements.World_Map)
+            if (i == (int)WorldElements.Dark)
             {
                 //Save the Map panel
                 for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
-                    // Map slots are indexed as map value plus memory type, and other worlds at
+                    // Dark's slots are indexed as its value plus memory type, and other worlds at
                     // their enum value plus 2. This matches GetMemoryUnlocked and must stay in
                     // step with DoLoad.
                     SaveGameManager.Instance.SaveInt(mNEWMEMORYID + enumWorldnames[i] + ((DarkMemoryType)map).ToString(), m_memUnlock[i + map], false);
@@ -2453,7 +2454,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
         for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
-            if (i == (int)WorldElements.World_Map)
+            if (i == (int)WorldElements.Dark)
             {
                 for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
@@ -2837,7 +2838,7 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
         for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
-            if (i == (int)WorldElements.World_Map)
+            if (i == (int)WorldElements.Dark)
             {
                 //Save the Map panel
                 for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
@@ -3043,11 +3044,11 @@ public class SaveGame : SaveGameManager.SaveGameBase {
         string[] enumWorldnames = System.Enum.GetNames(typeof(WorldElements));
         for (int i = 0; i < (int)WorldElements.Num_Elems; i++)
         {
-            if (i == (int)WorldElements.World_Map)
+            if (i == (int)WorldElements.Dark)
             {
                 for (int map = (int)DarkMemoryType.PERSONAL; map <= (int)DarkMemoryType.ENDING; map++)
                 {
-                    // The map has one slot per dark-memory type. Other worlds sit two slots past
+                    // Dark has one slot per dark-memory type. Other worlds sit two slots past
                     // their enum value, matching GetMemoryUnlocked. Only unlock counts come from
                     // the cloud; reveal state stays local.
                     m_memUnlock[i + map] = SaveGameManager.Instance.LoadInt(mNEWMEMORYID + enumWorldnames[i] + ((DarkMemoryType)map).ToString(), 0, true);

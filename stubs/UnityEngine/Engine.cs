@@ -36,6 +36,7 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Frame()
         {
+            SceneManagement.SceneManager.LoadPending();
             foreach (Component c in Live())
             {
                 if (!c.m_awake || c.m_started || !Running(c))
@@ -91,6 +92,7 @@ namespace UnityEngine
                     DestroyNow(go);
             s_objects.Clear();
             s_destroyQueue.Clear();
+            SceneManagement.SceneManager.LoadPending(discard: true);
             Coroutine.StopAll();
             Input.SetTouches();
             s_fixedAccumulator = 0f;

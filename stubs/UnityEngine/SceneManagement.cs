@@ -39,6 +39,7 @@ namespace UnityEngine.SceneManagement
         private static readonly Dictionary<string, List<SceneLink>> s_unlinked = new Dictionary<string, List<SceneLink>>();
         private static int s_linkDepth;
         private static Scene s_active;
+        private static string s_pending;
 
         /// <summary>Not Unity's: the assembly whose classes are the scenes' scripts.</summary>
         public static System.Reflection.Assembly ScriptAssembly;
@@ -80,8 +81,19 @@ namespace UnityEngine.SceneManagement
             return s_active;
         }
 
+        /// <summary>As in Unity, the scene loads at the start of the next frame.</summary>
         public static void LoadScene(string sceneName)
         {
+            s_pending = sceneName;
+        }
+
+        /// <summary>Not Unity's: loads the scene that LoadScene asked for, if any.</summary>
+        internal static void LoadPending(bool discard = false)
+        {
+            string sceneName = s_pending;
+            s_pending = null;
+            if (sceneName == null || discard)
+                return;
             Engine.UnloadScene();
             s_active = new Scene { name = sceneName, buildIndex = -1 };
             var types = new List<Type>();

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +50,41 @@ namespace Game.Tests
 
             Assert.Null(TouchScreen.FindActive("GUI-Button-Confirm-DownloadRewards"));
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-ComicContainer"));
+        }
+
+        [Fact]
+        public void TheDarkMemorysPersonalComicOpensAndKeepsItsOwnCount()
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                (string, string)[] prefs = { ("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"),
+                    ("DarkDotPlayer_MemoryUnlock_DarkINTRO", "1"), ("DarkDotPlayer_MemoryUnlock_DarkPERSONAL", "2") };
+                StartWithContent(prefs);
+                Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+                Assert.True(TouchScreen.Tap("GUI-Button-Memories"));
+                GameRun.RunInto<SceneMemories>();
+                Assert.True(TouchScreen.Tap("GUI-Button-Memory-Dark"));
+                Engine.Frames(30);
+                Assert.True(TouchScreen.Tap("GUI-Button-DarkMemoryPersonal"));
+                Engine.Frames(200);
+                Assert.NotNull(TouchScreen.FindActive("GUI-Panel-Panel1"));
+                Assert.True(TouchScreen.Tap("GUI-Button-Back"));
+                GameRun.RunInto<SceneLobby>();
+
+                GameRun.StartInto<SceneLobby>();
+                SaveGame save = SaveGameManager.Instance.SaveGame;
+                Assert.Equal(new[] { 1, 2, 0 }, new[] { DarkMemoryType.INTRO, DarkMemoryType.PERSONAL, DarkMemoryType.ENDING }
+                    .Select(type => save.GetMemoryUnlocked(WorldElements.Dark, type)));
+                Assert.Equal(2, save.GetMemoryRevealState(WorldElements.Dark, DarkMemoryType.PERSONAL));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         [Fact]

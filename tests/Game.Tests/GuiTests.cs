@@ -37,7 +37,7 @@ namespace Game.Tests
                     states.Add(SceneManager.Instance.m_currentState);
             }
 
-            Assert.Equal(new[] { SceneManager.SCENESTATE.SCENE_EXITING, SceneManager.SCENESTATE.SCENE_INIT,
+            Assert.Equal(new[] { SceneManager.SCENESTATE.SCENE_EXITING, SceneManager.SCENESTATE.SCENE_UNLOADED,
                 SceneManager.SCENESTATE.SCENE_LOADING, SceneManager.SCENESTATE.SCENE_IDLE, SceneManager.SCENESTATE.SCENE_PLAYING }, states);
             Assert.True(before == null);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<SceneLobby>());

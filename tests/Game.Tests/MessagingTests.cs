@@ -52,6 +52,23 @@ namespace Game.Tests
             Assert.Equal(1, delivered);
         }
 
+        [Fact]
+        public void AListenerThatThrowsLosesNoOtherMessage()
+        {
+            var seen = new List<string>();
+            Messenger.Listen(typeof(MessageConfirmBoxConfirm), m => throw new InvalidOperationException());
+            Messenger.Listen(typeof(MessageConfirmBoxConfirm), m => seen.Add(((MessageConfirmBoxConfirm)m).ID));
+            Messenger.Listen(typeof(MessageDialogueInputDelay), m => seen.Add("delayed"));
+
+            new MessageConfirmBoxConfirm("Quit");
+            new MessageDialogueInputDelay(1);
+            Messenger.Update(0.6f);
+            Messenger.Update(0.6f);
+            Messenger.Update(0.6f);
+
+            Assert.Equal(new[] { "Quit", "delayed" }, seen);
+        }
+
         private static ComponentScore MakeScoring(string name, int points)
         {
             var go = new GameObject(name, typeof(ComponentMessenger), typeof(ComponentAttributes));
