@@ -69,6 +69,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FeedingABRankDarkletStopsAtItsMaxLevel()
+        {
+            var rankB = new DarkletInstance(31) { Level = 9 };
+            var largeXp = new DarkletInstance(203);
+            PlayerInventoryManager.Instance.AddDarklet(rankB);
+            PlayerInventoryManager.Instance.AddDarklet(largeXp);
+            OpenInventory(false);
+
+            Tap("GUI-Button-Level", Profile(rankB), "GUI-Button-EmptySacrifice", Profile(largeXp), "GUI-Button-LevelUpConfirm", "GUI-Button-Confirm-LevelUp");
+            Engine.Frames(200);
+
+            Assert.Equal(rankB.MaxLevel, rankB.Level);
+            Assert.DoesNotContain(largeXp, PlayerInventoryManager.Instance.List);
+        }
+
+        [Fact]
         public void EvolvingWithItsRequirementChangesTheType()
         {
             OpenInventory();
@@ -107,10 +123,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void UpgradingACorePartSpendsItsTokens()
+        public void OneUpgradeRaisesACorePartOneLevelForItsCost()
         {
             EquipmentInstance part = EquipmentManager.Instance.Equipments[0];
-            part.AddTokens(7);
+            part.AddTokens(10);
             Assert.True(TouchScreen.Tap("GUI-Button-Equipment"));
             GameRun.RunInto<SceneEquipment>();
 
@@ -120,8 +136,9 @@ namespace Game.Tests
             Assert.True(TouchScreen.Tap("GUI-Button-Confirm-Upgrade"));
             Engine.Frames(30);
 
+            Assert.Null(TouchScreen.FindActive("GUI-Button-Confirm-Upgrade"));
             Assert.Equal(1, part.Level);
-            Assert.Equal(2, part.mToken);
+            Assert.Equal(5, part.mToken);
             Assert.Equal(400, SaveGameManager.Instance.SaveGame.Gold);
         }
     }

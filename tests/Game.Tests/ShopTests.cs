@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -66,20 +67,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnUncommonSummonPaidWithFireOrbsAddsADarkletAndTakesItsCost()
+        public void AnUncommonSummonPaidWithFireOrbsAddsAFireDarkletAndTakesItsCost()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_CurrentOrb_FIRE", "100"));
             GameRun.StartInto<SceneLobby>();
             Assert.True(TouchScreen.Tap("GUI-Button-Shop"));
             GameRun.RunInto<SceneShop>();
-            int darklets = PlayerInventoryManager.Instance.Count;
+            var before = PlayerInventoryManager.Instance.List.ToList();
 
             Assert.True(TouchScreen.Tap("GUI-Button-Uncommon"));
             Assert.True(TouchScreen.Tap("GUI-Button-Fire"));
             Assert.True(TouchScreen.Tap("GUI-Button-Single"));
             Engine.Frames(300);
 
-            Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+            DarkletInstance drawn = Assert.Single(PlayerInventoryManager.Instance.List.Except(before));
+            Assert.Equal(Darklet_Data.Elements.Fire, drawn.FirstElement);
             Assert.Equal(20, SaveGameManager.Instance.SaveGame.Orbs[(int)ItemSettings.ElementOrbs.FIRE]);
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-CloseProfile"));
         }
