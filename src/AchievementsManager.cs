@@ -255,7 +255,7 @@ public class AchievementsManager : SingletonBehavior<AchievementsManager>
 
     /// <summary>
     /// Gives the tier's rewards once, when the count has reached the tier, and hands them back;
-    /// none otherwise.
+    /// none otherwise. A daily achievement's stars count towards the day's reward stars.
     /// </summary>
     public List<int[]> ClaimAchievement(AchievementTypes type, int id, int tier)
     {
@@ -266,6 +266,10 @@ public class AchievementsManager : SingletonBehavior<AchievementsManager>
         SaveGameManager.Instance.SaveInt(CLAIMED_KEY + Key(type, id) + "_" + tier, 1);
         List<int[]> rewards = GetReward(type, id, tier);
         ItemSettings.ProcessReward(rewards);
+        if (type == AchievementTypes.DAILY && id != AchievementSettings.AchieveDaily_CollectRewardStars)
+        {
+            IncrementAchievementProgress(type, AchievementSettings.AchieveDaily_CollectRewardStars, GetStarCount(type, id, tier));
+        }
         SaveGameManager.Instance.SaveGame.Save(true);
         return rewards;
     }

@@ -69,6 +69,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelUpCountsOnItsOwnDailyRowWhoseClaimGivesItsReward()
+        {
+            OpenInventory();
+            Tap("GUI-Button-Level", Profile(m_leader), "GUI-Button-EmptySacrifice", Profile(m_xp), "GUI-Button-LevelUpConfirm", "GUI-Button-Confirm-LevelUp");
+            Engine.Frames(200);
+            Tap("GUI-Button-Rewards");
+            string rows = GameRun.Screen();
+
+            Assert.Equal(6, rows.Split("GUI-Text-RewardDesc text=").Length - 1);
+            Assert.DoesNotContain("GUI-Text-RewardDesc text=\"\"", rows);
+            Tap("GUI-Button-ClaimReward-" + AchievementSettings.AchieveDaily_BuyConsumable);
+            Assert.Equal(410, SaveGameManager.Instance.SaveGame.Gold);
+            Tap("GUI-Button-ClaimReward-" + AchievementSettings.AchieveDaily_LevelUp);
+            Assert.Equal(430, SaveGameManager.Instance.SaveGame.Gold);
+            Assert.Equal(1, AchievementsManager.Instance.GetAchievementProgress(AchievementTypes.DAILY, AchievementSettings.AchieveDaily_CollectRewardStars));
+        }
+
+        [Fact]
         public void FeedingABRankDarkletStopsAtItsMaxLevel()
         {
             var rankB = new DarkletInstance(31) { Level = 9 };
