@@ -119,6 +119,7 @@ public class SceneManager : SingletonBehavior<SceneManager>
         m_confirmBoxes.Clear();
         m_networkLoadScreen = null;
         m_announcementPage = null;
+        m_isAnnouncementAnimating = false;
         m_nextScene = null;
         m_currentState = SCENESTATE.SCENE_INIT;
         SetSceneSleep(false);
@@ -156,13 +157,15 @@ public class SceneManager : SingletonBehavior<SceneManager>
     }
 
     /// <summary>
-    /// The asset bundles that a scene plays from go when it is left for another scene.
+    /// The asset bundles that a scene plays from go when it is left for another scene; the
+    /// enemies' bundles, which a level and the world map's roulette both read, go once neither
+    /// is entered.
     /// </summary>
     private static void UnloadBundles(string leaving, string entering)
     {
         if (leaving == entering)
             return;
-        if (leaving == "SceneInGame")
+        if ((leaving == "SceneInGame" || leaving == "SceneWorldMap") && entering != "SceneInGame" && entering != "SceneWorldMap")
             DDAssetBundleManager.Instance.UnloadIngameBundles();
         else if (leaving == "SceneIntro" || leaving == "SceneEnding" || leaving == "SceneMemories")
             DDAssetBundleManager.Instance.UnloadMemoryBundles();
@@ -176,6 +179,8 @@ public class SceneManager : SingletonBehavior<SceneManager>
     {
         if (entering == "SceneInGame")
             DDAssetBundleManager.Instance.LoadIngameBundles();
+        else if (entering == "SceneWorldMap")
+            DDAssetBundleManager.Instance.LoadLevelAssetsBundles();
         else if (entering == "SceneIntro")
             DDAssetBundleManager.Instance.LoadIntroMemoryBundles();
         else if (entering == "SceneEnding")

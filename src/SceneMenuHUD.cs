@@ -200,6 +200,12 @@ public class SceneMenuHUD : SceneGUI
 		base.OnConfirmBox( m );
 		
 		MessageConfirmBoxConfirm e = (MessageConfirmBoxConfirm)m;
+		// The download offer leads to the download on the main menu, as the lobby's Update does.
+		if( e.ID == "DownloadRewards" )
+		{
+			m_saveGame.RequiresDownloadPrompt = true;
+			SceneManager.Instance.GoToScene( "SceneMainMenu" );
+		}
 		// Premium purchase IDs end with "-" and a number, and the last dash-separated part is
 		// taken as the product offset. IDs that also contain "Close" are the dismiss button of the
 		// same box and must not buy. int.Parse throws if that last part is not a number.

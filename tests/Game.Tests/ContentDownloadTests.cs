@@ -18,23 +18,52 @@ namespace Game.Tests
             Engine.Frames(60);
         }
 
+        /// <summary>On the main menu that an offer led to, the patch is confirmed and downloaded.</summary>
+        private static void DownloadOnTheMainMenu()
+        {
+            GameRun.RunInto<SceneMainMenu>();
+            for (int frame = 0; frame < 600 && !TouchScreen.Tap("GUI-Button-Confirm-PatchConfirm"); frame++)
+                Engine.Frame();
+            GameRun.RunInto<SceneLobby>(3000);
+            Assert.True(SaveGameManager.Instance.SaveGame.IsLoadFromServer);
+            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
+            Engine.Frames(60);
+        }
+
         [Fact]
-        public void TheLobbysUpdateDownloadsTheContentAndTheServersAnnouncementFollows()
+        public void TheLobbysUpdateDownloadsTheContentAndTheServersAnnouncementFollowsAndCloses()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"));
             GameRun.StartInto<SceneLobby>();
             Assert.False(SaveGameManager.Instance.SaveGame.IsLoadFromServer);
 
             Assert.True(TouchScreen.Tap("GUI-Button-AnnouncementButtons-DownloadPrompt-Update"));
-            GameRun.RunInto<SceneMainMenu>();
-            for (int frame = 0; frame < 600 && !TouchScreen.Tap("GUI-Button-Confirm-PatchConfirm"); frame++)
-                Engine.Frame();
-            GameRun.RunInto<SceneLobby>(3000);
-
-            Assert.True(SaveGameManager.Instance.SaveGame.IsLoadFromServer);
-            Assert.True(TouchScreen.Tap("GUI-Button-Cancel-Download Reward"));
-            Engine.Frames(60);
+            DownloadOnTheMainMenu();
             Assert.Contains("GUI-Text-AnnouncementContent text=\"Welcome to the darkness!\"", GameRun.Screen());
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+            Engine.Frames(60);
+
+            Assert.False(SceneManager.Instance.IsAnnouncementsShowing);
+            Assert.Null(SceneManager.Instance.OnAnnouncementsClose);
+        }
+
+        [Fact]
+        public void ConfirmingTheWorldMapsDownloadOfferDownloadsTheContentAndTheWorldOpens()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
+            GameRun.RunInto<SceneWorldMap>();
+            Assert.True(TouchScreen.Tap("GUI-WorldButton-Lightning-4-Small"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Confirm-DownloadRewards"));
+
+            DownloadOnTheMainMenu();
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
+            GameRun.RunInto<SceneWorldMap>();
+            Assert.True(TouchScreen.Tap("GUI-WorldButton-Lightning-4-Small"));
+
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-StageRewards"));
         }
 
         [Fact]

@@ -1,15 +1,20 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world map's stages, open and locked, for a player who has cleared two.</summary>
+    /// <summary>
+    /// The world map's stages, open and locked, for a player who has cleared two, the first with
+    /// all its crowns.
+    /// </summary>
     public class WorldMapTests : GameTest
     {
         public WorldMapTests()
         {
-            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"));
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"),
+                ("DarkDotPlayer_AchievementCrown_1", "7"));
             GameRun.StartInto<SceneLobby>();
             Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
@@ -25,6 +30,24 @@ namespace Game.Tests
 
             Assert.Null(TouchScreen.FindActive("GUI-Container-StageRewards"));
             Assert.Equal(0, LevelManager.Instance.CurrentLevel);
+        }
+
+        [Fact]
+        public void AutoOnAClearedStageSpinsTheRouletteAndItsRewardLandsInTheSave()
+        {
+            SaveGame save = SaveGameManager.Instance.SaveGame;
+            int energy = save.EnergyLeft, rewards = save.Gold + save.Premium + save.Orbs.Sum() + PlayerInventoryManager.Instance.Count;
+
+            Assert.True(TouchScreen.Tap("GUI-WorldButton-Wind-1-Small"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Auto"));
+            Engine.Frames(300);
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-Roulette"));
+            Assert.True(TouchScreen.Tap("GUI-Button-RouletteClose"));
+            Engine.Frames(60);
+
+            Assert.Equal(energy - 3, save.EnergyLeft);
+            Assert.True(save.Gold + save.Premium + save.Orbs.Sum() + PlayerInventoryManager.Instance.Count > rewards);
+            Assert.Equal("SceneWorldMap", SceneManager.Instance.SceneName);
         }
 
         [Fact]
