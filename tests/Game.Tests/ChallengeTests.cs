@@ -51,6 +51,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APoweredBossFightQuitOrTimedOutCountsATry()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "4"));
+            GameRun.StartInto<SceneLobby>();
+            Assert.True(TouchScreen.Tap("GUI-Button-Challenges"));
+            GameRun.RunInto<SceneChallenges>();
+            Assert.True(TouchScreen.Tap("GUI-Button-PowerBoss"));
+            GameRun.RunInto<ScenePoweredBoss>();
+            Assert.True(TouchScreen.Tap("GUI-Button-BossSelect-Wind"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Start"));
+            Assert.True(TouchScreen.Tap("GUI-Button-Confirm-BossSelectConfirm"));
+            GameRun.RunInto<SceneInGame>();
+            SaveGame save = SaveGameManager.Instance.SaveGame;
+            Assert.Equal(1, save.PowerBossTries);
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Pause"));
+            Assert.True(TouchScreen.Tap("GUI-Button-WorldMap"));
+            Assert.True(TouchScreen.Tap("GUI-Button-LSContinue"));
+            GameRun.RunInto<ScenePoweredBoss>();
+            Assert.Equal(2, save.PowerBossTries);
+
+            Assert.True(TouchScreen.Tap("GUI-Button-Start"));
+            GameRun.RunInto<SceneInGame>();
+            Engine.Frames(2200);
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-Defeat"));
+            Assert.Equal(3, save.PowerBossTries);
+        }
+
+        [Fact]
         public void ABossRushLoadsItsFirstBossAndUsesUpTheConsumablesTakenIn()
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"),

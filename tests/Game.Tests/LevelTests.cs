@@ -184,7 +184,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WinningTheMapsLastStageReachesTheEnding()
+        public void WinningTheMapsLastStageReachesTheEndingWhichPagesThroughToTheLobby()
         {
             SaveGame save = EnterStage(5, "GUI-WorldButton-Lightning-6-Boss", download: true);
             Assert.Contains(LevelManager.Instance.Agents, a => a.type == GameObjectType.AGENT_ENEMY_LIGHTNING_BOSS);
@@ -197,6 +197,8 @@ namespace Game.Tests
 
             GameRun.RunInto<SceneEnding>();
             Assert.Equal(6, save.LastClearedLevel);
+
+            GameRun.RunInto<SceneLobby>(6000);
         }
 
         [Fact]
