@@ -60,7 +60,8 @@ public class FriendsList : Singleton<FriendsList>
 
     /// <summary>
     /// Fetches the boards from the server when connected: the global board from the leaderboard
-    /// table, the friends' board from the friends' records; then sorts both boards.
+    /// table, the friends' board from the player's and the friends' records; then sorts both
+    /// boards.
     /// </summary>
     public void SortLeaderBoard()
     {
@@ -83,7 +84,9 @@ public class FriendsList : Singleton<FriendsList>
                 m_isGlobalLeaderboardReady = true;
             });
             mFriendList = new List<FriendUser>();
-            foreach (string friend in UserDataManager.Instance.FriendSocialIDs)
+            List<string> players = new List<string>(UserDataManager.Instance.FriendSocialIDs);
+            players.Add(UserDataManager.Instance.GetUserSocialID());
+            foreach (string friend in players)
             {
                 QueryRequest friendRequest = new QueryRequest { TableName = UserDataManager.USERS_TABLE, KeyConditions = UserDataManager.AttributeIs("SocialID", friend) };
                 server.DynamoDatabase.QueryAsync(friendRequest, (result) =>

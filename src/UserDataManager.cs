@@ -310,11 +310,13 @@ public class UserDataManager : Singleton<UserDataManager>
     }
 
     /// <summary>
-    /// The player's best boss rush score as the leaderboard holds it; the save's own for a guest.
+    /// The player's best boss rush score as the leaderboard holds it: the score of the player's
+    /// row on the friends' board, from the player's record; the save's own where there is none.
     /// </summary>
     public ulong GetLeaderboardScore()
     {
-        return SaveGameManager.Instance.SaveGame.BossRushHighScore;
+        FriendsList.FriendUser player = FriendsList.Instance.FindFriendBySocialUsername(GetUserSocialID());
+        return player != null ? player.mBossRushScore : SaveGameManager.Instance.SaveGame.BossRushHighScore;
     }
 
     /// <summary>

@@ -82,6 +82,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFriendsBoardListsThePlayerByTheServersScoreWhichIsThePlayersBest()
+        {
+            NewFolderWithServerRecord(", \"Score\": \"15000\"");
+            // The boss rush opens for the content that the first launch downloads.
+            GameRun.StartInto<SceneLobby>(download: true, login: "GUI-Button-Facebook");
+            Engine.Frames(60);
+            TouchScreen.Tap("GUI-Button-Cancel-Download Reward");
+            Engine.Frames(60);
+            TouchScreen.Tap("GUI-Button-CloseAnnouncement");
+            Assert.True(TouchScreen.Tap("GUI-Button-Challenges"));
+            GameRun.RunInto<SceneChallenges>();
+            Assert.True(TouchScreen.Tap("GUI-Button-BossRush"));
+            GameRun.RunInto<SceneConsumables>();
+            Engine.Frames(30);
+            Assert.True(TouchScreen.Tap("GUI-Button-Friends"));
+            Engine.Frames(30);
+            string board = GameRun.Screen();
+
+            Assert.Equal(15000UL, SaveGameManager.Instance.SaveGame.BossRushHighScore);
+            Assert.Contains("GUI-Text-LeaderboardName-0 text=\"Sam Ore\"", board);
+            Assert.Contains("GUI-Text-LeaderboardName-1 text=\"Robin Vale\"", board);
+            Assert.Contains("GUI-Text-LeaderboardScore-1 text=\"15000\"", board);
+            Assert.Contains("GUI-Text-LeaderboardName-2 text=\"Kit Lark\"", board);
+        }
+
+        [Fact]
         public void AFailedSignInShowsOneErrorAndItsCloseGoesBackToTheChoice()
         {
             string folder = GameRun.NewFolder();
