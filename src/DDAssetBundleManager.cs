@@ -789,6 +789,21 @@ public partial class DDAssetBundleManager : MonoBehaviour
 
     public void UnloadIngameBundles()
     {
+        UnloadLevelAssetsBundles();
+
+        UnloadDarkletBundles();
+
+        if (Debug.isDebugBuild)
+        {
+            Debug.Log("Unloaded Ingame Bundles");
+        }
+    }
+
+    /// <summary>
+    /// Unloads what LoadLevelAssetsBundles and a level's LoadPrefabs loaded; the darklets stay.
+    /// </summary>
+    public void UnloadLevelAssetsBundles()
+    {
         if (m_loadedIngameBundles != null)
         {
             foreach (AssetBundle curBundle in m_loadedIngameBundles)
@@ -804,13 +819,6 @@ public partial class DDAssetBundleManager : MonoBehaviour
         m_endlessBundle = null;
 
         m_enemyBundles = null;
-
-        UnloadDarkletBundles();
-
-        if (Debug.isDebugBuild)
-        {
-            Debug.Log("Unloaded Ingame Bundles");
-        }
     }
 
     public void UnloadLevelDataBundle()

@@ -157,15 +157,16 @@ public class SceneManager : SingletonBehavior<SceneManager>
     }
 
     /// <summary>
-    /// The asset bundles that a scene plays from go when it is left for another scene; the
-    /// enemies' bundles, which a level and the world map's roulette both read, go once neither
-    /// is entered.
+    /// The asset bundles that a scene plays from go when it is left for another scene; a level
+    /// left for the world map leaves it the enemies' bundles that the map's roulette reads.
     /// </summary>
     private static void UnloadBundles(string leaving, string entering)
     {
         if (leaving == entering)
             return;
-        if ((leaving == "SceneInGame" || leaving == "SceneWorldMap") && entering != "SceneInGame" && entering != "SceneWorldMap")
+        if (leaving == "SceneInGame" && entering == "SceneWorldMap")
+            DDAssetBundleManager.Instance.UnloadDarkletBundles();
+        else if (leaving == "SceneInGame")
             DDAssetBundleManager.Instance.UnloadIngameBundles();
         else if (leaving == "SceneIntro" || leaving == "SceneEnding" || leaving == "SceneMemories")
             DDAssetBundleManager.Instance.UnloadMemoryBundles();
@@ -175,11 +176,11 @@ public class SceneManager : SingletonBehavior<SceneManager>
     /// The asset bundles that a scene plays from start loading as the scene is asked for; the
     /// scene loads once DDAssetBundleManager.HasLoaded.
     /// </summary>
-    private static void LoadBundles(string entering)
+    private static void LoadBundles(string leaving, string entering)
     {
         if (entering == "SceneInGame")
             DDAssetBundleManager.Instance.LoadIngameBundles();
-        else if (entering == "SceneWorldMap")
+        else if (entering == "SceneWorldMap" && leaving != "SceneInGame")
             DDAssetBundleManager.Instance.LoadLevelAssetsBundles();
         else if (entering == "SceneIntro")
             DDAssetBundleManager.Instance.LoadIntroMemoryBundles();
@@ -201,7 +202,13 @@ public class SceneManager : SingletonBehavior<SceneManager>
             return;
         }
         m_nextScene = sceneName;
-        LoadBundles(sceneName);
+        // The enemies' bundles that the world map's roulette read go before the next scene loads
+        // its own.
+        if (m_sceneName == "SceneWorldMap")
+        {
+            DDAssetBundleManager.Instance.UnloadLevelAssetsBundles();
+        }
+        LoadBundles(m_sceneName, sceneName);
         m_exitTimer = isFading ? FADE_DURATION : 0f;
         m_currentState = SCENESTATE.SCENE_EXITING;
         if (isShowingLoadScreen)
