@@ -34,11 +34,12 @@ namespace UnityEngine
                     if (File.Exists(Path.Combine(folder, name + ext)))
                         return new TextAsset(File.ReadAllBytes(Path.Combine(folder, name + ext))) { name = name };
                 // Asked for no type, a blank asset is of the kind the bundle holds: the memories'
-                // comic pages, the darklets' art and the endless run's strips are textures, the
-                // sound bundles clips, the others prefabs.
+                // comic pages, the darklets' art, the enemies' crystals and the endless run's strips
+                // are textures, the sound bundles clips, the others prefabs.
                 string kind = m_path.Replace('\\', '/');
                 if (type == typeof(Object))
-                    type = kind.Contains("/memories/") || kind.Contains("/gacha/") || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
+                    type = kind.Contains("/memories/") || kind.Contains("/gacha/") || kind.Contains("/enemies/")
+                        || kind.EndsWith("/endless.unity3d") ? typeof(Texture2D)
                         : kind.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
             }
             // A prefab that the start's table builds is found under the bundle's name.

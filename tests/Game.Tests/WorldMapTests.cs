@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The world map's stages, open and locked, for a player who has cleared two, the first with
-    /// all its crowns.
+    /// all its crowns, and has downloaded the content.
     /// </summary>
     public class WorldMapTests : GameTest
     {
@@ -15,7 +15,7 @@ namespace Game.Tests
         {
             GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"),
                 ("DarkDotPlayer_AchievementCrown_1", "7"));
-            GameRun.StartInto<SceneLobby>();
+            GameRun.StartInto<SceneLobby>(download: true);
             Assert.True(TouchScreen.Tap("GUI-Button-Story"));
             GameRun.RunInto<SceneWorldMap>();
         }
