@@ -924,7 +924,7 @@ public class UICashShop
         }
 
 		float yPos = 320f;
-		bool isAdsRedeemed = m_saveGame.AdsFreePremiumRedeemCount >= 0;
+		bool isAdsRedeemed = m_saveGame.AdsFreePremiumRedeemCount > 0;
         
 		for(int i = 0; i < (int)ItemSettings.PremiumBundles.Total; i++) {
 			//Determine whether ads is at front or back

@@ -1,12 +1,14 @@
-// Stand-in for the Google Play Games plugin: a signed-out device. Authentication always fails, so
-// no achievement, leaderboard or saved game is reached.
+// Stand-in for the Google Play Games plugin, a service that is not rebuilt: the device's player
+// signs in when asked, and stays signed in until SignOut, for this run of the program. The answer
+// comes on the next frame, as the plugin's does. The achievements and leaderboards UIs and each
+// report write a line (`Google Play Games: ...`) and succeed.
 using System;
 
 namespace GooglePlayGames
 {
     public class PlayGamesLocalUser
     {
-        public bool authenticated { get { return false; } }
+        public bool authenticated { get; internal set; }
         public string id { get { return ""; } }
         public string userName { get { return ""; } }
     }
@@ -42,36 +44,36 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback, bool silent)
         {
-            callback(false);
+            UnityEngine.Engine.NextFrame(() =>
+            {
+                m_localUser.authenticated = true;
+                Console.WriteLine("Google Play Games: signed in");
+                callback(true);
+            });
         }
 
-        public void Authenticate(Action<bool, string> callback, bool silent)
+        public void SignOut()
         {
-            callback(false, "Signed out");
-        }
-
-        public void SignOut() { }
-
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            if (callback != null)
-                callback(false);
-        }
-
-        public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
-        {
-            if (callback != null)
-                callback(false);
+            m_localUser.authenticated = false;
+            Console.WriteLine("Google Play Games: signed out");
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            Console.WriteLine("Google Play Games: score " + score + " reported to " + board);
             if (callback != null)
-                callback(false);
+                callback(true);
         }
 
-        public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
+        public void ShowAchievementsUI()
+        {
+            Console.WriteLine("Google Play Games: achievements shown");
+        }
+
+        public void ShowLeaderboardUI()
+        {
+            Console.WriteLine("Google Play Games: leaderboards shown");
+        }
     }
 }
 

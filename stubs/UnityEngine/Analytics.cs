@@ -1,6 +1,7 @@
 // Stand-ins for Unity Analytics and Unity Ads (UnityEngine.Analytics, UnityEngine.Advertisements):
-// analytics writes a line for each event that it is sent, as a debug build's log would, and an
-// ad-less device has no ad ready.
+// analytics writes a line for each event that it is sent, as a debug build's log would. Ads are a
+// service that is not rebuilt: an ad is always ready, and a shown ad writes a line and is watched
+// to the end at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,16 +52,17 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isSupported { get { return false; } }
-        public static bool isInitialized { get { return false; } }
-        public static bool IsReady() { return false; }
-        public static bool IsReady(string placementId) { return false; }
+        public static bool isSupported { get { return true; } }
+        public static bool isInitialized { get { return true; } }
+        public static bool IsReady() { return true; }
+        public static bool IsReady(string placementId) { return true; }
 
-        /// <summary>No ad is ever ready, so showing one fails.</summary>
+        /// <summary>The ad is shown and watched to the end.</summary>
         public static void Show(ShowOptions options)
         {
+            Console.WriteLine("Unity Ads: rewarded video shown, finished");
             if (options != null && options.resultCallback != null)
-                options.resultCallback(ShowResult.Failed);
+                options.resultCallback(ShowResult.Finished);
         }
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
         private static float s_fixedAccumulator;
+        private static readonly List<Action> s_nextFrame = new List<Action>();
 
         /// <summary>Every live GameObject, in the order it was made.</summary>
         public static IEnumerable<GameObject> AllObjects()
@@ -33,10 +34,20 @@ namespace UnityEngine
             s_objects.Add(go);
         }
 
+        /// <summary>Runs an outside service's answer at the start of the next frame, as its plugin would.</summary>
+        internal static void NextFrame(Action answer)
+        {
+            s_nextFrame.Add(answer);
+        }
+
         /// <summary>Runs one frame.</summary>
         public static void Frame()
         {
             SceneManagement.SceneManager.LoadPending();
+            Action[] answers = s_nextFrame.ToArray();
+            s_nextFrame.Clear();
+            foreach (Action answer in answers)
+                answer();
             foreach (Component c in Live())
             {
                 if (!c.m_awake || c.m_started || !Running(c))
@@ -92,6 +103,7 @@ namespace UnityEngine
                     DestroyNow(go);
             s_objects.Clear();
             s_destroyQueue.Clear();
+            s_nextFrame.Clear();
             SceneManagement.SceneManager.LoadPending(discard: true);
             Coroutine.StopAll();
             Input.SetTouches();

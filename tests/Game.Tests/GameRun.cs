@@ -29,6 +29,7 @@ namespace Game.Tests
             Messenger.CleanUp();
             typeof(Singleton<UserDataManager>).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Facebook.Unity.FB.LogOut();
+            GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
             Program.Boot();
         }
 
