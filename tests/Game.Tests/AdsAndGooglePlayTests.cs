@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,19 +70,12 @@ namespace Game.Tests
             Engine.Frames(60);
             new MessageFlockDead();
             Engine.Frames(300);
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
+            string log = GameRun.Output(() =>
             {
                 Assert.True(TouchScreen.Tap("GUI-Button-DefeatContinue"));
                 Engine.Frames(120);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Unity Ads:", log.ToString());
+            });
+            Assert.Contains("Unity Ads:", log);
             Assert.Null(TouchScreen.FindActive("GUI-Container-Defeat"));
             Assert.NotNull(TouchScreen.FindActive("GUI-Button-Pause"));
         }
@@ -106,10 +98,7 @@ namespace Game.Tests
             Engine.Frames(2);
             Assert.Contains("GUI-Text-GPGSLog text=\"LOG OUT\"", GameRun.Screen());
 
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
+            string log = GameRun.Output(() =>
             {
                 Assert.True(TouchScreen.Tap("GUI-Button-Settings"));
                 Assert.True(TouchScreen.Tap("GUI-Button-GPGS"));
@@ -119,13 +108,9 @@ namespace Game.Tests
                 Assert.True(TouchScreen.Tap("GUI-Button-GPGS"));
                 Engine.Frames(30);
                 Assert.True(TouchScreen.Tap("GUI-Button-GPGS-Leaderboards"));
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Google Play Games: achievements shown", log.ToString());
-            Assert.Contains("Google Play Games: leaderboards shown", log.ToString());
+            });
+            Assert.Contains("Google Play Games: achievements shown", log);
+            Assert.Contains("Google Play Games: leaderboards shown", log);
         }
     }
 }

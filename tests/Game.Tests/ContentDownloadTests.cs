@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -84,10 +83,7 @@ namespace Game.Tests
         [Fact]
         public void TheDarkMemorysPersonalComicOpensAndKeepsItsOwnCount()
         {
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
+            string log = GameRun.Output(() =>
             {
                 (string, string)[] prefs = { ("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"),
                     ("DarkDotPlayer_MemoryUnlock_DarkINTRO", "1"), ("DarkDotPlayer_MemoryUnlock_DarkPERSONAL", "2") };
@@ -108,12 +104,8 @@ namespace Game.Tests
                 Assert.Equal(new[] { 1, 2, 0 }, new[] { DarkMemoryType.INTRO, DarkMemoryType.PERSONAL, DarkMemoryType.ENDING }
                     .Select(type => save.GetMemoryUnlocked(WorldElements.Dark, type)));
                 Assert.Equal(2, save.GetMemoryRevealState(WorldElements.Dark, DarkMemoryType.PERSONAL));
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.DoesNotContain("Exception", log.ToString());
+            });
+            Assert.DoesNotContain("Exception", log);
         }
 
         [Fact]

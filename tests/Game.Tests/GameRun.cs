@@ -70,5 +70,22 @@ namespace Game.Tests
         {
             return string.Join("\n", ScreenContents.Lines());
         }
+
+        /// <summary>What the program writes while these steps run.</summary>
+        public static string Output(Action steps)
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
     }
 }
