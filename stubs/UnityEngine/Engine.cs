@@ -1,7 +1,8 @@
 // Not a Unity class: the stand-in's player loop. It keeps the live GameObjects, calls the scripts'
 // lifecycle methods by reflection as Unity does (Awake, OnEnable, Start, FixedUpdate, Update,
-// LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), resumes coroutines and destroys what
-// Destroy queued, one frame of Time.deltaTime at a time.
+// LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), resumes coroutines, destroys what Destroy
+// queued and runs the answers that outside services' stand-ins put off to the next frame, one
+// frame of Time.deltaTime at a time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
