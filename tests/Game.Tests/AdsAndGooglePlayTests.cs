@@ -61,12 +61,7 @@ namespace Game.Tests
             Engine.Frames(60);
             Assert.True(TouchScreen.Tap("GUI-Button-Back"));
             GameRun.RunInto<SceneLobby>();
-            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
-            GameRun.RunInto<SceneWorldMap>();
-            Assert.True(TouchScreen.Tap("GUI-WorldButton-Wind-3-Boss"));
-            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
-            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
-            GameRun.RunInto<SceneInGame>();
+            GameRun.PlayStage("GUI-WorldButton-Wind-3-Boss");
             Engine.Frames(60);
             new MessageFlockDead();
             Engine.Frames(300);

@@ -113,12 +113,7 @@ namespace Game.Tests
         {
             StartWithContent(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "3"));
             Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
-            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
-            GameRun.RunInto<SceneWorldMap>();
-            Assert.True(TouchScreen.Tap("GUI-WorldButton-Lightning-4-Small"));
-            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
-            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
-            GameRun.RunInto<SceneInGame>();
+            GameRun.PlayStage("GUI-WorldButton-Lightning-4-Small");
             Engine.Frames(60);
 
             new MessageFlockDead();

@@ -66,6 +66,17 @@ namespace Game.Tests
             throw new Exception(typeof(T).Name + " not reached; screen:\n" + Screen());
         }
 
+        /// <summary>From the lobby, opens the world map and plays that stage until its level is running.</summary>
+        public static void PlayStage(string worldButton)
+        {
+            Xunit.Assert.True(TouchScreen.Tap("GUI-Button-Story"));
+            RunInto<SceneWorldMap>();
+            Xunit.Assert.True(TouchScreen.Tap(worldButton));
+            Xunit.Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
+            Xunit.Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
+            RunInto<SceneInGame>();
+        }
+
         public static string Screen()
         {
             return string.Join("\n", ScreenContents.Lines());

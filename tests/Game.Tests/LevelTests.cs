@@ -32,12 +32,7 @@ namespace Game.Tests
                 Engine.Frames(60);
                 Assert.True(TouchScreen.Tap("GUI-Button-CloseAnnouncement"));
             }
-            Assert.True(TouchScreen.Tap("GUI-Button-Story"));
-            GameRun.RunInto<SceneWorldMap>();
-            Assert.True(TouchScreen.Tap(worldButton));
-            Assert.True(TouchScreen.Tap("GUI-Button-RewardsPlay"));
-            Assert.True(TouchScreen.Tap("GUI-Button-IntelConfirm"));
-            GameRun.RunInto<SceneInGame>();
+            GameRun.PlayStage(worldButton);
             RunUntilLoaded();
             return SaveGameManager.Instance.SaveGame;
         }
