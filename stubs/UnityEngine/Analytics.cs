@@ -1,7 +1,7 @@
 // Stand-ins for Unity Analytics and Unity Ads (UnityEngine.Analytics, UnityEngine.Advertisements):
 // analytics writes a line for each event that it is sent, as a debug build's log would. Ads are a
 // service that is not rebuilt: an ad is always ready, and a shown ad writes a line and is watched
-// to the end at once.
+// to the end; its answer comes on the next frame, as the plugin's does once the ad closes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,12 +57,12 @@ namespace UnityEngine.Advertisements
         public static bool IsReady() { return true; }
         public static bool IsReady(string placementId) { return true; }
 
-        /// <summary>The ad is shown and watched to the end.</summary>
+        /// <summary>The ad is shown and watched to the end; the result comes on the next frame.</summary>
         public static void Show(ShowOptions options)
         {
             Console.WriteLine("Unity Ads: rewarded video shown, finished");
             if (options != null && options.resultCallback != null)
-                options.resultCallback(ShowResult.Finished);
+                Engine.NextFrame(() => options.resultCallback(ShowResult.Finished));
         }
     }
 }

@@ -35,6 +35,7 @@ namespace Game.Tests
             Assert.True(TouchScreen.Tap("GUI-Button-Ads"));
             Engine.Frames(300);
             Assert.Equal(darklets + 2, PlayerInventoryManager.Instance.Count);
+            Assert.True(TouchScreen.Tap("GUI-Button-CloseProfile"));
 
             int premium = save.Premium, gold = save.Gold, energy = save.EnergyLeft;
             Assert.True(TouchScreen.Tap("GUI-Button-Premium"));
@@ -54,11 +55,9 @@ namespace Game.Tests
             Assert.True(TouchScreen.Tap("GUI-Button-Back"));
             Assert.True(TouchScreen.Tap("GUI-Button-Energy"));
             Assert.True(TouchScreen.Tap("GUI-Button-AdsEnergyRegen"));
+            Engine.Frame();
             Assert.Equal(energy + 24, save.EnergyLeft);
-            Assert.True(TouchScreen.Tap("GUI-Button-BuyEnergyCancel"));
 
-            TouchScreen.Tap("GUI-Button-CloseProfile"); // the morphed darklet's card, shown for a kind new to the team
-            Engine.Frames(60);
             Assert.True(TouchScreen.Tap("GUI-Button-Back"));
             GameRun.RunInto<SceneLobby>();
             GameRun.PlayStage("GUI-WorldButton-Wind-3-Boss");
