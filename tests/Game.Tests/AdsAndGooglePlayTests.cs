@@ -57,6 +57,7 @@ namespace Game.Tests
             Assert.True(TouchScreen.Tap("GUI-Button-AdsEnergyRegen"));
             Engine.Frame();
             Assert.Equal(energy + 24, save.EnergyLeft);
+            Assert.Null(TouchScreen.FindActive("GUI-Button-BuyEnergyCancel"));
 
             Assert.True(TouchScreen.Tap("GUI-Button-Back"));
             GameRun.RunInto<SceneLobby>();
