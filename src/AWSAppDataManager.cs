@@ -579,7 +579,7 @@ public class AWSAppDataManager
 
             yield return new WaitUntil(()=> { return Caching.ready;});
 
-            DDAssetBundleManager.Instance.UnloadAssetBundle(bundle.filename.Replace("-","/").Split(new char[]{'.'})[0]);
+            DDAssetBundleManager.Instance.UnloadAssetBundle(bundle.filename.Split(new char[]{'.'})[0]);
 
 			// int.Parse is used here because only entries whose version already parsed in the
 			// first pass can reach failedBundles.
@@ -609,7 +609,7 @@ public class AWSAppDataManager
             }
 
             mTotalBytesDownloaded += bundle.bytes;
-            DDAssetBundleManager.Instance.AddAssetBundle(mCurrentDownloadingWWW.assetBundle, bundle.filename.Replace("-","/").Split(new char[]{'.'})[0]);
+            DDAssetBundleManager.Instance.AddAssetBundle(mCurrentDownloadingWWW.assetBundle, bundle.filename.Split(new char[]{'.'})[0]);
         }
     }
 
