@@ -207,7 +207,8 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// Pitch is set on the layer's shared AudioSource and stays for every later sound on that
-    /// layer. The one-shot scale is layer volume × volumeScale, e.g. 0.5 × 0.8 = 0.4.
+    /// layer. The source already plays at the layer volume, so the one-shot is scaled by
+    /// volumeScale alone and plays at layer volume × volumeScale, e.g. 0.5 × 0.8 = 0.4.
     /// </summary>
     public void PlayOnce(AudioClip clip, AudioLayer a, float pitchValue, float volumeScale = 1.0f)
     {
@@ -220,7 +221,7 @@ public class AudioManager : MonoBehaviour
         else
         {
             a.GetComponent<AudioSource>().pitch = pitchValue;
-            a.GetComponent<AudioSource>().PlayOneShot(clip, a.volume * volumeScale);
+            a.GetComponent<AudioSource>().PlayOneShot(clip, volumeScale);
         }
     }
     #endregion
@@ -302,6 +303,8 @@ public class AudioManager : MonoBehaviour
                 {
                     layer.GetComponent<AudioSource>().loop = true;
                     layer.GetComponent<AudioSource>().UnPause();
+                    if (!layer.GetComponent<AudioSource>().isPlaying)
+                        layer.GetComponent<AudioSource>().Play();
 
                     return;
                 }
