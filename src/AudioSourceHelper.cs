@@ -44,7 +44,7 @@ public class AudioSourceHelper : MonoBehaviour
     public void PlayOneShot(AudioClip clip)
     {
         // play clip at current volume
-        m_audio.PlayOneShot(clip, m_audio.volume);
+        m_audio.PlayOneShot(clip);
     }
 
     public void PlayLoop(AudioClip clip)
