@@ -10,6 +10,7 @@ public class ComponentBlink : ComponentBase
     /// Mid-grey placeholder until Start reads the renderer's real colour.
     /// </summary>
     private Color m_original = new Color(0.5f, 0.5f, 0.5f, 1f);
+    private bool m_hasOriginal;
     public Color blinkColor = ComponentSettings.Blink_HurtColor;
     
     public ComponentMessages MessageToBlink;
@@ -55,7 +56,7 @@ public class ComponentBlink : ComponentBase
         // Zeroing the timer and restoring the colour drops any blink cut short while updates were
         // off.
         m_timer = 0.0f; //Ensure that blink will end.
-        GetComponent<Renderer>().material.color = m_original;
+        if(m_hasOriginal) GetComponent<Renderer>().material.color = m_original;
         EnableUpdates();
     }
     public void OnDisable()
@@ -133,5 +134,6 @@ public class ComponentBlink : ComponentBase
     public void OnUpdateOriginal()
     {
         m_original = GetComponent<Renderer>().material.color;
+        m_hasOriginal = true;
     }
 }
