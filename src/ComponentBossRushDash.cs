@@ -14,6 +14,7 @@ public class ComponentBossRushDash : ComponentBase
         Family = ComponentFamily.DAMAGE;
         
         m_isTravelling = true;
+        m_isDestroying = false;
         
         EnableUpdates();
     }
