@@ -75,6 +75,9 @@ public class ComponentDarkBossPhases : ComponentBossPhases
 
 	public void OnEnable()
 	{
+		CompMessenger.Remove(messageNextPhase,new ComponentMessenger.ReceiveMessageDelegate(OnMessage));
+		CompMessenger.Listen(messageNextPhase,new ComponentMessenger.ReceiveMessageDelegate(OnMessage));
+
 		m_noOfPhase = phaseIntervals.Length;
 		m_currentPhase = (startAtPhase <= m_noOfPhase) ? startAtPhase : m_noOfPhase; // Debug
 		// messageOnPhaseReady is zero-based while m_currentPhase is one-based.
@@ -175,7 +178,7 @@ public class ComponentDarkBossPhases : ComponentBossPhases
 
 				}
 			}
-			else
+			else if(!m_bIsInPhase)
 				m_timer -= deltaTime;
 
 			if(m_bIsInPhase)
@@ -385,6 +388,8 @@ public class ComponentDarkBossPhases : ComponentBossPhases
 
 			// Restarts the action loop from idle after the current phase delay, and hides the HP
 			// bar until the shroud step shows it again.
+			if(m_currentAction == DARKBOSSACTIONS.SPAWNELEMENTALS)
+				DestroyElementals();
 			m_currentAction = DARKBOSSACTIONS.IDLE;
 			m_timer = phaseIntervals[m_currentPhase - 1];
 
