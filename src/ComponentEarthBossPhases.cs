@@ -28,12 +28,14 @@ public class ComponentEarthBossPhases : ComponentBossPhases
 	private int m_activeParts;
 	private GameObject m_hpBar;
     private bool m_bEnabled;
+    private bool m_bListensNextPhase;
 
     public override void Init()
     {
         Family = ComponentFamily.ATTRIBUTES;
 
         CompMessenger.Listen(messageNextPhase, OnMessage);
+        m_bListensNextPhase = true;
         CompMessenger.Listen(messageToReposition, OnReposition);
         CompMessenger.Listen(ComponentMessages.SYS_ENABLE, OnEnable);
         CompMessenger.Listen(ComponentMessages.SYS_DISABLE, OnDisable);
@@ -41,6 +43,12 @@ public class ComponentEarthBossPhases : ComponentBossPhases
     }
 
     public void OnEnable() {
+
+        if (!m_bListensNextPhase)
+        {
+            CompMessenger.Listen(messageNextPhase, OnMessage);
+            m_bListensNextPhase = true;
+        }
 
         m_noOfPhase = phaseCooldowns.Length;
         // With e.g. 4 cooldowns and startAtPhase 6, the fight starts at phase 4; an empty array
@@ -64,9 +72,9 @@ public class ComponentEarthBossPhases : ComponentBossPhases
     public void OnDisable()
     {
         CompMessenger.Remove(messageNextPhase, OnMessage);
+        m_bListensNextPhase = false;
 
-        // Only messageNextPhase is dropped here, while Init listens to it again only once, so it
-        // stays unheard after a disable and re-enable.
+        // Only messageNextPhase is dropped here; OnEnable listens to it again.
         DisableUpdates();
     }
 
@@ -167,7 +175,9 @@ public class ComponentEarthBossPhases : ComponentBossPhases
     {
         // Get an array of all the players and target one of them at random
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
-        // With no tagged players the range is empty and indexing the array throws.
+        // With no tagged players there is nothing to target, so the boss stays where it is.
+        if (players.Length == 0)
+            return;
         int playerToTarget = Random.Range(0, players.Length);
 
         attackTargetPosition = players[playerToTarget].transform.position;
