@@ -34,6 +34,9 @@ public class ComponentElement : ComponentBase
     private bool mFirstInit = true;
     #endregion
 
+    // Element change listeners registered in Init, kept so CleanUp can remove the same delegates
+    private ComponentMessenger.ReceiveMessageDelegate[] mElementListeners;
+
     static ComponentMessenger.ReceiveMessageDelegate bind<T>(Action<T> action, T value)
     {
         return () =>
@@ -108,16 +111,29 @@ public class ComponentElement : ComponentBase
         // Start at null
         mCurrentElement = null;
 
+        mElementListeners = new ComponentMessenger.ReceiveMessageDelegate[]
+        {
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Dark),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Wind),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Fire),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Water),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Earth),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Ice),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Mud),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Magma),
+            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Lightning)
+        };
+
         // We want this component to be listening for component messages
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_DARK, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Dark));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WIND, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Wind));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_FIRE, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Fire));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WATER, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Water));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_EARTH, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Earth));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_ICE, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Ice));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MUD, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Mud));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MAGMA, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Magma));
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_LIGHTNING, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Lightning));
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_DARK, mElementListeners[0]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WIND, mElementListeners[1]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_FIRE, mElementListeners[2]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WATER, mElementListeners[3]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_EARTH, mElementListeners[4]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_ICE, mElementListeners[5]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MUD, mElementListeners[6]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MAGMA, mElementListeners[7]);
+        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_LIGHTNING, mElementListeners[8]);
         CompMessenger.Listen(ComponentMessages.ENABLE_AGENT, OnEnableAgent);
         CompMessenger.Listen(ComponentMessages.LEVELLOADED, OnEnableAgent);
 
@@ -138,17 +154,19 @@ public class ComponentElement : ComponentBase
     #endregion
     public override void CleanUp()
     {
-        // Remove is handed new delegates from bind, so unsubscribing works only if the messenger
-        // matches them by something other than reference.
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_DARK, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Dark));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WIND, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Wind));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_FIRE, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Fire));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WATER, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Water));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_EARTH, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Earth));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_ICE, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Ice));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MUD, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Mud));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MAGMA, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Magma));
-        CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_LIGHTNING, bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Lightning));
+        // Remove is handed the same delegates that Init registered.
+        if (mElementListeners != null)
+        {
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_DARK, mElementListeners[0]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WIND, mElementListeners[1]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_FIRE, mElementListeners[2]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WATER, mElementListeners[3]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_EARTH, mElementListeners[4]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_ICE, mElementListeners[5]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MUD, mElementListeners[6]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MAGMA, mElementListeners[7]);
+            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_LIGHTNING, mElementListeners[8]);
+        }
         CompMessenger.Remove(ComponentMessages.ENABLE_AGENT, OnEnableAgent);
         CompMessenger.Remove(ComponentMessages.LEVELLOADED, OnEnableAgent);
     }
