@@ -48,8 +48,9 @@ public class ComponentFireBossPhases : ComponentBossPhases {
 	public override void Init() {
 		Family = ComponentFamily.ATTRIBUTES;
 
-		// yRange comes out negative, so "top" and "bottom" below are mirrored; laneCount follows
-		// the same sign, so viewport size decides how many horizontal lanes exist.
+		// The viewport rect's height is negative (its yMin is the top edge), so it is negated here
+		// and yRange is half the view's height less a margin. laneCount follows from it, so
+		// viewport size decides how many horizontal lanes exist.
 		yRange = (-CameraManager.Instance.GetViewportRect().height - 30) / 2;
 		xRange = CameraManager.Instance.GetViewportRect().width / 2 + 40;
 		
@@ -81,6 +82,8 @@ public class ComponentFireBossPhases : ComponentBossPhases {
 		m_phaseCoolDownTimer = phaseCooldowns[m_currentPhase - 1];
 		GetComponent<ComponentHP>().OnHPDisable();
 		m_bEnabled = true;
+		CompMessenger.Remove(messageNextPhase, OnMessage);
+		CompMessenger.Listen(messageNextPhase, OnMessage);
 
 		EnableUpdates();
 	}
