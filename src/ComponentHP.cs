@@ -23,6 +23,8 @@ public class ComponentHP : ComponentBase
     public int resetCounter = 0;
     public bool IsEnabled { get { return m_bEnable; } }
     bool triggeredBySelf = false;
+    float m_baseHP;
+    bool m_bBaseHPSet = false;
 
 	public override void Init()
 	{
@@ -60,7 +62,12 @@ public class ComponentHP : ComponentBase
 
             // The multiplier is applied twice, so growth is quadratic: at level 3 the factor is
             // 1.6 * 1.6 = 2.56, and 100 HP becomes 256.
-            HP = Mathf.Round(HP * (1f + (hpMultiplier - 1) * 0.3f) * (1f + (hpMultiplier - 1) * 0.3f));
+            if (!m_bBaseHPSet)
+            {
+                m_baseHP = HP;
+                m_bBaseHPSet = true;
+            }
+            HP = Mathf.Round(m_baseHP * (1f + (hpMultiplier - 1) * 0.3f) * (1f + (hpMultiplier - 1) * 0.3f));
             // Levels 1 to 3 use a single phase. Levels 4 to 6 split HP across two phases, and
             // anything else across three, including values below 1.
             if (hpMultiplier >= 1 && hpMultiplier < 4)
