@@ -68,6 +68,8 @@ public class ComponentIceBossPhases : ComponentBossPhases
         m_bEnabled = true;
         if(snowSystem)
             snowSystem.GetComponent<ParticleSystem>().Play();
+        CompMessenger.Remove(messageNextPhase, OnMessage);
+        CompMessenger.Listen(messageNextPhase, OnMessage);
         EnableUpdates();
     }
 
@@ -289,7 +291,7 @@ public class ComponentIceBossPhases : ComponentBossPhases
         float damage = GetAttribute<float>(AttributeKeys.DAMAGE_RECEIVED).Value;
         // Reformed, the boss takes full damage. Shattered, it takes 10% with a minimum of 5, so a
         // 30-point hit deals 5.
-        if (!m_Shatter)
+        if (m_Shatter)
         {
             damage *= 1f;
         }
