@@ -53,6 +53,8 @@ public class ComponentLightningBossPhases : ComponentBossPhases
 		m_currentPhase = (startAtPhase <= m_noOfPhase)? startAtPhase: m_noOfPhase;
 		m_phaseCoolDownTimer = phaseIntervals;
 		m_bEnabled = true;
+		CompMessenger.Remove(messageNextPhase, OnNextPhase);
+		CompMessenger.Listen(messageNextPhase, OnNextPhase);
 		EnableUpdates();
 	}
 	
