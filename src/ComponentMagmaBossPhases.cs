@@ -54,6 +54,8 @@ public class ComponentMagmaBossPhases : ComponentBossPhases
 		m_currentPhase = (startAtPhase <= m_noOfPhase)? startAtPhase: m_noOfPhase;
 		m_phaseCoolDownTimer = phaseIntervals;
 		m_bEnabled = true;
+		CompMessenger.Remove(messageNextPhase, OnMessage);
+		CompMessenger.Listen(messageNextPhase, OnMessage);
 		EnableUpdates();
 		// HP stays disabled through the opening interval and is re-enabled only when the boss
 		// fires.
