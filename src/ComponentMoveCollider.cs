@@ -38,6 +38,10 @@ public class ComponentMoveCollider : ComponentBase
     {
         // The Z part of Movement is dropped because 2D collider offsets are two-dimensional.
         Vector2 movement = new Vector2(Movement.x, Movement.y);
+        if (m_collider == null)
+        {
+            return;
+        }
         m_collider.offset = m_collider.offset + movement;
         
     }
