@@ -170,17 +170,18 @@ public class ComponentMoveToObject : ComponentBase
 				Vector3 newPos = m_oriPos;
 				if( m_elapseTime < timeDuration )
 				{
-					// In timed mode the target's world position is added as an offset from the
-					// start point, not aimed at directly.
-					newPos.x = m_oriPos.x + (newTargetPos.x * (m_elapseTime / timeDuration ));
-					newPos.y = m_oriPos.y + (newTargetPos.y * (m_elapseTime / timeDuration ));
+					// In timed mode the object moves from the start point towards the target's
+					// world position.
+					Vector3 offset = newTargetPos - m_oriPos;
+					newPos.x = m_oriPos.x + (offset.x * (m_elapseTime / timeDuration ));
+					newPos.y = m_oriPos.y + (offset.y * (m_elapseTime / timeDuration ));
 
                     //Rotate the object based on the direction
 					if( rotateObject == true )
 					{
-						if( newTargetPos.sqrMagnitude != 0 )
+						if( offset.sqrMagnitude != 0 )
 						{
-							float degrees = Mathf.Atan2 (newTargetPos.y, newTargetPos.x);
+							float degrees = Mathf.Atan2 (offset.y, offset.x);
 							degrees *= (180/Mathf.PI);
 							degrees += 90; //Because our model is 90 degree rotated by default
 							transform.eulerAngles = new Vector3 (0, 0, degrees);
@@ -194,9 +195,9 @@ public class ComponentMoveToObject : ComponentBase
 				}
 				else
 				{
-					// At the end the object lands on start plus target position and messageOnReach
+					// At the end the object lands on the target position and messageOnReach
 					// fires once.
-					newPos = m_oriPos + newTargetPos;
+					newPos = newTargetPos;
 					m_isTriggered = false;
 					CompMessenger.Publish(messageOnReach);
 				}
