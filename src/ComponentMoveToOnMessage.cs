@@ -67,13 +67,13 @@ public class ComponentMoveToOnMessage : ComponentBase
 			if( m_elapseTime < 1.0f )
 			{
 				// A target (3,0) from the origin is at 1.5 after 0.5 s.
-				newPos.x = Mathf.Lerp( m_oriPos.x, m_oriPos.x + targetPosition.x, m_elapseTime / 1.0f );
-				newPos.y = Mathf.Lerp( m_oriPos.y, m_oriPos.y + targetPosition.y, m_elapseTime / 1.0f );
+				newPos.x = Mathf.Lerp( m_oriPos.x, targetPosition.x, m_elapseTime / 1.0f );
+				newPos.y = Mathf.Lerp( m_oriPos.y, targetPosition.y, m_elapseTime / 1.0f );
 			}
 			else
 			{
-				// The final snap uses targetPosition as an absolute world position, while the move
-				// toward it was relative to the start.
+				// The final snap uses targetPosition as an absolute world position, as does the move
+				// toward it.
 				newPos = targetPosition;
 				m_bIsEnabled = false;
                 // Used to disable themselves if they are acting as some kind of cutscene
