@@ -77,8 +77,8 @@ public class ComponentMovementBeam : ComponentBase {
         m_transform.position += m_velocity.Value * deltaTime;
 
         // A while loop rather than an if, so one long frame can queue several segments; with
-        // m_height of zero or less it would never exit.
-        while(m_distanceTravelled >= m_height) {
+        // m_height of zero or less it is skipped.
+        while(m_height > 0 && m_distanceTravelled >= m_height) {
             // Subtracts the whole accumulated distance, not one height, so the range budget can
             // shrink faster than the distance actually covered.
             maxRange -= m_distanceTravelled;
