@@ -58,6 +58,8 @@ public class ComponentMudBossPhases : ComponentBossPhases {
     public void OnEnable() {
 		m_timer = phaseIntervals;
 		m_bEnabled = true;
+        CompMessenger.Remove(messageNextPhase, OnMessage);
+        CompMessenger.Listen(messageNextPhase, OnMessage);
         EnableUpdates();
 	}
 
@@ -83,9 +85,9 @@ public class ComponentMudBossPhases : ComponentBossPhases {
 			m_punchedLanes.Clear ();
 			// Fist targets are set again for the new phase's drop types before children hear the
 			// message.
+			m_currentAction = MUDBOSSACTIONS.IDLING;
 			PresetHandTargets ();
 			m_fistsRotating = false;
-			m_currentAction = MUDBOSSACTIONS.IDLING;
 			CompMessenger.Publish(messageOnPhaseReady[phase]);
 			Transform t = transform;
 			int childCount = t.childCount;
@@ -331,9 +333,13 @@ public class ComponentMudBossPhases : ComponentBossPhases {
 			if(m_punchedLanes.IndexOf(i) != -1) continue;
             candidates.Add(i);
 		}
-		// The int overload of Range excludes its maximum, so the last candidate is never picked;
-		// with no candidates left the lookup below throws.
-		int index = UnityEngine.Random.Range (0, candidates.Count - 1);
+		// When every lane has been used, all lanes become candidates again.
+		if(candidates.Count == 0) {
+			m_punchedLanes.Clear ();
+			for(int i=0; i<m_mudslideLanes.Count; ++i) candidates.Add(i);
+		}
+		// The int overload of Range excludes its maximum, so it is passed the candidate count.
+		int index = UnityEngine.Random.Range (0, candidates.Count);
 		float y = -CameraManager.Instance.GetViewportRect().height;
         y *= 0.6f;
 		// y lies between 50 and -0.6 times the viewport height, and is subtracted from the boss's
