@@ -168,7 +168,7 @@ public class ComponentPlaneSpriteAnimator : ComponentBase {
 			m_spriteList = new List<Sprite>(m_compSpriteRenderer.Sprites);
 			totalFrames = m_spriteList.Count;
 			// StartingSprite 0 and the default of -1 both leave m_currentFrame unchanged here.
-			if (m_compSpriteRenderer.StartingSprite != 0)
+			if (m_compSpriteRenderer.StartingSprite > 0)
 			{
 				m_currentFrame = m_compSpriteRenderer.StartingSprite;
 			}
@@ -179,6 +179,7 @@ public class ComponentPlaneSpriteAnimator : ComponentBase {
 			
 			if (CompSpriteRenderer.Texture == null)
 			{
+				totalFrames = 0;
 				return;
 			}
 			// Frames are cut row by row from the sheet; with numberOfColumns 4, frame 5 is column
@@ -251,8 +252,11 @@ public class ComponentPlaneSpriteAnimator : ComponentBase {
 		if (randomizeOnReset)
 		{
 			// The upper bound of the int Random.Range is exclusive, so the pick stays within
-			// startFrame to startFrame + numberOfFrames - 1.
-			int random = Random.Range(startFrame, startFrame + numberOfFrames);
+			// startFrame to startFrame + numberOfFrames - 1, or in reverse within
+			// startFrame - numberOfFrames + 1 to startFrame.
+			int random = playInReverse
+				? Random.Range(startFrame - numberOfFrames + 1, startFrame + 1)
+				: Random.Range(startFrame, startFrame + numberOfFrames);
             m_currentFrame = random;
 		}
 		else
