@@ -81,7 +81,7 @@ public class ComponentRandomExplosion : ComponentBase {
 		// With radius 0.5 and no spawnOffset the point lies within 0.5 units of the object's
 		// position.
 		Vector2 offset = Random.insideUnitCircle * radius + spawnOffset;
-		Vector3 pos = transform.position + new Vector3(offset.x, offset.y, transform.position.z);
+		Vector3 pos = transform.position + new Vector3(offset.x, offset.y, 0f);
 		CompMessenger.Publish(messageOnExplode);
 		// create the explosion
 		CreateExplosion(pos);
