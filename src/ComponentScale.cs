@@ -159,21 +159,21 @@ public class ComponentScale : ComponentBase
         }
         else
         {
-            // The end state is Vector3.one, not endScale, so an endScale other than 1 is not kept
+            // The end state is endScale, so the final scale is kept
             // after completion.
-            transform.localScale = Vector3.one;
+            transform.localScale = Vector3.one * endScale;
             CompMessenger.Publish(messageOnScaleComplete);
             m_bEnabled = false;
             m_timer = 0;
 
             if(stopCollisionScale)
             {
-                GetComponent<CircleCollider2D>().radius = m_originalCollisionWidth;
+                GetComponent<CircleCollider2D>().radius = m_originalCollisionWidth * (1.0f / endScale);
             }
 
             if(stopCollisionMoving)
             {
-                GetComponent<CircleCollider2D>().offset = m_originalCollisionOffset;
+                GetComponent<CircleCollider2D>().offset = m_originalCollisionOffset * (1.0f / endScale);
             }
 
             // Remove from update manager
