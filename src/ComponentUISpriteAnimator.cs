@@ -26,6 +26,7 @@ public class ComponentUISpriteAnimator : ComponentBase
     // We cache the current frame 
     private int m_currFrame;
     private float m_elapsedTime;
+    private bool m_hasEnded;
 
     // Use this for initialization
     public void LoadSprite(string texString)
@@ -33,6 +34,7 @@ public class ComponentUISpriteAnimator : ComponentBase
         GetComponent<ComponentSpritesFromTexture>().LoadSprites(texString, PixelWidth, PixelHeight, NumOfColumns, NumOfFrames);
         m_isInit = true;
         m_elapsedTime = 0;
+        m_hasEnded = false;
 
         // This runs before m_currFrame is set from StartFrame, so the first sprite shown is
         // whatever frame m_currFrame already held.
@@ -56,6 +58,7 @@ public class ComponentUISpriteAnimator : ComponentBase
     
         m_isInit = true;
         m_elapsedTime = 0;
+        m_hasEnded = false;
 
         
         GetComponent<Image>().sprite = GetComponent<ComponentSpritesFromTexture>().GetSprite(m_currFrame);
@@ -94,10 +97,12 @@ public class ComponentUISpriteAnimator : ComponentBase
                     }
                     else 
                     {
-                        if (MessageOnEnd != ComponentMessages.NONE)
+                        m_currFrame = EndFrame;
+                        if (!m_hasEnded && MessageOnEnd != ComponentMessages.NONE)
                         {
                             CompMessenger.Publish(MessageOnEnd);
                         }
+                        m_hasEnded = true;
                     }
                 }
                 GetComponent<Image>().sprite = GetComponent<ComponentSpritesFromTexture>().GetSprite(m_currFrame);
@@ -110,6 +115,7 @@ public class ComponentUISpriteAnimator : ComponentBase
         // The elapsed time is not reset here, so the first frame after a reset may last less than
         // a full frame.
         m_currFrame = StartFrame;
+        m_hasEnded = false;
         GetComponent<Image>().sprite = GetComponent<ComponentSpritesFromTexture>().GetSprite(m_currFrame);
     }
 }
