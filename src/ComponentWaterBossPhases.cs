@@ -37,6 +37,8 @@ public class ComponentWaterBossPhases : ComponentBossPhases
         m_currentPhase = startAtPhase <= m_noOfPhase ? startAtPhase : m_noOfPhase;
         m_phaseCoolDownTimer = 0.0f;
         m_bEnabled = true;
+        CompMessenger.Remove(messageNextPhase, OnMessage);
+        CompMessenger.Listen(messageNextPhase, OnMessage);
         // HP is switched off at the start and between phases, so the boss cannot be damaged while
         // a phase is readying.
         GetComponent<ComponentHP>().OnHPDisable();
@@ -53,7 +55,7 @@ public class ComponentWaterBossPhases : ComponentBossPhases
 
     public void OnDisable()
     {
-        // OnDisable also drops the next-phase listener, and re-enabling does not add it back.
+        // OnDisable also drops the next-phase listener; OnEnable adds it back.
         CompMessenger.Remove(messageNextPhase, OnMessage); DisableUpdates();
     }
 
