@@ -55,7 +55,9 @@ public class ComponentWindBossPhases : ComponentBossPhases
 		m_currentPhase	= (startAtPhase <= m_noOfPhase) ? startAtPhase : m_noOfPhase;
 		m_weaponTimer	= 0;
         m_phaseCoolDownTimer = phaseIntervals;
-		InitParts();
+		CompMessenger.Remove(messageNextPhase, new ComponentMessenger.ReceiveMessageDelegate(OnMessage));
+		CompMessenger.Listen(messageNextPhase, new ComponentMessenger.ReceiveMessageDelegate(OnMessage));
+		if(m_parts == null) InitParts(); else ReactivateParts();
 		ComponentBlink[] blinks = GetComponents<ComponentBlink>();
 		for(int ii = 0; ii < blinks.Length; ii++)
 		{
