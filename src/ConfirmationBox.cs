@@ -220,7 +220,7 @@ public class ConfirmationBox
             m_padding += 30f;
         }
 
-        SetText(notice);
+        SetText(notice ?? string.Empty);
 
         if (needsConfirmButton)
         {
