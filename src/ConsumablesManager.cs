@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 public class ConsumablesManager
 {
     private static readonly ConsumablesManager instance;
-    private List<ItemInstance> mList;
+    private List<ItemInstance> mList = new List<ItemInstance>();
 
     public List<ItemInstance> List
     {
@@ -90,6 +90,8 @@ public class ConsumablesManager
     public void ClearStats()
     {
         Array.Clear(mItemBonusStats, 0, mItemBonusStats.Length); ;
+        mItemBonusStats[(int)Item_Data.Effects.elemateria] = 1.0f;
+        mItemBonusStats[(int)Item_Data.Effects.attackspeed] = 1.0f;
         mShield = 0;
     }
 
