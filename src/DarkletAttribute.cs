@@ -273,6 +273,10 @@ public class DarkletEffectsStack
 			// Each "{...}" group is one attribute's leveling text. The braces are stripped here
 			// and the groups are kept in order.
 			start = leveling.IndexOf("{",i) + 1;
+			if(start == 0)
+			{
+				break;
+			}
 			end = leveling.IndexOf("}",start);
 			
 			temp_lev.Add(leveling.Substring(start, end - start));
@@ -282,7 +286,7 @@ public class DarkletEffectsStack
 		
 		// Elements, effects and leveling groups are matched by position, so any count mismatch
 		// rejects the whole definition.
-		if(temp_elem.Length != temp_effect.Length || temp_elem.Length != temp_lev.Count)
+		if(temp_effect == null || temp_elem.Length != temp_effect.Length || temp_elem.Length != temp_lev.Count)
 		{
 			return null;
 		}
