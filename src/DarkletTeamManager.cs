@@ -344,9 +344,9 @@ public class DarkletTeamManager
             img.InitRenderer();
         }
 		
-		// Overwrites the shield with the floored team stat only, so the star-count base and
-		// equipment scaling from GetBaseShield are not part of the value set here.
-		mShield = Mathf.FloorToInt(mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Shield]);
+		// Resets the shield to the value from GetBaseShield, including the star-count base and
+		// equipment scaling.
+		mShield = GetBaseShield();
 		mBreakerBonus = 1.0f + (mNonElementalTeamStats[(int)Darklet_Data.NonElementalTeamStats.Breaker] / Darklet_Data.HundredPercent);
 
         

@@ -56,6 +56,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelStartsWithTheShieldsThatTheStarCountGives()
+        {
+            // Forty stars give a base of two shields, which the HUD shows as two lit icons.
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"), ("DarkDotPlayer_LevelClearedAt_", "2"),
+                ("DarkDotPlayer_DarkletStarCount", "40"));
+            GameRun.StartInto<SceneLobby>();
+            GameRun.PlayStage("GUI-WorldButton-Wind-3-Boss");
+            Engine.Frames(60);
+
+            string screen = GameRun.Screen();
+            Assert.Contains("guiShieldIcons-1", screen);
+            Assert.DoesNotContain("guiShieldIcons-2", screen);
+        }
+
+        [Fact]
         public void ADragDrawsAShapeThatTheFlockTakes()
         {
             EnterWindStage3();
