@@ -850,9 +850,9 @@ public class DialogueManager
 				// Removed before showing, so the same height cannot fire again on a later report.
 				m_heightTriggers.Remove(currentHighestActivatedHeight);
 				shownDialogue = ShowDialogue(m_currentDialogueString);
+				m_active = true;
 				ShowFrames(m_currentDialogueString,0);
 				new MessageTutorialString(m_currentDialogueString);
-				m_active = true;
 			}
 		}
 		else if(m_dialogues.ContainsKey(message.TriggerEvent) && 
@@ -921,9 +921,12 @@ public class DialogueManager
 	private void OnDelayEnd(Message m)
 	{
 		if(m_active){
-			// Assumes ShowFrames set a tap hand; a dialogue whose first frame had no title leaves
-			// this from an earlier dialogue or null.
-			m_dialogueTapToContinue.SetActive(true);
+			// A dialogue whose first frame had no title leaves this from an earlier dialogue or
+			// null.
+			if(m_dialogueTapToContinue != null)
+			{
+				m_dialogueTapToContinue.SetActive(true);
+			}
 			m_input_active = true;
 		}
 	}
