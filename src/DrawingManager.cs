@@ -122,7 +122,7 @@ public sealed class DrawingManager {
 	/// </summary>
 	public void Draw() {
 		m_lineRenderer.SetVertexCount(m_points.Count);
-		Vector3 offset = GetCameraOffSet();
+		Vector3 offset = m_bIsSampling ? GetCameraOffSet() : Vector3.zero;
 		for (int i = 0; i < m_points.Count; i++) {
 			m_lineRenderer.SetPosition(i, m_points[i] + offset);
 		}
