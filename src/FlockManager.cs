@@ -120,6 +120,11 @@ public sealed class FlockManager
 			}
         }
 
+		if (m_strength <= 12 && m_agentRegistry.ContainsKey(12))
+		{
+			DestroyWaterBurstDarklet();
+		}
+
 		if (m_flock != null)
 		{
 			Object.Destroy(m_flock);
@@ -173,12 +178,12 @@ public sealed class FlockManager
         List<Vector3> points = Polygon.ScalePolygon(controller.PointsList, scaleFactor, origin);
 		
         // A shape below 1900 area is rescaled so it reaches the minimum, e.g. area 950 with factor
-        // 0.5 retries with factor 1.0.
+        // 0.5 retries with factor 0.5 * sqrt(2).
         float area = Polygon.AreaOfPolygon(points);
         float minArea = 1900f;
         if (area < minArea)
         {
-            ScaleFlock(scaleFactor * (minArea / area), origin);
+            ScaleFlock(scaleFactor * Mathf.Sqrt(minArea / area), origin);
             return;
         }
         controller.SetPoints(points);
