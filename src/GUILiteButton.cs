@@ -340,9 +340,9 @@ public class GUILiteButton : GUILiteImage
 					newColor.highlightedColor = newColor.normalColor;
 					
 					GUIButton.colors = newColor;
-
-					if(setColorForAllChildren) SetColorOfSelfAndChildren(Color.white, true);
 				}
+
+				if(setColorForAllChildren) SetColorOfSelfAndChildren(Color.white, true);
 			}
 
 		if(m_buttonTxt != null)
@@ -470,6 +470,7 @@ public class GUILiteButton : GUILiteImage
 			// Set the state back to up right away so that a subsequent press
 			// does not find the state still down when this coroutine ends.
 			m_state = BUTTONSTATE.UP;
+			HideToolTip();
 		}
 	}
 	
