@@ -41,8 +41,8 @@ public class GUILiteCostButton : GUILiteButton
 
 		m_buttonText.GetComponent<Text>().resizeTextForBestFit = true;
 
-		// An empty iconTex leaves m_icon unset, and SetCost, LoadIconTex, SetIconScale and Enable
-		// all dereference it; only Disable checks it.
+		// An empty iconTex leaves m_icon unset, and LoadIconTex and SetIconScale dereference it;
+		// SetCost, Enable and Disable check it.
 		if (iconTex != string.Empty)
 		{
 			m_icon = SceneManager.Instance.CreatePanel("GUI-Panel-Icon", new Vector2(-55f, -15f), iconTex, 1, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE, false, false );
@@ -60,13 +60,15 @@ public class GUILiteCostButton : GUILiteButton
 		// value shows the number with the icon.
 		if ( cost <= 0 )
 		{
-			m_icon.SetActive( false );
+			if ( m_icon != null )
+				m_icon.SetActive( false );
 			m_costText.GetComponent<GUILiteText>().SetText(SceneText.Localized.Shop_Free.ToUpper());
 
 		}
 		else
 		{
-			m_icon.SetActive( true );
+			if ( m_icon != null )
+				m_icon.SetActive( true );
 			m_costText.GetComponent<GUILiteText>().SetText(cost.ToString());
 		}
 	}
@@ -96,13 +98,15 @@ public class GUILiteCostButton : GUILiteButton
     {
         base.Enable( setColorForAllChildren );
 
-        m_icon.GetComponent<Image>().color = new Color( 1f, 1f, 1f );
+        if ( m_icon != null )
+            m_icon.GetComponent<Image>().color = new Color( 1f, 1f, 1f );
         m_costText.GetComponent<Text>().color = Color.white;
         m_buttonText.GetComponent<Text>().color = Color.white;
     }
 
     public void DisableButtonAnimation()
     {
+        GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         Destroy(m_buttonAnimation);
     }
 
