@@ -174,6 +174,10 @@ public class GUILiteDynamicButton : GUILiteButton
 
     public void DisableButtonAnimation()
     {
+        if (m_buttonAnimation != null && m_buttonAnimation.activeSelf)
+        {
+            GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+        }
         Destroy(m_buttonAnimation);
     }
 
