@@ -26,11 +26,13 @@ public sealed class GameModeManager
 		get{ return m_gameMode; }
 		set
 		{
-			// Assigning null, or assigning while no mode is set, installs a fresh GameModeBase
-			// without calling Deinit or Init.
-			if(m_gameMode != null && value != null)
+			// Assigning null installs a fresh GameModeBase without calling Init.
+			if(m_gameMode != null)
 			{
 				m_gameMode.Deinit();
+			}
+			if(value != null)
+			{
 				m_gameMode = value;
 				m_gameMode.Init();
 			}

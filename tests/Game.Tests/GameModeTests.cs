@@ -32,7 +32,7 @@ namespace Game.Tests
 
             GameModeManager.Instance.GameMode = null;
             Assert.Equal("base", GameModeManager.Instance.GameMode.Name);
-            Assert.Equal(new[] { "Init", "Update 0.5" }, second.Calls);
+            Assert.Equal(new[] { "Init", "Update 0.5", "Deinit" }, second.Calls);
         }
 
         [Fact]
