@@ -589,7 +589,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 		// The page count is recomputed from the filtered list, replacing the figure ShowBrowser
 		// took from the whole inventory. Example: 33 visible darklets gives ceil(33 / 16) = 3
 		// pages.
-		maxPage = Mathf.CeilToInt((float)trimmedList.Count / (float)M_DARKLET_PAGE_CAP);
+		maxPage = Mathf.CeilToInt((float)trimmedList.Count / (float)(M_DARKLET_PAGE_CAP - specialCount));
 
 		// reset page num if enough
 		if(trimmedList.Count == 0)
@@ -628,10 +628,10 @@ public class InventoryDarkletBrowser : MonoBehaviour
 		if(trimmedList.Count > 0)
 		{
 			// Shows at most M_DARKLET_PAGE_CAP profiles per page, minus one when a pinned entry
-			// was already placed at the top. Example: page 2 with specialCount 1 covers indices 16
-			// to 30, fifteen items plus the pinned one for sixteen slots. The skipped index is not
-			// shown on the next page either, because every page shifts by the full cap.
-			for (int i = (pageNum - 1) * M_DARKLET_PAGE_CAP; i < (pageNum * M_DARKLET_PAGE_CAP) - specialCount; i++)
+			// was already placed at the top. Example: page 2 with specialCount 1 covers indices 15
+			// to 29, fifteen items plus the pinned one for sixteen slots. Each page shifts by the
+			// same reduced count, so no index is skipped between pages.
+			for (int i = (pageNum - 1) * (M_DARKLET_PAGE_CAP - specialCount); i < pageNum * (M_DARKLET_PAGE_CAP - specialCount); i++)
 			{
 				// The last page is usually partial, so the loop stops at the end of the trimmed
 				// list rather than at the page boundary.
@@ -1319,7 +1319,7 @@ public class InventoryDarkletBrowser : MonoBehaviour
 				{
 					// manage pointers
 					if(!SaveGameManager.Instance.SaveGame.TutorialComplete && 
-						PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Evolve_selecting)
+						PlayerSettings.GachaTutorialState == PlayerSettings.GUIGachaTutorialState.Evolve_selecting)
 					{
 						new MessageDestroyPointers();
 						PlayerSettings.GachaTutorialState = PlayerSettings.GUIGachaTutorialState.Evolve_selected;
