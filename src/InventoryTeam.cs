@@ -486,10 +486,11 @@ public class InventoryTeam : MonoBehaviour
         // that point.
         foreach(Transform child in m_leaderTutorial_evolved.transform as Transform)                   
         {
-            obj = child.gameObject.GetComponent<GUILiteButton>();
+            GUILiteButton found = child.gameObject.GetComponent<GUILiteButton>();
 
-            if (obj != null)
+            if (found != null)
             {
+                obj = found;
                 obj.Enable(false);
 
                 if(obj.ButtonText != null)
