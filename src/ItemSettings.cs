@@ -1018,16 +1018,16 @@ public static class ItemSettings
 				{
 					case WorldElements.Earth:
 						SaveGameManager.Instance.SaveGame.NumCollectedEarthMorph += amountOrAdditionalLvl;
-						return;
+						break;
 					case WorldElements.Fire:
 						SaveGameManager.Instance.SaveGame.NumCollectedFireMorph += amountOrAdditionalLvl;
-						return;
+						break;
 					case WorldElements.Water:
 						SaveGameManager.Instance.SaveGame.NumCollectedWaterMorph += amountOrAdditionalLvl;
-						return;
+						break;
 					case WorldElements.Wind:
 						SaveGameManager.Instance.SaveGame.NumCollectedAirMorph += amountOrAdditionalLvl;
-						return;
+						break;
 					// In the remaining worlds, each morph is assigned separately. Hybrid worlds
 					// split 50/50 between their two base elements. Any other world splits 25% each
 					// across wind, fire, earth and water.
@@ -1481,7 +1481,7 @@ public static class ItemSettings
 					// Range(0, 12) covers equipment indices 0 to 11. This is the same index set
 					// GetEquipInst uses.
 					int nextCorePartType = UnityEngine.Random.Range( 0, 12 );
-					EquipmentManager.Instance.Equipments[nextCorePartType].AddTokens( amountOrAdditionalLvl );
+					EquipmentManager.Instance.Equipments[nextCorePartType].AddTokens( 1 );
 				}
 				EquipmentManager.Instance.SaveInventory();
 				break;
@@ -1582,7 +1582,7 @@ public static class ItemSettings
                             j == 6 || j == 10 ||
                             j == 7 || j == 11 )
                         {
-                            EquipmentManager.Instance.Equipments[j].AddTokens( amountOrAdditionalLvl );
+                            EquipmentManager.Instance.Equipments[j].AddTokens( 1 );
                         }
                     }
 				}
@@ -1597,7 +1597,7 @@ public static class ItemSettings
                         if ( j == 0 || j == 1 ||
                             j == 3 || j == 2 )
                         {
-                            EquipmentManager.Instance.Equipments[j].AddTokens( amountOrAdditionalLvl );
+                            EquipmentManager.Instance.Equipments[j].AddTokens( 1 );
                         }
                     }
 				}
@@ -1946,7 +1946,7 @@ public static class ItemSettings
 				rewardIndex++;
 			}
 
-            int[] commonRewardInfo = commonRewards[i];
+            int[] commonRewardInfo = (int[])commonRewards[i].Clone();
             if (commonRewardInfo[0] == (int)ResourceType.ORB_BUNDLE)
             {
                 List<NetworkData.DailyElements> dailyOrbElements = AWSAppDataManager.Instance.GetDailyOrbs();
@@ -2012,7 +2012,7 @@ public static class ItemSettings
                         break;
                 }
             }
-            LuckyWheelRewards[rewardIndex] = commonRewards[i];
+            LuckyWheelRewards[rewardIndex] = commonRewardInfo;
 		}
 		// Exactly five picks are made, one for each of slots 0, 3, 12, 14 and 15. The pool has 3
 		// uncommon plus 2 rare entries, so it empties exactly on the last pick. Raising the loop
@@ -2027,14 +2027,14 @@ public static class ItemSettings
 
             if (id < uncommonRewards.Count)
             {
-                newReward = uncommonRewards[id];
+                newReward = (int[])uncommonRewards[id].Clone();
                 uncommonRewards.RemoveAt(id);
             }
             else
             {
                 // The draw is offset back into the rare list's own range. The entry is flagged so
                 // its slot is recorded as rare.
-                newReward = rareRewards[id - uncommonRewards.Count];
+                newReward = (int[])rareRewards[id - uncommonRewards.Count].Clone();
                 rareRewards.RemoveAt(id - uncommonRewards.Count);
                 isRareReward = true;
             }

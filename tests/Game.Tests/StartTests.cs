@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Amazon;
 using UnityEngine;
 using Xunit;
@@ -61,6 +62,19 @@ namespace Game.Tests
             SkipAnnouncements();
             Assert.Null(TouchScreen.FindActive("GUI-Container-DailyLogin"));
             Assert.Equal(darklets + 1, PlayerInventoryManager.Instance.Count);
+        }
+
+        [Fact]
+        public void TheLastDaysLoginRewardOfACycleGivesItsThreeCoreParts()
+        {
+            GameRun.NewFolder(("DarkDotPlayer_TutorialCompleted", "1"), ("DarkDotPlayer_DotTutorialCleared", "1"),
+                ("DarkDotPlayer_LastLogin", DateTime.Now.AddDays(-1).ToString()), ("DarkDotPlayer_DailyRewardCycle", "2"), ("DarkDotPlayer_DailyRewardTier", "5"));
+            GameRun.StartInto<SceneLobby>();
+            int tokens = EquipmentManager.Instance.Equipments.Sum(part => part.mToken);
+            SkipAnnouncements();
+
+            Assert.NotNull(TouchScreen.FindActive("GUI-Container-DailyLogin"));
+            Assert.Equal(tokens + 3, EquipmentManager.Instance.Equipments.Sum(part => part.mToken));
         }
 
         private static void SkipAnnouncements()
