@@ -683,6 +683,10 @@ public class LevelManager {
     {
       agentXmlName = "PBoss_Agents.xml";
     }
+    else if (m_startMode == StartModeType.PROLOGUE)
+    {
+      agentXmlName = "Prologue_Agents.xml";
+    }
     string xmlFilePath = Application.dataPath + "/AssetBundleAssets/LevelData/" 
       + agentXmlName;
 
@@ -934,13 +938,13 @@ public class LevelManager {
   void LoadObstacle ()
   {
     ObstacleStruct obstacle;
-    obstacle = new ObstacleStruct();
-    obstacle.type = 1;
-    obstacle.moveBehave = ObstacleMoveBehavior.NONE;
 
     XmlNodeList obstacleNodeList = m_obstacleNodeList[0].ChildNodes;
     for (int i = 0; i < obstacleNodeList.Count; i++)
     {
+      obstacle = new ObstacleStruct();
+      obstacle.type = 1;
+      obstacle.moveBehave = ObstacleMoveBehavior.NONE;
       for (int j = 0; j < obstacleNodeList[i].ChildNodes.Count; j++)
       {
         XmlNode child = obstacleNodeList[i].ChildNodes[j];
