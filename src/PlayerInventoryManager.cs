@@ -725,10 +725,11 @@ public class PlayerInventoryManager
     public void LoadInventoryFromServer()
     {
 
-        //Do nothing if we are a guest 
+        //Guests only load the local inventory
         if (UserDataManager.Instance.IsGuest())
         {
             m_isLoadingFromServer = false;
+            LoadInventory();
             return;
         }
 
