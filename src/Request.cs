@@ -23,12 +23,16 @@ public class Request<ReturnType>: IRequest<ReturnType>
     public IRequest<ReturnType> Catch(Action<Exception> onException)
     {
         this.mExceptionCallback = onException;
+        if (this.mState == RequestState.Failed && onException != null)
+            onException(this.mException);
         return this;
     }
 
     public IRequest<ReturnType> Done(Action<ReturnType> onSucceed)
     {
         this.mSuccessCallback = onSucceed;
+        if (this.mState == RequestState.Succeeded && onSucceed != null)
+            onSucceed(this.mReturnValue);
         return this;
     }
 
@@ -49,6 +53,7 @@ public class Request<ReturnType>: IRequest<ReturnType>
 
     public void Successful(ReturnType ret_val)
     {
+        this.mReturnValue = ret_val;
         this.mState = RequestState.Succeeded;
         if (this.mSuccessCallback != null)
             this.mSuccessCallback(ret_val);
@@ -56,6 +61,7 @@ public class Request<ReturnType>: IRequest<ReturnType>
 
     public void Failed(Exception e)
     {
+        this.mException = e;
         this.mState = RequestState.Failed;
         if (this.mExceptionCallback != null)
             this.mExceptionCallback(e);
