@@ -805,10 +805,10 @@ public class SceneEquipment : SceneMenuHUD
         }
         else
         {
-            // Only children carrying a Text component are removed here.
+            // Only children carrying a Text component, and the equipped tick panel, are removed here.
             foreach (Transform t in m_equipSelection[index].RectTransform)
             {
-                if (t.gameObject.GetComponent<Text>() != null)
+                if (t.gameObject.GetComponent<Text>() != null || t.gameObject.name.Contains("GUI-Panel-Equipped"))
                 {
                     GameObject.Destroy(t.gameObject);
                 }
