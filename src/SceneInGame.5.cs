@@ -130,7 +130,7 @@ public partial class SceneInGame : SceneMenuHUD
 				// currIndex 1.5 gives entry 1.
 				nextPlayerIndex = (int)(currIndex-0.5f);
 			}
-			FriendsList.FriendUser nextPlayer = finalList[nextPlayerIndex];
+			FriendsList.FriendUser nextPlayer = finalList.Count > 0 ? finalList[nextPlayerIndex] : player;
 			// Rising, or being first before this run, plays the rank-up sound. The share button is
 			// created only for signed-in users who actually beat their saved best, and it is
 			// hidden until later.
@@ -180,6 +180,7 @@ public partial class SceneInGame : SceneMenuHUD
 			Vector2 nextPlayerPos = (prevIndex == -0.5f) ? new Vector2(80, -185) : new Vector2(80, -340);
 			nextPlayerContainer = SceneManager.Instance.CreatePanelContainer("GUI-Container-Leaderboard-NextPlayer", nextPlayerPos, 1, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.TOP_MIDDLE);
 			resultsContainer.GetComponent<GUILite>().AddChild(nextPlayerContainer);
+			nextPlayerContainer.SetActive(finalList.Count > 0);
 			
 			GameObject createNextPlayerBG = SceneManager.Instance.CreateCustomDynamicPanel("GUI-Panel-Tab-Player", new Rect(37.5f, 0, 350, 100), "Sprites/tab_grey", 1, GUIStretchType.SQUARE_RATIO, GUIAnchorPoint.MIDDLE_MIDDLE);
 			nextPlayerContainer.GetComponent<GUILite>().AddChild(createNextPlayerBG);
