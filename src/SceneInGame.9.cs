@@ -112,7 +112,7 @@ public partial class SceneInGame : SceneMenuHUD {
 				// UInt64.Parse throws on text that is not a plain non-negative number; only an
 				// empty text is turned into zero first.
 				UInt64 cashOut = UInt64.Parse (text);
-				cashOut += (UInt64)(m_counterValues [i] / 2f * Time.deltaTime);
+				cashOut += Math.Max ((UInt64)1, (UInt64)(m_counterValues [i] / 2f * Time.deltaTime));
 				text = cashOut.ToString ();
 
 				m_counterTexts [i].SetText (text);
