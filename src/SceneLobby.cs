@@ -1650,7 +1650,7 @@ public class SceneLobby : SceneMenuHUD
 		// Update Darklets position
 		if (m_IsInit && m_darklets != null && m_darklets[1] != null)
 		{
-			for (int i = 1; i < m_darklets.Count; i++)
+			for (int i = 1; i < m_darklets.Count && i < m_darkletAngels.Count; i++)
 			{
 				m_darklets[i].transform.localPosition = PosOnEllipse(m_darkletAngels[i]);
 				m_darkletAngels[i] = (m_darkletAngels[i] + Time.deltaTime * DARKLET_ROTATION_SPEED_FACTOR) % (2 * Mathf.PI);
@@ -1772,6 +1772,7 @@ public class SceneLobby : SceneMenuHUD
 
 							// Destroy stuff
 							Destroy(guiLuckyWheelRewardGlow);
+							guiLuckyWheelRewardGlow = null;
 							
 							// Increment the roll counter
 							if (m_saveGame.LuckyWheelNumRegularRollsTaken < ItemSettings.LuckyWheelNumRegularRolls)
