@@ -441,7 +441,8 @@ public class SceneMainMenu : SceneGUI
                 switch (UserDataManager.Instance.State()) {
                     case UserDataManager.StateProgress.NetworkError:
                     case UserDataManager.StateProgress.LoginError:
-                        NotifyLoginError();
+                        if (SceneManager.Instance.ConfirmBox == null)
+                            NotifyLoginError();
                         break;
                     case UserDataManager.StateProgress.NotInit:
                         UserDataManager.Instance.CheckLogin();
@@ -478,7 +479,8 @@ public class SceneMainMenu : SceneGUI
                 // the same frame.
                 if (AWSNetworkManager.Instance.NetworkState() == AWSNetworkManager.State.LoginError || UserDataManager.Instance.State() == UserDataManager.StateProgress.LoginError) {
                     AWSNetworkManager.Instance.StopTimeoutTimer();
-                    NotifyLoginError();
+                    if (SceneManager.Instance.ConfirmBox == null)
+                        NotifyLoginError();
                 } else if (AWSNetworkManager.Instance.NetworkState() == AWSNetworkManager.State.CancelledLogin) {
                     if (Debug.isDebugBuild) {
                         Debug.Log("Login is cancelled");
