@@ -883,11 +883,13 @@ public class SceneMemories : SceneMenuHUD
                     index = (int)m_currElem == (int)WorldElements.Dark ? (int)m_currElem + (int)m_currDarkMemType : (int)m_currElem + 2;
                     lastPanel = m_saveGame.GetLastUnlockedPanel(m_currElem, m_currDarkMemType);
 
-                    // This compares a single comic's panel count with lastPanel, not a running
-                    // total, so the comic chosen depends on those per-comic counts. The first
-                    // clause stops it at the last comic.
-                    while (comic < SceneSettings.PanelCount[index].Count && SceneSettings.PanelCount[index][comic - 1] < lastPanel)
+                    // This compares a running total of panel counts with lastPanel, so it stops at
+                    // the comic holding the last unlocked panel. The first clause stops it at the
+                    // last comic.
+                    int panelTotal = 0;
+                    while (comic < SceneSettings.PanelCount[index].Count && panelTotal + SceneSettings.PanelCount[index][comic - 1] < lastPanel)
                     {
+                        panelTotal += SceneSettings.PanelCount[index][comic - 1];
                         ++comic;
                     }
                     LoadComic(m_currElem, comic, m_currDarkMemType);
