@@ -1556,10 +1556,9 @@ public class SceneText {
 				}
 			}
 			
-			// The team stat columns are only derived inside this error branch. If every header in
-			// the sheet parses, Team_StatsColOne and Team_StatsColTwo are never set by this
-			// method.
-			if (formattingError)
+			// The team stat columns are derived when the load stops at a formatting error or after
+			// the last row, so Team_StatsColOne and Team_StatsColTwo are set in both cases.
+			if (formattingError || i == grid.Length - 1)
 			{
 				for (int j = 0; j < m_localizationInstances.Length; j++) 
 				{
