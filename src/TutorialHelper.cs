@@ -275,7 +275,7 @@ public class TutorialHelper
                     //messages to listen to
                     Messenger.Listen(typeof(MessageTutorialString), OnTutorialMessage);
                     // OnUnpause is listened to here for levels 1 and 2. Level 3 adds it on its
-                    // first Update instead, and CleanUp does not remove it for level 3.
+                    // first Update instead.
                     Messenger.Listen(typeof(MessageGameGUI), OnUnpause);
                     Messenger.Listen(typeof(MessageAgentDead), OnAgentDisabled);
                     Messenger.Listen(typeof(MessageEnemySpawned), OnEnemySpawned);
@@ -342,6 +342,7 @@ public class TutorialHelper
                     break;
                 case 3: //Charger
                     Messenger.Remove(typeof(MessageGameGUI), OnGameMessage);
+                    Messenger.Remove(typeof(MessageGameGUI), OnUnpause);
                     break;
             }
         }
@@ -853,7 +854,7 @@ public class TutorialHelper
 		new MessageDestroyPointers();
 
 		// The first element with damage above zero in this fixed order gets the pointer. If no
-		// element has damage, buttonWithPointer is still null when it is dereferenced.
+		// element has damage, no pointer is shown.
 		if (mess.IsActive) //get pointers
 		{
 
@@ -893,7 +894,10 @@ public class TutorialHelper
 				buttonWithPointer =sceneInGame.GetElemButton(ComponentSettings.EnumElements.Wind);
 			}
 
-            ((GUILiteButton) buttonWithPointer.GetComponent<GUILiteButton>()).SetTutorialPointer(false);
+            if (buttonWithPointer != null)
+            {
+                ((GUILiteButton) buttonWithPointer.GetComponent<GUILiteButton>()).SetTutorialPointer(false);
+            }
 		}
 		else //remove them
 		{
