@@ -36,7 +36,7 @@ namespace Game.Tests
         public void AutoOnAClearedStageSpinsTheRouletteAndItsRewardLandsInTheSave()
         {
             SaveGame save = SaveGameManager.Instance.SaveGame;
-            int energy = save.EnergyLeft, rewards = save.Gold + save.Premium + save.Orbs.Sum() + PlayerInventoryManager.Instance.Count;
+            int energy = save.EnergyLeft, rewards = save.Gold + save.Premium + save.Orbs.Sum() + save.NumCollectedCommonMorph + PlayerInventoryManager.Instance.Count;
 
             Assert.True(TouchScreen.Tap("GUI-WorldButton-Wind-1-Small"));
             Assert.True(TouchScreen.Tap("GUI-Button-Auto"));
@@ -46,7 +46,7 @@ namespace Game.Tests
             Engine.Frames(60);
 
             Assert.Equal(energy - 3, save.EnergyLeft);
-            Assert.True(save.Gold + save.Premium + save.Orbs.Sum() + PlayerInventoryManager.Instance.Count > rewards);
+            Assert.True(save.Gold + save.Premium + save.Orbs.Sum() + save.NumCollectedCommonMorph + PlayerInventoryManager.Instance.Count > rewards);
             Assert.Equal("SceneWorldMap", SceneManager.Instance.SceneName);
         }
 
