@@ -214,7 +214,7 @@ public class TutorialHelper
 					// The boss is active but its enemy controller is disabled, so it stays in
 					// place and is moved only by Update on level 1.
 					m_lvlOneFireBoss.SetActive(true);
-					((ComponentEnemyController) m_lvlOneFireBoss.GetComponent<ComponentEnemyController>()).enabled = false;
+					m_lvlOneFireBoss.GetComponent<ComponentEnemyController>().enabled = false;
 					
 
 					// Causes the first level-1 Update to switch off every player weapon and start
@@ -695,7 +695,7 @@ public class TutorialHelper
                             m_hasDarkPointer = true;
                             
                             //show pointer
-                            ((GUILiteButton)guiPanelDarkButton.GetComponent<GUILiteButton>()).SetTutorialPointer(false); 
+                            guiPanelDarkButton.GetComponent<GUILiteButton>().SetTutorialPointer(false); 
                         }
                     }
                     else if (m_power >= 100f)
@@ -790,7 +790,7 @@ public class TutorialHelper
 						// The All button is disabled and given a pointer, and the element flag is
 						// cleared so pointers and re-pausing take effect.
 						sceneInGame.GetElemButton(ComponentSettings.EnumElements.All).GetComponent<GUILiteButton>().Enable(false);
-						 ((GUILiteButton) sceneInGame.GetElemButton(ComponentSettings.EnumElements.All).GetComponent<GUILiteButton>()).SetTutorialPointer(false);
+						 sceneInGame.GetElemButton(ComponentSettings.EnumElements.All).GetComponent<GUILiteButton>().SetTutorialPointer(false);
 						 //set flag to false so we know it's been set
 						 m_hasElementChanged = false;
                     }
@@ -896,14 +896,14 @@ public class TutorialHelper
 
             if (buttonWithPointer != null)
             {
-                ((GUILiteButton) buttonWithPointer.GetComponent<GUILiteButton>()).SetTutorialPointer(false);
+                buttonWithPointer.GetComponent<GUILiteButton>().SetTutorialPointer(false);
             }
 		}
 		else //remove them
 		{
 			//show pointers
 			SceneInGame sceneInGame = (SceneInGame)SceneManager.Instance.CurrentScene;            
-            ((GUILiteButton) sceneInGame.GetElemButton(ComponentSettings.EnumElements.All).GetComponent<GUILiteButton>()).SetTutorialPointer(false); 
+            sceneInGame.GetElemButton(ComponentSettings.EnumElements.All).GetComponent<GUILiteButton>().SetTutorialPointer(false); 
 		}
 	}
 
