@@ -28,14 +28,12 @@ public class ComponentEarthBossPhases : ComponentBossPhases
 	private int m_activeParts;
 	private GameObject m_hpBar;
     private bool m_bEnabled;
-    private bool m_bListensNextPhase;
 
     public override void Init()
     {
         Family = ComponentFamily.ATTRIBUTES;
 
         CompMessenger.Listen(messageNextPhase, OnMessage);
-        m_bListensNextPhase = true;
         CompMessenger.Listen(messageToReposition, OnReposition);
         CompMessenger.Listen(ComponentMessages.SYS_ENABLE, OnEnable);
         CompMessenger.Listen(ComponentMessages.SYS_DISABLE, OnDisable);
@@ -44,11 +42,8 @@ public class ComponentEarthBossPhases : ComponentBossPhases
 
     public void OnEnable() {
 
-        if (!m_bListensNextPhase)
-        {
-            CompMessenger.Listen(messageNextPhase, OnMessage);
-            m_bListensNextPhase = true;
-        }
+        CompMessenger.Remove(messageNextPhase, OnMessage);
+        CompMessenger.Listen(messageNextPhase, OnMessage);
 
         m_noOfPhase = phaseCooldowns.Length;
         // With e.g. 4 cooldowns and startAtPhase 6, the fight starts at phase 4; an empty array
@@ -72,7 +67,6 @@ public class ComponentEarthBossPhases : ComponentBossPhases
     public void OnDisable()
     {
         CompMessenger.Remove(messageNextPhase, OnMessage);
-        m_bListensNextPhase = false;
 
         // Only messageNextPhase is dropped here; OnEnable listens to it again.
         DisableUpdates();
