@@ -441,8 +441,7 @@ public class SceneMainMenu : SceneGUI
                 switch (UserDataManager.Instance.State()) {
                     case UserDataManager.StateProgress.NetworkError:
                     case UserDataManager.StateProgress.LoginError:
-                        if (SceneManager.Instance.ConfirmBox == null)
-                            NotifyLoginError();
+                        NotifyLoginError();
                         break;
                     case UserDataManager.StateProgress.NotInit:
                         UserDataManager.Instance.CheckLogin();
@@ -479,8 +478,7 @@ public class SceneMainMenu : SceneGUI
                 // the same frame.
                 if (AWSNetworkManager.Instance.NetworkState() == AWSNetworkManager.State.LoginError || UserDataManager.Instance.State() == UserDataManager.StateProgress.LoginError) {
                     AWSNetworkManager.Instance.StopTimeoutTimer();
-                    if (SceneManager.Instance.ConfirmBox == null)
-                        NotifyLoginError();
+                    NotifyLoginError();
                 } else if (AWSNetworkManager.Instance.NetworkState() == AWSNetworkManager.State.CancelledLogin) {
                     if (Debug.isDebugBuild) {
                         Debug.Log("Login is cancelled");
@@ -530,7 +528,12 @@ public class SceneMainMenu : SceneGUI
         );
     }
 
+    /// <summary>
+    /// The error state lasts over many frames, so a box is shown only while none is open.
+    /// </summary>
     public void NotifyLoginError() {
+        if (SceneManager.Instance.ConfirmBox != null)
+            return;
         new ConfirmationBox("Login Error", "Error", false, "LoginErrorConfirm", string.Empty, false);
     }
     public void NotifyNetworkTimeout() {
