@@ -106,7 +106,10 @@ public class GUILiteCostButton : GUILiteButton
 
     public void DisableButtonAnimation()
     {
-        GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+        if (m_buttonAnimation != null && m_buttonAnimation.activeSelf)
+        {
+            GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+        }
         Destroy(m_buttonAnimation);
     }
 
