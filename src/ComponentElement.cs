@@ -34,7 +34,22 @@ public class ComponentElement : ComponentBase
     private bool mFirstInit = true;
     #endregion
 
-    // Element change listeners registered in Init, kept so CleanUp can remove the same delegates
+    // Each element change message and the element it switches to
+    private static readonly (ComponentMessages message, ComponentSettings.EnumElements element)[] mElementChanges =
+    {
+        (ComponentMessages.ELEMENTCHANGE_DARK, ComponentSettings.EnumElements.Dark),
+        (ComponentMessages.ELEMENTCHANGE_WIND, ComponentSettings.EnumElements.Wind),
+        (ComponentMessages.ELEMENTCHANGE_FIRE, ComponentSettings.EnumElements.Fire),
+        (ComponentMessages.ELEMENTCHANGE_WATER, ComponentSettings.EnumElements.Water),
+        (ComponentMessages.ELEMENTCHANGE_EARTH, ComponentSettings.EnumElements.Earth),
+        (ComponentMessages.ELEMENTCHANGE_ICE, ComponentSettings.EnumElements.Ice),
+        (ComponentMessages.ELEMENTCHANGE_MUD, ComponentSettings.EnumElements.Mud),
+        (ComponentMessages.ELEMENTCHANGE_MAGMA, ComponentSettings.EnumElements.Magma),
+        (ComponentMessages.ELEMENTCHANGE_LIGHTNING, ComponentSettings.EnumElements.Lightning)
+    };
+
+    // Element change listeners registered in Init, in mElementChanges order, kept so CleanUp can
+    // remove the same delegates
     private ComponentMessenger.ReceiveMessageDelegate[] mElementListeners;
 
     static ComponentMessenger.ReceiveMessageDelegate bind<T>(Action<T> action, T value)
@@ -111,29 +126,13 @@ public class ComponentElement : ComponentBase
         // Start at null
         mCurrentElement = null;
 
-        mElementListeners = new ComponentMessenger.ReceiveMessageDelegate[]
-        {
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Dark),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Wind),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Fire),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Water),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Earth),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Ice),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Mud),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Magma),
-            bind<ComponentSettings.EnumElements>(SetElement, ComponentSettings.EnumElements.Lightning)
-        };
-
         // We want this component to be listening for component messages
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_DARK, mElementListeners[0]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WIND, mElementListeners[1]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_FIRE, mElementListeners[2]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_WATER, mElementListeners[3]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_EARTH, mElementListeners[4]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_ICE, mElementListeners[5]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MUD, mElementListeners[6]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_MAGMA, mElementListeners[7]);
-        CompMessenger.Listen(ComponentMessages.ELEMENTCHANGE_LIGHTNING, mElementListeners[8]);
+        mElementListeners = new ComponentMessenger.ReceiveMessageDelegate[mElementChanges.Length];
+        for (int i = 0; i < mElementChanges.Length; i++)
+        {
+            mElementListeners[i] = bind<ComponentSettings.EnumElements>(SetElement, mElementChanges[i].element);
+            CompMessenger.Listen(mElementChanges[i].message, mElementListeners[i]);
+        }
         CompMessenger.Listen(ComponentMessages.ENABLE_AGENT, OnEnableAgent);
         CompMessenger.Listen(ComponentMessages.LEVELLOADED, OnEnableAgent);
 
@@ -157,15 +156,10 @@ public class ComponentElement : ComponentBase
         // Remove is handed the same delegates that Init registered.
         if (mElementListeners != null)
         {
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_DARK, mElementListeners[0]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WIND, mElementListeners[1]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_FIRE, mElementListeners[2]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_WATER, mElementListeners[3]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_EARTH, mElementListeners[4]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_ICE, mElementListeners[5]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MUD, mElementListeners[6]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_MAGMA, mElementListeners[7]);
-            CompMessenger.Remove(ComponentMessages.ELEMENTCHANGE_LIGHTNING, mElementListeners[8]);
+            for (int i = 0; i < mElementChanges.Length; i++)
+            {
+                CompMessenger.Remove(mElementChanges[i].message, mElementListeners[i]);
+            }
         }
         CompMessenger.Remove(ComponentMessages.ENABLE_AGENT, OnEnableAgent);
         CompMessenger.Remove(ComponentMessages.LEVELLOADED, OnEnableAgent);
