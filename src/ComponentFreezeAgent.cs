@@ -20,6 +20,7 @@ public class ComponentFreezeAgent : ComponentBase
 
     private ComponentMessages originalDeathMessage;
     private float originalHP;
+    private float originalCurrentHP;
 
     private CollisionTag originalCollisionTag;
 
@@ -62,6 +63,7 @@ public class ComponentFreezeAgent : ComponentBase
         // Running out of frozen HP thaws the agent instead of killing it.
         hp.messageOnHPZero = this.messageToThaw;
         originalHP = hp.HP;
+        originalCurrentHP = hp.currentHP;
         hp.HP = frozenHP;
         hp.OnReset();
 
@@ -82,9 +84,11 @@ public class ComponentFreezeAgent : ComponentBase
         ComponentHP hp = gameObject.GetComponent<ComponentHP>();
         hp.messageOnHPZero = originalDeathMessage;
         // The HP saved at freeze time is restored, so damage taken while frozen does not carry
-        // over.
+        // over, and damage taken before the freeze still counts.
         hp.HP = originalHP;
         hp.OnReset();
+        hp.currentHP = originalCurrentHP;
+        SetAttribute<float>(AttributeKeys.HP, originalCurrentHP);
         
         ComponentCollision col = gameObject.GetComponent<ComponentCollision>();
         col.collisionTag = originalCollisionTag;

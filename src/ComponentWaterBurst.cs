@@ -61,6 +61,8 @@ public class ComponentWaterBurst : ComponentWeaponFire
         FlockManager.Instance.MorphToFlock(m_flockPointStore,0);
         m_flockPointStore.Clear();
         CompMessenger.Remove(ComponentMessages.LAYER_UPDATED,OnLayerUpdate);
+        CompMessenger.Remove(ComponentMessages.SYS_ENABLE, OnEnable);
+        CompMessenger.Remove(ComponentMessages.SYS_DISABLE, OnDisable);
     }
 
     private void InitBulletParams()
@@ -132,8 +134,6 @@ public class ComponentWaterBurst : ComponentWeaponFire
                 m_shotAngle--;
             }
         }
-        CompMessenger.Remove(ComponentMessages.SYS_ENABLE, OnEnable);
-        CompMessenger.Remove(ComponentMessages.SYS_DISABLE, OnDisable);
     }
 
     private void OnLayerUpdate()

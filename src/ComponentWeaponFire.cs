@@ -194,7 +194,12 @@ public class ComponentWeaponFire : ComponentWeaponSingleShot
                 attr.SetAttribute<Vector3>(AttributeKeys.VELOCITY, m_projectileVectors[i]);
             }
         }
-        
+    }
+
+    public override void CleanUp()
+    {
+        base.CleanUp();
+
         // remove extra messaging for agents that want to enable/disable themselves
         CompMessenger.Remove(ComponentMessages.SYS_ENABLE,  OnEnable);
         CompMessenger.Remove(ComponentMessages.SYS_DISABLE, OnDisable);

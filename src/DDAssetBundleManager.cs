@@ -193,8 +193,9 @@ public partial class DDAssetBundleManager : MonoBehaviour
     {
         // If loading message darklet and another one is already loading, wait until it ends
         yield return new WaitUntil(() => { return !m_isLoadingMessageDarklets || isMessage; });
-        // If another bundle is loading, wait until it's downloaded to begin this one
-        yield return new WaitUntil(() => { return m_currentDownloadingWWW == null; });
+        // If another bundle is loading, wait until it's downloaded to begin this one. The cache is
+        // awaited in the same wait, so no yield comes between the free slot and taking it below.
+        yield return new WaitUntil(() => { return m_currentDownloadingWWW == null && Caching.ready; });
 
         // Another bundle started downloading to ours finished downloading right before this one began
         if (IsAssetBundleLoaded(bundleName))
@@ -204,8 +205,6 @@ public partial class DDAssetBundleManager : MonoBehaviour
             yield break;
         }
         AWSAppDataManager.Bundles bundleData = GetServerBundleData(bundleName);
-
-        yield return new WaitUntil(() => Caching.ready);
 
         if (Debug.isDebugBuild)
         {
@@ -243,9 +242,10 @@ public partial class DDAssetBundleManager : MonoBehaviour
                         // A gacha bundle missing from local storage is retried once from the
                         // server, but only for ids below 200. The retry passes forceServerLoad, so
                         // it takes the server branch and does not recurse again. The close above
-                        // has already cleared the field, so the retry's wait passes at once.
+                        // has already cleared the field, and a message darklet's retry stays one,
+                        // so the retry's waits pass at once.
                         if (id < 200)
-                            yield return DownloadAssetBundle(bundleName, true);
+                            yield return DownloadAssetBundle(bundleName, true, isMessage);
                     }
                 }
             }
@@ -280,7 +280,7 @@ public partial class DDAssetBundleManager : MonoBehaviour
                         int id = int.Parse(bundleName.Split('/')[1]);
 
                         if (id < 200)
-                            yield return DownloadAssetBundle(bundleName, true);
+                            yield return DownloadAssetBundle(bundleName, true, isMessage);
                     }
                 }
             }
@@ -377,31 +377,41 @@ public partial class DDAssetBundleManager : MonoBehaviour
         if (assetBundleName.Contains("gacha"))
         {
             m_loadedDarkletBundles.TryGetValue(assetBundleName, out curBundle);
+            m_loadedDarkletBundles.Remove(assetBundleName);
+            m_loadedDarkletIDs.Remove(int.Parse(assetBundleName.Split('/')[1]));
         }
         else if (assetBundleName.Contains("memories"))
         {
             m_loadedMemoryBundles.TryGetValue(assetBundleName, out curBundle);
+            m_loadedMemoryBundles.Remove(assetBundleName);
         }
         else if (assetBundleName.Contains("prefabs"))
         {
             curBundle = m_prefabsBundle;
+            m_prefabsBundle = null;
         }
         else if (assetBundleName.Contains("endless"))
         {
             curBundle = m_endlessBundle;
+            m_endlessBundle = null;
         }
         else if (assetBundleName.Contains("leveldata"))
         {
             curBundle = m_levelDataBundle;
+            m_levelDataBundle = null;
         }
         else if (assetBundleName.Contains("bgm"))
         {
             curBundle = m_bgmBundle;
+            m_bgmBundle = null;
         }
 
+        // The bundle is taken off its list too, so that it counts as not loaded until it is
+        // added again.
         if (curBundle != null)
         {
             curBundle.Unload(true);
+            m_loadedIngameBundles.Remove(curBundle);
         }
     }
 

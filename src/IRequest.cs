@@ -2,6 +2,9 @@ using System;
 
 public interface IRequest<ReturnType>
 {
+    /// <summary>
+    /// Both return the request, so handlers can be chained.
+    /// </summary>
     IRequest<ReturnType> Done(Action<ReturnType> onSucceed);
 
     IRequest<ReturnType> Catch(Action<Exception> onException);

@@ -429,9 +429,8 @@ public class InventoryDarkletEvolve : MonoBehaviour {
 			darkletListXPos += 120f;
 		}
 		// During the tutorial, confirm is forced off unless something is chosen and the darklet is
-		// level 1. This path assumes confirmButton exists, which only holds when the sacrifice
-		// check passed.
-		if(PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled){
+		// level 1. There is a confirm button only when the sacrifice check passed.
+		if(checkResult && PlayerSettings.GachaTutorialState != PlayerSettings.GUIGachaTutorialState.Disabled){
 			if(m_chosenDarklets.Count == 0 || m_currDarklet.Level != 1){
 				confirmButton.GetComponent<GUILiteCostButton>().Disable();
 				

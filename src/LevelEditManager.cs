@@ -527,8 +527,6 @@ public class LevelEditManager : MonoBehaviour
 	/// </summary>
 	public void ReloadObstacles()
 	{
-		// The current charger group is not cleared by this call, because SetCurrentChargerGroup
-		// ignores null.
 		m_currentObstacle = null;
 		SetCurrentChargerGroup(null);
 		LevelManager.Instance.LoadObstacle(LevelManager.Instance.CurrentLevel);
@@ -1305,15 +1303,18 @@ public class LevelEditManager : MonoBehaviour
 	/// <param name="agent">Select GameObject</param>
 	private void SetCurrentChargerGroup(ChargerGroupContainer group)
 	{
-		// Passing null, or the group already selected, leaves the selection unchanged. A null
-		// argument never clears m_currChargerGroup.
-		if(m_currChargerGroup == group || group == null)
+		// Passing the group already selected leaves the selection unchanged. A null argument
+		// clears it and keeps the charger type selector as it is.
+		if(m_currChargerGroup == group)
 		{
 			return;
 		}
 
 		// Switching groups also switches the charger type selector to that group's type.
-		m_chargerType = (int)group.type;
+		if(group != null)
+		{
+			m_chargerType = (int)group.type;
+		}
 		m_currChargerGroup = group;
 	}
 
@@ -1715,7 +1716,7 @@ public class LevelEditManager : MonoBehaviour
 					// The edit-type index changes along with the function, because DoUpdate
 					// re-derives the function from that index every frame.
 					SetEditorFunction(EditorFunction.SPAWN_POINT_ADD_PATH);
-					m_agentEditType = 1;
+					m_agentEditType = 3;
 					break;
 				case EditorFunction.SPAWN_POINT_ADD_PATH:
 					AddPathPoint (point);
@@ -2663,17 +2664,18 @@ public class LevelEditManager : MonoBehaviour
 			List<EnemyScript> tempAgentBehaviour = spawnPointComponent.agent.scripts;
 
 			int i = 0;
-			foreach(EnemyScript sc in tempAgentBehaviour)
+			foreach(EnemyScript sc in tempAgentBehaviour.ToArray())
 			{
 				// Edits go to c and are written back to slot i after the row, so the list entry is
-				// updated even though foreach gives a read-only variable.
+				// updated even though foreach gives a read-only variable. The loop walks a copy,
+				// which the write-back leaves valid.
 				EnemyScript c = sc;
 				GUILayout.BeginHorizontal(GUILayout.Width(160));
 					// delete button
 					if(GUILayout.Button("x", GUILayout.ExpandWidth(false)))
 					{
-						// The list changes during foreach, so the loop has to stop right away. The
-						// horizontal group is closed first to keep layout calls balanced.
+						// The list's slots no longer match the rows, so the loop has to stop right
+						// away. The horizontal group is closed first to keep layout calls balanced.
 						tempAgentBehaviour.Remove(sc);
 						GUILayout.EndHorizontal();
 						break;

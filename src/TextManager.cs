@@ -142,12 +142,13 @@ public class TextManager
 		string contents = LoadTextFromStreamingAsset("Master Text Document - Dialogue.tsv");
 		string[][] rows = contents.Split('\n').Select(o => o.Split('\t')).ToArray();
 		
-		// Row 0 is a header. Rows whose column 2 is not an integer are skipped, so only numbered
-		// level rows give descriptions.
+		// Row 0 is a header. Rows without a column 2, such as the empty one after a trailing
+		// newline, or whose column 2 is not an integer are skipped, so only numbered level rows
+		// give descriptions.
 		for (int row = 1; row < rows.Length; ++row)
 		{
 			int level = -1;
-			if(!int.TryParse(rows[row][2], out level))
+			if(rows[row].Length < 3 || !int.TryParse(rows[row][2], out level))
 				continue;
 			else
 			{

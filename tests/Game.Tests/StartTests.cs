@@ -22,12 +22,26 @@ namespace Game.Tests
             Assert.Contains("guiTextPremium text=\"56\"", screen);
         }
 
-        [Fact]
-        public void AFirstPlayGoesToTheIntro()
+        /// <summary>The dialogue sheet loads as well when it ends with a newline.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AFirstPlayGoesToTheIntro(bool sheetEndsWithANewline)
         {
+            string sheet = Path.Combine(Application.streamingAssetsPath, "Data", "Master Text Document - Dialogue.tsv");
+            string shipped = File.ReadAllText(sheet);
             GameRun.NewFolder();
+            try
+            {
+                if (sheetEndsWithANewline)
+                    File.WriteAllText(sheet, shipped + "\n");
 
-            GameRun.StartInto<SceneIntro>();
+                GameRun.StartInto<SceneIntro>();
+            }
+            finally
+            {
+                File.WriteAllText(sheet, shipped);
+            }
 
             Assert.Contains("GUI-Text-PageDialogue-0 text=\"Long ago, the world was whole.\"", GameRun.Screen());
         }
